@@ -1,0 +1,9 @@
+namespace _scripts._custom_settings._currency
+{
+    /// <summary>
+    /// Marker signal with no data; listeners reread Currency themselves.
+    /// </summary>
+    public class CurrencyChangedSignal
+    {
+    }
+}
