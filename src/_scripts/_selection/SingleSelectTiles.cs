@@ -4,6 +4,7 @@ using Produktivkeller.SimpleUiKit.Core.Select;
 using Produktivkeller.SimpleUiKit.Core.Simple_UI_Element;
 using UnityEngine;
 using Zenject;
+using InputAction = RewiredConsts.Action;
 
 namespace _scripts._selection
 {

@@ -2,6 +2,7 @@ using Produktivkeller.SimpleInput;
 using Produktivkeller.SimpleUiKit.Core.Simple_UI_Element;
 using UnityEngine;
 using Zenject;
+using RewiredActions = RewiredConsts.Action;
 
 namespace _scripts._by_scene._connect_screen
 {

@@ -12,6 +12,7 @@ using Produktivkeller.SimpleUiKit.Core.Simple_UI_Element;
 using TMPro;
 using UnityEngine;
 using Zenject;
+using ButtonAction = RewiredConsts.Action;
 
 namespace _scripts._by_scene._connect_screen
 {

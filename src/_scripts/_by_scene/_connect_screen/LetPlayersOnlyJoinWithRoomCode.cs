@@ -3,6 +3,7 @@ using Produktivkeller.SimpleUiKit.Core.Menu;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
+using ButtonAction = RewiredConsts.Action;
 
 namespace _scripts._by_scene._connect_screen
 {

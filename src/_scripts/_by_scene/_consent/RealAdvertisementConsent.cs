@@ -8,6 +8,7 @@ using Produktivkeller.SimpleInput;
 using Produktivkeller.SimpleUiKit.Core.Loading_Screen;
 using UnityEngine;
 using Zenject;
+using RewiredActions = RewiredConsts.Action;
 
 namespace _scripts._by_scene._consent
 {

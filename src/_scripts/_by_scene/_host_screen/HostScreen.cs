@@ -3,6 +3,7 @@ using Produktivkeller.SimpleInput;
 using Produktivkeller.SimpleUiKit.Core.Menu;
 using UnityEngine;
 using Zenject;
+using RewiredActions = RewiredConsts.Action;
 
 namespace _scripts._by_scene._host_screen
 {

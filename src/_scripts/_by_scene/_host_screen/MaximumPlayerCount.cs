@@ -8,6 +8,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Zenject;
 using BeforeConnectionAttempt = _scripts._by_scene._connect_screen.BeforeConnectionAttempt;
+using RewiredActions = RewiredConsts.Action;
 
 namespace _scripts._by_scene._host_screen
 {

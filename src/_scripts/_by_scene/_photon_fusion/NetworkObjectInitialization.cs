@@ -27,7 +27,7 @@ using _scripts._by_scene._store._common;
 using _scripts._demo;
 using _scripts._save_system;
 using _scripts._tools;
-using DailyPriceChanges = JaldaLor.ShopSimulatorModding.Products.DailyPriceChanges;
+using DailyPriceChanges = _scripts._by_scene._store._daily_price_changes.DailyPriceChanges;
 
 namespace _scripts._by_scene._photon_fusion
 {

@@ -7,6 +7,7 @@ using Produktivkeller.SimpleTools.Transform_Handling;
 using Produktivkeller.SimpleUiKit.Core.Select;
 using UnityEngine;
 using Zenject;
+using Buttons = RewiredConsts.Action;
 
 namespace _scripts._by_scene._scenario_selection
 {

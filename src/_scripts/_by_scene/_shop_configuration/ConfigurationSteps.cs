@@ -16,6 +16,7 @@ using Produktivkeller.SimpleUiKit.Core.Notifications;
 using Produktivkeller.SimpleUiKit.Core.Select;
 using UnityEngine;
 using Zenject;
+using RewiredActions = RewiredConsts.Action;
 
 namespace _scripts._by_scene._shop_configuration
 {

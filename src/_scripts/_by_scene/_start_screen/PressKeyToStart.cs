@@ -9,6 +9,7 @@ using Produktivkeller.SimpleInput;
 using Produktivkeller.SimpleUiKit.Core.Loading_Screen;
 using UnityEngine;
 using Zenject;
+using Button = RewiredConsts.Action;
 
 namespace _scripts._by_scene._start_screen
 {

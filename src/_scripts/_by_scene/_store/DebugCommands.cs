@@ -12,6 +12,7 @@ using _scripts._by_scene._store._time;
 using _scripts._by_scene._store._tutorial;
 using Produktivkeller.SimpleCodePatterns.Singleton;
 using Produktivkeller.SimpleLogging;
+using QFSW.QC;
 using Zenject;
 using UnityEngine;
 using UnityEngine.Events;
@@ -29,6 +30,7 @@ namespace _scripts._by_scene._store
         public static UnityEvent unlockAllInShopChanged = new UnityEvent();
         public static bool unlockAllInShop = false;
         
+        [Command]
         public static void AddMoney(int euro = 1000)
         {
             if (!Money.Instance)
@@ -40,6 +42,7 @@ namespace _scripts._by_scene._store
             Money.Instance.Cents += euro * 100;
         }
         
+        [Command]
         public static void ToggleAnzuAdStats()
         {
             if (!Anzu.Instance)
@@ -50,6 +53,7 @@ namespace _scripts._by_scene._store
             Anzu.Instance.ToggleAdStats();
         }
 
+        [Command]
         public static void FluctuatePrices()
         {
             if (!DailyPriceChanges.Instance)
@@ -60,12 +64,14 @@ namespace _scripts._by_scene._store
             DailyPriceChanges.Instance.Calculate();
         }
 
+        [Command]
         public static void ResetTutorials()
         {
             TutorialTracker.Reset();
             SLog.Debug("Tutorials have been reset.");
         }
 
+        [Command]
         private static void EndDay()
         {
             if (!Time.Instance)
@@ -77,6 +83,7 @@ namespace _scripts._by_scene._store
             Time.Instance.MinutesSinceMidnight = 1199f;
         }
 
+        [Command]
         private static void UnlockAllInShop()
         {
             // Toggles rather than sets, so running it twice restores normal locking; listeners
@@ -85,6 +92,7 @@ namespace _scripts._by_scene._store
             unlockAllInShopChanged.Invoke();
         }
         
+        [Command]
         private static void UnlockAllInDemo()
         {
             if (!UnlockAllDemoLicences.Instance)
@@ -95,6 +103,7 @@ namespace _scripts._by_scene._store
             UnlockAllDemoLicences.Instance.DoIt();
         }
 
+        [Command]
         private static void AddStatCustomers(int amount = 5)
         {
             if (!Statistics.Instance)
@@ -110,6 +119,7 @@ namespace _scripts._by_scene._store
         }
         
         
+        [Command]
         private static void AddDay(int amount = 1)
         {
             if(!Day.Instance)
@@ -120,6 +130,7 @@ namespace _scripts._by_scene._store
             Day.Instance.DayValue += amount;
         }
         
+        [Command]
         private static void AddStatShopLevel(int amount = 1)
         {
             if (!Statistics.Instance)
@@ -137,6 +148,7 @@ namespace _scripts._by_scene._store
         /// Statistics are filled at once, while stat updates are spread 200 ms apart, so 100 items
         /// take about 20 seconds.
         /// </summary>
+        [Command]
         private static async Task TrackSoldArticlesAsync(string articleInStore = "fruit-apple-red", int amount = 100)
         {
             if (!Statistics.Instance)
@@ -158,6 +170,7 @@ namespace _scripts._by_scene._store
             }
         }
 
+        [Command]
         private static void TestInvoices()
         {
             if (!DailyInvoices.Instance)
@@ -215,6 +228,7 @@ namespace _scripts._by_scene._store
             SLog.Debug("Test invoices data populated.");
         }
 
+        [Command]
         private static void NewClickAndCollectOrder()
         {
             if (!ClickAndCollectOrders.Instance)
@@ -225,6 +239,7 @@ namespace _scripts._by_scene._store
             ClickAndCollectOrders.Instance.NewClickAndCollectOrderForTesting();
         }
         
+        [Command]
         private static void ResetStatsAndAchievements()
         {
             if (!StatsUpdater.Instance)
@@ -235,6 +250,7 @@ namespace _scripts._by_scene._store
             StatsUpdater.Instance.ResetStatsAndAchievements();
         }
 
+        [Command]
         private static void PointAtDesk()
         {
             if (WorldSpacePointerTargets.Instance == null)
@@ -246,6 +262,7 @@ namespace _scripts._by_scene._store
             WorldSpacePointerTargets.Instance.PointAtDesk(PointerContext.Desk);
         }
 
+        [Command]
         private static void StopPointing()
         {
             if (WorldSpacePointerTargets.Instance == null)
@@ -257,6 +274,7 @@ namespace _scripts._by_scene._store
             WorldSpacePointerTargets.Instance.StopPointing(PointerContext.Desk);
         }
         
+        [Command]
         private static void TestPriceChangesAndResets()
         {
             if (DailyPriceChanges.Instance == null)

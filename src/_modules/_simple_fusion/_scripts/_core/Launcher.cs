@@ -1,5 +1,5 @@
 using System.Threading.Tasks;
-using _modules._simple_fusion._core;
+using _modules._simple_fusion._scripts._core;
 using _modules._simple_fusion._scripts._server;
 using _modules._simple_fusion._scripts._settings._multi_player_region;
 using Fusion;

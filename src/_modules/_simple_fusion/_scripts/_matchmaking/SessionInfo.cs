@@ -1,4 +1,4 @@
-using _modules._simple_fusion._core;
+using _modules._simple_fusion._scripts._core;
 
 namespace _modules._simple_fusion._scripts._matchmaking
 {

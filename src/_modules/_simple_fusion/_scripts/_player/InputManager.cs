@@ -7,6 +7,7 @@ using Produktivkeller.SimpleInput;
 using UnityEngine;
 using Zenject;
 using Input = _modules._simple_fusion._scripts._input.Input;
+using NetworkInputButtons = _modules._simple_fusion._scripts._input.PlayerButtons;
 
 namespace _modules._simple_fusion._scripts._player
 {

@@ -16,6 +16,7 @@ using _scripts._by_scene._store._article;
 using _scripts._by_scene._store._cash_register;
 using Steamworks;
 using Zenject;
+using Button = RewiredConsts.Action;
 
 namespace _modules._simple_fusion._scripts._player
 {

@@ -1,6 +1,5 @@
  using System.Collections.Generic;
  using System.Linq;
- using _modules._simple_fusion._scripts._globals;
  using _scripts._by_scene._store._article;
  using _scripts._by_scene._store._cash_register;
  using _scripts._by_scene._store._customer;

@@ -6,6 +6,7 @@ using Produktivkeller.SimpleUiKit.Core.Menu;
 using Produktivkeller.SimpleUiKit.Core.Simple_UI_Element;
 using UnityEngine;
 using Zenject;
+using SimpleInputButtonKey = RewiredConsts.Action;
 
 namespace _scripts._by_scene._connect_screen._connect_type
 {

@@ -4,6 +4,7 @@ using Produktivkeller.SimpleUiKit.Core.Select;
 using Produktivkeller.SimpleUiKit.Core.Simple_UI_Element;
 using UnityEngine;
 using Zenject;
+using SimpleInputButtonKey = RewiredConsts.Action;
 
 namespace _scripts._by_scene._connect_screen._connect_type
 {

@@ -1,6 +1,7 @@
 using Produktivkeller.SimpleInput;
 using UnityEngine;
 using Zenject;
+using ButtonAction = RewiredConsts.Action;
 
 namespace _scripts._by_scene._connect_screen._lobby
 {

@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using _modules._simple_fusion._core;
+using _modules._simple_fusion._scripts._core;
 using _modules._simple_fusion._scripts._matchmaking;
 using _scripts._pages;
 using ModestTree;
@@ -17,6 +17,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
+using SimpleInputButtonKey = RewiredConsts.Action;
 
 namespace _scripts._by_scene._connect_screen._lobby
 {

@@ -18,6 +18,7 @@ using _scripts._tools;
 using TMPro;
 using UnityEngine;
 using Zenject;
+using RewiredActions = RewiredConsts.Action;
 
 namespace _scripts._by_scene._photon_fusion._proximity_voice_chat
 {

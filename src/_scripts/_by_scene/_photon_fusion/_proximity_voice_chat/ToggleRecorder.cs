@@ -3,6 +3,7 @@ using Photon.Voice.Unity;
 using Produktivkeller.SimpleInput;
 using UnityEngine;
 using Zenject;
+using RewiredActions = RewiredConsts.Action;
 
 namespace _scripts._by_scene._photon_fusion._proximity_voice_chat
 {

@@ -1,5 +1,4 @@
 using System.Reflection;
-using _scripts._scene_element;
 using _scripts._scene_transitions;
 using Produktivkeller.SimpleLogging;
 using Zenject;

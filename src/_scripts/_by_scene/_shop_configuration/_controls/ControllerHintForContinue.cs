@@ -1,6 +1,7 @@
 using UnityEngine;
 using Produktivkeller.SimpleInput;
 using Zenject;
+using RewiredActions = RewiredConsts.Action;
 
 namespace _scripts._by_scene._shop_configuration._controls
 {

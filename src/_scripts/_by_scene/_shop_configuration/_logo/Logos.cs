@@ -6,6 +6,7 @@ using Produktivkeller.SimpleUiKit.Core.Select;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
+using RewiredActions = RewiredConsts.Action;
 
 namespace _scripts._by_scene._shop_configuration._logo
 {

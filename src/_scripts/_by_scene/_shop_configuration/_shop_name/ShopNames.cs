@@ -6,6 +6,7 @@ using _scripts._tools;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
+using RewiredActions = RewiredConsts.Action;
 
 namespace _scripts._by_scene._shop_configuration._shop_name
 {

@@ -6,6 +6,7 @@ using Produktivkeller.SimpleUiKit.Core.Loading_Screen;
 using Produktivkeller.SimpleUiKit.Core.Simple_UI_Element;
 using UnityEngine;
 using Zenject;
+using Button = RewiredConsts.Action;
 
 namespace _scripts._by_scene._start_screen._demo_welcome_screen
 {

@@ -1,6 +1,6 @@
 using _scripts._by_scene._store._common;
 using anzu;
-using ThreeRiverGames.ShopSimulatorModding.Advertisement;
+using JaldaLor.ShopSimulatorModding.Advertisement;
 using UnityEngine;
 using Zenject;
 

@@ -1,5 +1,5 @@
 using Bewildered;
-using ThreeRiverGames.ShopSimulatorModding.Advertisement;
+using JaldaLor.ShopSimulatorModding.Advertisement;
 using Produktivkeller.SimpleCodePatterns.Singleton;
 using UnityEngine;
 

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using anzu;
-using ThreeRiverGames.ShopSimulatorModding.Advertisement;
+using JaldaLor.ShopSimulatorModding.Advertisement;
 
 namespace _scripts._by_scene._store._advertisement
 {

@@ -1,4 +1,4 @@
-using ThreeRiverGames.ShopSimulatorModding.Advertisement;
+using JaldaLor.ShopSimulatorModding.Advertisement;
 using Unity.VisualScripting;
 using UnityEngine;
 

@@ -13,8 +13,8 @@ using Dreamteck.Splines;
 using Fusion;
 using Produktivkeller.SimpleAudioSolution.Access;
 using Produktivkeller.SimpleCoroutines;
-using ThreeRiverGames.ShopSimulatorModding.Article;
-using ThreeRiverGames.ShopSimulatorModding.Shelf;
+using JaldaLor.ShopSimulatorModding.Article;
+using JaldaLor.ShopSimulatorModding.Shelf;
 using UnityEngine;
 using Zenject;
 

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ThreeRiverGames.ShopSimulatorModding.Article;
-using ThreeRiverGames.ShopSimulatorModding.Furniture;
+using JaldaLor.ShopSimulatorModding.Article;
+using JaldaLor.ShopSimulatorModding.Furniture;
 
 namespace _scripts._by_scene._store._article
 {

@@ -4,7 +4,6 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using _modules._simple_fusion._scripts._core;
 using _modules._simple_fusion._scripts._player;
-using _modules._simple_fusion._scripts._sounds;
 using _scripts._by_scene._store._common;
 using _scripts._by_scene._store._money;
 using _scripts._custom_settings._currency;
@@ -17,6 +16,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
+using InputAction = RewiredConsts.Action;
 
 namespace _scripts._by_scene._store._cash_register
 {

@@ -1,5 +1,5 @@
 using _scripts._by_scene._store._common;
-using ThreeRiverGames.ShopSimulatorModding.Cash_Register.Change;
+using JaldaLor.ShopSimulatorModding.Cash_Register.Change;
 using TMPro;
 using UnityEngine;
 

@@ -17,6 +17,7 @@ using Produktivkeller.SimpleTools.Raycaster;
 using JaldaLor.ShopSimulatorModding.Cash_Register;
 using UnityEngine;
 using Zenject;
+using RInput = RewiredConsts.Action;
 
 namespace _scripts._by_scene._store._cash_register
 {

@@ -1,7 +1,6 @@
 using System.Linq;
 using _modules._simple_fusion._scripts._core;
 using _modules._simple_fusion._scripts._player;
-using _modules._simple_fusion._scripts._player._activities;
 using _scripts._by_scene._store._article;
 using _scripts._by_scene._store._delivery._common_box;
 using _scripts._by_scene._store._delivery._furniture_box;
@@ -14,6 +13,7 @@ using Produktivkeller.SimpleTools.Raycaster;
 using RewiredConsts;
 using UnityEngine;
 using Zenject;
+using Actions = RewiredConsts.Action;
 
 namespace _scripts._by_scene._store._click_and_collect
 {

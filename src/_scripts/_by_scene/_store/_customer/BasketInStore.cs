@@ -1,7 +1,7 @@
 using _scripts._by_scene._store._common;
 using _scripts._by_scene._store._customer._inverse_kinematics;
 using Fusion;
-using ThreeRiverGames.ShopSimulatorModding.Basket;
+using JaldaLor.ShopSimulatorModding.Basket;
 using UnityEngine;
 using Zenject;
 

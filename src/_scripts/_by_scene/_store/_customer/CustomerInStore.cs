@@ -19,14 +19,14 @@ using Fusion;
 using ModestTree;
 using Produktivkeller.SimpleLogging;
 using Produktivkeller.SimpleTools.Transform_Handling;
-using ThreeRiverGames.ShopSimulatorModding.Article;
-using ThreeRiverGames.ShopSimulatorModding.Basket;
-using ThreeRiverGames.ShopSimulatorModding.Currency;
-using ThreeRiverGames.ShopSimulatorModding.License;
-using ThreeRiverGames.ShopSimulatorModding.Customer;
-using ThreeRiverGames.ShopSimulatorModding.Customer.Inverse_Kinematics;
-using ThreeRiverGames.ShopSimulatorModding.Customer.Simple_Payment;
-using ThreeRiverGames.ShopSimulatorModding.Shelf;
+using JaldaLor.ShopSimulatorModding.Article;
+using JaldaLor.ShopSimulatorModding.Basket;
+using JaldaLor.ShopSimulatorModding.Currency;
+using JaldaLor.ShopSimulatorModding.License;
+using JaldaLor.ShopSimulatorModding.Customer;
+using JaldaLor.ShopSimulatorModding.Customer.Inverse_Kinematics;
+using JaldaLor.ShopSimulatorModding.Customer.Simple_Payment;
+using JaldaLor.ShopSimulatorModding.Shelf;
 using UnityEngine;
 using Zenject;
 using Random = UnityEngine.Random;
@@ -60,7 +60,7 @@ namespace _scripts._by_scene._store._customer
         // --- Logical References ---
         private CashRegisterInStore                                     _cashRegisterInStore;
 
-        private ThreeRiverGames.ShopSimulatorModding.Customer.Customer _customer;
+        private JaldaLor.ShopSimulatorModding.Customer.Customer _customer;
         private Basket     _basket;
         private Vector3    _lastPositionInQueue;
         private bool       _canLeaveTheShopWithoutThePlayerLosingMoney;
@@ -130,7 +130,7 @@ namespace _scripts._by_scene._store._customer
                 return;
 
             var                   currencyIdInSettings = _currency.GetCurrent();
-            ThreeRiverGames.ShopSimulatorModding.Currency.Bill bill = _contentProvider.GetAllBills().FirstOrDefault(c =>
+            JaldaLor.ShopSimulatorModding.Currency.Bill bill = _contentProvider.GetAllBills().FirstOrDefault(c =>
                 (currencyIdInSettings == CurrencyId.Euro && c.GetId() == "euro") ||
                 (currencyIdInSettings == CurrencyId.Dollar && c.GetId() == "dollar")
             );
@@ -242,8 +242,8 @@ namespace _scripts._by_scene._store._customer
             if (string.IsNullOrWhiteSpace(CustomerId.Value) || _customer)
                 return;
 
-            ThreeRiverGames.ShopSimulatorModding.Customer.Customer customer = _contentProvider.GetCustomer(CustomerId.Value);
-            _customer = _diContainer.InstantiatePrefabForComponent<ThreeRiverGames.ShopSimulatorModding.Customer.Customer>(customer, 
+            JaldaLor.ShopSimulatorModding.Customer.Customer customer = _contentProvider.GetCustomer(CustomerId.Value);
+            _customer = _diContainer.InstantiatePrefabForComponent<JaldaLor.ShopSimulatorModding.Customer.Customer>(customer, 
                 GetComponentInChildren<CustomerVisuals>().transform);
             var customerAnimations = GetComponent<CustomerAnimations>();
             customerAnimations.Apply(_customer.GetComponentsInChildren<Animator>().ToList());
@@ -868,7 +868,7 @@ namespace _scripts._by_scene._store._customer
                 return;
             articlesInShoppingList.RemoveAt(0);
         }
-        public ThreeRiverGames.ShopSimulatorModding.Customer.Customer GetCustomer()
+        public JaldaLor.ShopSimulatorModding.Customer.Customer GetCustomer()
         {
             return _customer;
         }

@@ -8,7 +8,7 @@ using Produktivkeller.SimpleAudioSolution.Access;
 using Produktivkeller.SimpleCodePatterns.Singleton;
 using Produktivkeller.SimpleLocalization.Unity.Core;
 using Produktivkeller.SimpleUiKit.Core.Notifications;
-using ThreeRiverGames.ShopSimulatorModding.Article;
+using JaldaLor.ShopSimulatorModding.Article;
 using UnityEngine;
 using Zenject;
 using Object = UnityEngine.Object;

@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using _modules._simple_fusion._scripts._player;
 using _scripts._by_scene._store._article;
 using _scripts._by_scene._store._click_and_collect;
+using _scripts._by_scene._store._common;
 using _scripts._by_scene._store._computer._click_and_collect_application;
 using _scripts._by_scene._store._delivery._article_box;
 using _scripts._by_scene._store._delivery._furniture_box;
@@ -13,8 +14,8 @@ using _scripts._by_scene._store._progression;
 using _scripts._save_system;
 using Fusion;
 using Produktivkeller.SimpleLogging;
-using ThreeRiverGames.ShopSimulatorModding.Box;
-using ThreeRiverGames.ShopSimulatorModding.Environment;
+using JaldaLor.ShopSimulatorModding.Box;
+using JaldaLor.ShopSimulatorModding.Environment;
 using UnityEngine;
 using Zenject;
 

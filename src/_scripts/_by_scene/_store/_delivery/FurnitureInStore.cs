@@ -9,7 +9,7 @@ using _scripts._by_scene._store._shelf;
 using _scripts._by_scene._store._time;
 using _scripts._save_system;
 using Fusion;
-using ThreeRiverGames.ShopSimulatorModding.Furniture;
+using JaldaLor.ShopSimulatorModding.Furniture;
 using Unity.VisualScripting;
 using UnityEngine;
 using Zenject;
@@ -45,7 +45,7 @@ namespace _scripts._by_scene._store._delivery
 
         private float _lastEditTime;
 
-        protected ThreeRiverGames.ShopSimulatorModding.Furniture.Furniture Furniture;
+        protected JaldaLor.ShopSimulatorModding.Furniture.Furniture Furniture;
 
         /// <summary>
         /// Hook for subclasses, called once right after the furniture content has been
@@ -98,7 +98,7 @@ namespace _scripts._by_scene._store._delivery
         {
             var furnitureFromMod = ContentProvider.GetFurniture(FurnitureId.Value);
             Furniture =
-                DiContainer.InstantiatePrefabForComponent<ThreeRiverGames.ShopSimulatorModding.Furniture.Furniture>(
+                DiContainer.InstantiatePrefabForComponent<JaldaLor.ShopSimulatorModding.Furniture.Furniture>(
                     furnitureFromMod, furniturePivotInStore.transform);
             var furniturePivot = GetComponentInChildren<FurniturePivot>().transform;
             // The holder is moved onto the content's pivot and the pivot is zeroed, so position

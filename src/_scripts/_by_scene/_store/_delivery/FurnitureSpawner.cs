@@ -4,8 +4,8 @@ using _scripts._by_scene._store._common;
 using _scripts._by_scene._store._statistics;
 using _scripts._save_system;
 using Fusion;
-using ThreeRiverGames.ShopSimulatorModding.Cash_Register;
-using ThreeRiverGames.ShopSimulatorModding.Shelf;
+using JaldaLor.ShopSimulatorModding.Cash_Register;
+using JaldaLor.ShopSimulatorModding.Shelf;
 using UnityEngine;
 using Zenject;
 
@@ -94,11 +94,11 @@ namespace _scripts._by_scene._store._delivery
             var furniture = _contentProvider.GetFurniture(furnitureId);
             // Checked in order, so content carrying several components is classed by the first
             // match; advertisement wins over decoration, shelf and cash register.
-            if (furniture.GetComponent<ThreeRiverGames.ShopSimulatorModding.Furniture.Advertisement>() != null)
+            if (furniture.GetComponent<JaldaLor.ShopSimulatorModding.Furniture.Advertisement>() != null)
             {
                 return FurnitureType.Advertisement;
             }
-            if (furniture.GetComponent<ThreeRiverGames.ShopSimulatorModding.Furniture.Decoration>() != null)
+            if (furniture.GetComponent<JaldaLor.ShopSimulatorModding.Furniture.Decoration>() != null)
             {
                 return FurnitureType.Decoration;
             }

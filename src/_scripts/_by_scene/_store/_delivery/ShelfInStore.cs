@@ -6,8 +6,8 @@ using _scripts._save_system;
 using Fusion;
 using JetBrains.Annotations;
 using Produktivkeller.SimpleLogging;
-using ThreeRiverGames.ShopSimulatorModding.Furniture;
-using ThreeRiverGames.ShopSimulatorModding.Shelf;
+using JaldaLor.ShopSimulatorModding.Furniture;
+using JaldaLor.ShopSimulatorModding.Shelf;
 using UnityEngine;
 using Zenject;
 

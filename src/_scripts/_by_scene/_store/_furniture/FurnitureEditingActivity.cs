@@ -11,6 +11,7 @@ using Produktivkeller.SimpleInput;
 using Produktivkeller.SimpleTools.Raycaster;
 using UnityEngine;
 using Zenject;
+using Actions = RewiredConsts.Action;
 
 namespace _scripts._by_scene._store._furniture
 {

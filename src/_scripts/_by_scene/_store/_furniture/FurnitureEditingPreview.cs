@@ -5,6 +5,7 @@ using JaldaLor.ShopSimulatorModding.Brand;
 using UnityEngine;
 using UnityEngine.AI;
 using Zenject;
+using Actions = RewiredConsts.Action;
 
 namespace _scripts._by_scene._store._furniture
 {

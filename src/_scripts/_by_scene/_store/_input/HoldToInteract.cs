@@ -5,6 +5,8 @@ using Produktivkeller.SimpleInput;
 using UnityEngine;
 using UnityEngine.UI.ProceduralImage;
 using Zenject;
+using Actions = RewiredConsts.Action;
+using Action = System.Action;
 
 namespace _scripts._by_scene._store._input
 {

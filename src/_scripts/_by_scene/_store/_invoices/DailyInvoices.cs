@@ -10,7 +10,7 @@ using _scripts._by_scene._store._loans;
 using _scripts._by_scene._store._time;
 using _scripts._save_system;
 using Produktivkeller.SimpleLogging;
-using ThreeRiverGames.ShopSimulatorModding.License;
+using JaldaLor.ShopSimulatorModding.License;
 using Zenject;
 
 

@@ -11,7 +11,7 @@ using _scripts._by_scene._store._shop_level;
 using _scripts._by_scene._store._statistics;
 using _scripts._by_scene._store._time;
 using _scripts._save_system;
-using ThreeRiverGames.ShopSimulatorModding.License;
+using JaldaLor.ShopSimulatorModding.License;
 
 namespace _scripts._by_scene._store._license
 {

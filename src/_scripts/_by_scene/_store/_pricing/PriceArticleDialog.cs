@@ -20,6 +20,7 @@ using UnityEngine;
 using Zenject;
 using Debug = UnityEngine.Debug;
 using IdParsingExtensionMethods = _scripts._by_scene._store._article.IdParsingExtensionMethods;
+using Action = System.Action;
 
 namespace _scripts._by_scene._store._pricing
 {

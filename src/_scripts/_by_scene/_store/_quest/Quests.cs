@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using _modules._simple_fusion._scripts._core;
-using _modules._simple_fusion._scripts._core.Synchronization_Share;
 using _modules._simple_fusion._scripts._player;
 using _scripts._by_scene._store._article;
 using _scripts._by_scene._store._checking;

@@ -1,5 +1,4 @@
 using _scripts._custom_settings._currency;
-using _modules._zenject.scripts;
 using _scripts._by_scene._store._article;
 using _scripts._by_scene._store._common;
 using _scripts._by_scene._store._localization;
@@ -7,7 +6,7 @@ using _scripts._by_scene._store._money;
 using _scripts._by_scene._store._pricing;
 using Fusion;
 using Produktivkeller.SimpleInput;
-using ThreeRiverGames.ShopSimulatorModding.Article;
+using JaldaLor.ShopSimulatorModding.Article;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using _modules._zenject.scripts;
 using _scripts._by_scene._store._article;
 using _scripts._by_scene._store._character_selection;
 using _scripts._by_scene._store._checking;
@@ -19,8 +18,8 @@ using ModestTree;
 using Produktivkeller.SimpleCoroutines;
 using Produktivkeller.SimpleLocalization.Unity.Extensions;
 using Produktivkeller.SimpleLogging;
-using ThreeRiverGames.ShopSimulatorModding.Article;
-using ThreeRiverGames.ShopSimulatorModding.Shelf;
+using JaldaLor.ShopSimulatorModding.Article;
+using JaldaLor.ShopSimulatorModding.Shelf;
 using UnityEngine;
 using Zenject;
 using static _scripts._by_scene._store._article.IdParsingExtensionMethods;
@@ -52,7 +51,7 @@ namespace _scripts._by_scene._store._shelf
     /// from the furniture prefab, refills itself when allowed, and saves its contents on every
     /// change.
     /// </summary>
-    public class ShelfCompartmentInStore : NetworkBehaviourInStore
+    public partial class ShelfCompartmentInStore : NetworkBehaviourInStore
     {
         /// <summary>
         /// Static registry of every initialized compartment. Nothing here ever removes an entry.

@@ -12,6 +12,7 @@ using Produktivkeller.SimpleLogging;
 using TMPro;
 using UnityEngine;
 using Zenject;
+using DailyStatisticsSnapshot = _scripts._by_scene._store._statistics.StatisticsSnapshot;
 
 namespace _scripts._by_scene._store._time
 {

@@ -4,8 +4,8 @@ using _scripts._by_scene._store._progression;
 using _scripts._tools;
 using Fusion;
 using Produktivkeller.SimpleLogging;
-using ThreeRiverGames.ShopSimulatorModding.Environment;
-using ThreeRiverGames.ShopSimulatorModding.Trash_Bin;
+using JaldaLor.ShopSimulatorModding.Environment;
+using JaldaLor.ShopSimulatorModding.Trash_Bin;
 using UnityEngine;
 using Zenject;
 using Debug = System.Diagnostics.Debug;
@@ -24,7 +24,7 @@ namespace _scripts._by_scene._store._trash_bin
         [Inject] private DiContainer _diContainer;
         [Inject] private SignalBus _signalBus;
         
-        private ThreeRiverGames.ShopSimulatorModding.Trash_Bin.TrashBin _trashBin;
+        private JaldaLor.ShopSimulatorModding.Trash_Bin.TrashBin _trashBin;
         private TrashBinMarker _trashBinMarker;
         private Outline _outline;
         private bool _outlineActive;
@@ -85,7 +85,7 @@ namespace _scripts._by_scene._store._trash_bin
                 return;
             }
 
-            _trashBin = _diContainer.InstantiatePrefabForComponent<ThreeRiverGames.ShopSimulatorModding.Trash_Bin.TrashBin>(
+            _trashBin = _diContainer.InstantiatePrefabForComponent<JaldaLor.ShopSimulatorModding.Trash_Bin.TrashBin>(
                 contentProvider.GetTrashBin(), transform);
             // The layer is set on this root object, not on the spawned prefab.
             gameObject.layer = LayerMask.NameToLayer("Trash Bin");

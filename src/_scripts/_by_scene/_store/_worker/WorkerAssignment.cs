@@ -11,7 +11,7 @@ using _scripts._by_scene._store._statistics;
 using _scripts._by_scene._store._time;
 using _scripts._save_system;
 using Produktivkeller.SimpleLogging;
-using ThreeRiverGames.ShopSimulatorModding.Worker;
+using JaldaLor.ShopSimulatorModding.Worker;
 using UnityEngine;
 using Zenject;
 

@@ -6,7 +6,7 @@ using _scripts._by_scene._store._brand;
 using _scripts._by_scene._store._common;
 using Fusion;
 using Produktivkeller.SimpleCodePatterns.Singleton;
-using ThreeRiverGames.ShopSimulatorModding.Worker;
+using JaldaLor.ShopSimulatorModding.Worker;
 using UnityEngine;
 using Zenject;
 

@@ -8,6 +8,7 @@ using Produktivkeller.SimpleCoroutines;
 using Produktivkeller.SimpleInput;
 using UnityEngine;
 using Zenject;
+using InputValues = RewiredConsts.Action;
 
 namespace _scripts._by_scene._store._common._demo
 {

@@ -13,6 +13,7 @@ using Produktivkeller.SimpleInput;
 using JaldaLor.ShopSimulatorModding.Progression;
 using UnityEngine;
 using Zenject;
+using ButtonType = RewiredConsts.Action;
 
 namespace _scripts._by_scene._store._computer._construction_application
 {

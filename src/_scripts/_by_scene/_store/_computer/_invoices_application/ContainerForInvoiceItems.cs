@@ -10,6 +10,7 @@ using Produktivkeller.SimpleLogging;
 using TMPro;
 using Zenject;
 using UnityEngine;
+using InputActions = RewiredConsts.Action;
 
 namespace _scripts._by_scene._store._computer._invoices_application
 {

@@ -13,6 +13,7 @@ using Produktivkeller.SimpleLocalization.Unity.Core;
 using TMPro;
 using Zenject;
 using UnityEngine;
+using InputActions = RewiredConsts.Action;
 
 namespace _scripts._by_scene._store._computer._invoices_application
 {

@@ -1,5 +1,4 @@
 using System.Collections;
-using _scripts._by_scene._store._store;
 using Fusion;
 using Zenject;
 using UnityEngine;

@@ -9,6 +9,7 @@ using Produktivkeller.SimpleLogging;
 using JaldaLor.ShopSimulatorModding.License;
 using UnityEngine;
 using Zenject;
+using RewiredActions = RewiredConsts.Action;
 
 namespace _scripts._by_scene._store._computer._licenses_application
 {

@@ -1,14 +1,14 @@
 using System.Linq;
 using Fusion;
 using Produktivkeller.SimpleInput.Access;
-using ThreeRiverGames.ShopSimulatorModding.Shop;
+using JaldaLor.ShopSimulatorModding.Shop;
 using UnityEngine;
 using Zenject;
 using _modules._simple_fusion._scripts._player;
-using _scripts._by_scene._common._debug_commands;
 using _scripts._by_scene._store._computer._common;
 using _scripts._by_scene._store._computer._shop_application._shop_item_details;
 using _scripts._save_system;
+using R = RewiredConsts.Action;
 
 namespace _scripts._by_scene._store._computer._shop_application
 {

@@ -1,7 +1,7 @@
 using _modules._simple_fusion._scripts._core;
 using ModestTree;
 using Produktivkeller.SimpleCodePatterns.Extensions;
-using ThreeRiverGames.ShopSimulatorModding.Worker;
+using JaldaLor.ShopSimulatorModding.Worker;
 using UnityEngine;
 using Zenject;
 

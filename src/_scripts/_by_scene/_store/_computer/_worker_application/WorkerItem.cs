@@ -16,13 +16,13 @@ using Produktivkeller.SimpleCodePatterns;
 using Produktivkeller.SimpleCodePatterns.Extensions;
 using Produktivkeller.SimpleLocalization.Unity.Core;
 using Produktivkeller.SimpleUiKit.Core.Select.Effects;
-using ThreeRiverGames.ShopSimulatorModding.Worker;
+using JaldaLor.ShopSimulatorModding.Worker;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Zenject;
-using Worker = ThreeRiverGames.ShopSimulatorModding.Worker.Worker;
+using Worker = JaldaLor.ShopSimulatorModding.Worker.Worker;
 
 namespace _scripts._by_scene._store._computer._worker_application
 {

@@ -7,6 +7,7 @@ using _modules._simple_fusion._scripts._player;
 
 
 using _scripts._by_scene._common._networking;
+using _scripts._by_scene._store._common;
 using _scripts._by_scene._store._computer._common;
 using _scripts._by_scene._store._computer._description_builder;
 using _scripts._by_scene._store._computer._shop_application._shop_item_details;
@@ -23,7 +24,7 @@ using Produktivkeller.SimpleCodePatterns;
 using Produktivkeller.SimpleInput;
 using Produktivkeller.SimpleLocalization.Unity.Components;
 using Produktivkeller.SimpleLocalization.Unity.Core;
-using ThreeRiverGames.ShopSimulatorModding.Worker;
+using JaldaLor.ShopSimulatorModding.Worker;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

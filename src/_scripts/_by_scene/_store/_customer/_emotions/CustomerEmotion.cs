@@ -8,7 +8,7 @@ using Produktivkeller.SimpleAudioSolution.Access;
 using Produktivkeller.SimpleCoroutines;
 using Produktivkeller.SimpleTools.Raycaster;
 using TMPro;
-using ThreeRiverGames.ShopSimulatorModding.Article;
+using JaldaLor.ShopSimulatorModding.Article;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;

@@ -1,5 +1,5 @@
 using Produktivkeller.SimpleAudioSolution.Access;
-using ThreeRiverGames.ShopSimulatorModding.Customer;
+using JaldaLor.ShopSimulatorModding.Customer;
 using UnityEngine;
 
 namespace _scripts._by_scene._store._customer._emotions

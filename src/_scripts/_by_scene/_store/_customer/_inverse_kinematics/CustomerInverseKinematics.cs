@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using _scripts._by_scene._store._common;
 using Bewildered;
-using ThreeRiverGames.ShopSimulatorModding.Customer;
-using ThreeRiverGames.ShopSimulatorModding.Customer.Inverse_Kinematics;
+using JaldaLor.ShopSimulatorModding.Customer;
+using JaldaLor.ShopSimulatorModding.Customer.Inverse_Kinematics;
 using UnityEngine;
 using Fusion;
 

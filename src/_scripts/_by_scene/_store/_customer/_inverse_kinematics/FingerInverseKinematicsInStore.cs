@@ -1,4 +1,4 @@
-using ThreeRiverGames.ShopSimulatorModding.Customer.Inverse_Kinematics;
+using JaldaLor.ShopSimulatorModding.Customer.Inverse_Kinematics;
 using UnityEngine;
 using UnityEngine.Animations.Rigging;
 

@@ -1,4 +1,4 @@
-using ThreeRiverGames.ShopSimulatorModding.Customer.Inverse_Kinematics;
+using JaldaLor.ShopSimulatorModding.Customer.Inverse_Kinematics;
 using UnityEngine.Animations.Rigging;
 
 namespace _scripts._by_scene._store._customer._inverse_kinematics

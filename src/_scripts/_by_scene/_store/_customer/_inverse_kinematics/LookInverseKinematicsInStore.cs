@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using ModestTree;
-using ThreeRiverGames.ShopSimulatorModding.Customer.Inverse_Kinematics;
+using JaldaLor.ShopSimulatorModding.Customer.Inverse_Kinematics;
 using UnityEngine;
 using UnityEngine.Animations.Rigging;
 

@@ -18,6 +18,7 @@ using JaldaLor.ShopSimulatorModding.Box;
 using TMPro;
 using UnityEngine;
 using Zenject;
+using InputAction = RewiredConsts.Action;
 
 namespace _scripts._by_scene._store._delivery._article_box
 {

@@ -12,7 +12,7 @@ using Fusion;
 using Produktivkeller.SimpleAudioSolution.Access;
 using Produktivkeller.SimpleInput;
 using Produktivkeller.SimpleTools.Raycaster;
-using ThreeRiverGames.ShopSimulatorModding.Furniture;
+using JaldaLor.ShopSimulatorModding.Furniture;
 using UnityEngine;
 using Zenject;
 

@@ -8,8 +8,8 @@ using Fusion;
 using Produktivkeller.SimpleCodePatterns.Singleton;
 using Produktivkeller.SimpleCoroutines;
 using Produktivkeller.SimpleLocalization;
-using ThreeRiverGames.ShopSimulatorModding.Box;
-using ThreeRiverGames.ShopSimulatorModding.Furniture;
+using JaldaLor.ShopSimulatorModding.Box;
+using JaldaLor.ShopSimulatorModding.Furniture;
 using UnityEngine;
 using Zenject;
 

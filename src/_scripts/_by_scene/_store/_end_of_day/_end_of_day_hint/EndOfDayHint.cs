@@ -15,6 +15,7 @@ using Zenject;
 using _modules._simple_fusion._scripts._player;
 using _scripts._by_scene._store._common;
 using Time = _scripts._by_scene._store._time.Time;
+using InputActionId = RewiredConsts.Action;
 
 namespace _scripts._by_scene._store._end_of_day._end_of_day_hint
 {

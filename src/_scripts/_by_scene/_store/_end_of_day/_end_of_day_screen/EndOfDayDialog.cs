@@ -18,6 +18,7 @@ using UnityEngine;
 using Zenject;
 using Mathf = UnityEngine.Mathf;
 using Time = _scripts._by_scene._store._time.Time;
+using InputActionId = RewiredConsts.Action;
 
 namespace _scripts._by_scene._store._end_of_day._end_of_day_screen
 {

@@ -45,7 +45,7 @@ namespace _scripts._by_scene._store._computer._licenses_application._license_cat
         [Inject]
         private _scripts._by_scene._store._license.LicenseManager _licenseManager;
 
-        ThreeRiverGames.ShopSimulatorModding.License.LicenseCategory _licenseCategory;
+        JaldaLor.ShopSimulatorModding.License.LicenseCategory _licenseCategory;
 
         private List<ISelectEffect> _selectEffects;
         

@@ -12,6 +12,7 @@ using _modules._simple_fusion._scripts._player;
 using _scripts._by_scene._store._article;
 using _scripts._by_scene._store._common;
 using _scripts._tools;
+using Action = RewiredConsts.Action;
 
 namespace _scripts._by_scene._store._computer._shop_application._shop_category_selection
 {

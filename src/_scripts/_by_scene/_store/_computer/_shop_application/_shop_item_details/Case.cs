@@ -1,5 +1,5 @@
 using Produktivkeller.SimpleUiKit.Core.Simple_UI_Element;
-using ThreeRiverGames.ShopSimulatorModding.Article;
+using JaldaLor.ShopSimulatorModding.Article;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -21,6 +21,7 @@ using _scripts._by_scene._store._price_fluctuation;
 using _scripts._by_scene._store._statistics;
 using _scripts._save_system;
 using _scripts._tools;
+using Action = RewiredConsts.Action;
 
 namespace _scripts._by_scene._store._computer._shop_application._shop_item_details
 {

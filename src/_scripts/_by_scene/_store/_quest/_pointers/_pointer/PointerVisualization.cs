@@ -2,7 +2,6 @@ using _scripts._by_scene._store._ui;
 using UnityEngine;
 using UnityEngine.UI;
 using Produktivkeller.SimpleUiKit.Core.Simple_UI_Element;
-using _scripts._by_scene._store._ui._scripts._by_scene._store._ui;
 
 namespace _scripts._by_scene._store._quest._pointers._pointer
 {

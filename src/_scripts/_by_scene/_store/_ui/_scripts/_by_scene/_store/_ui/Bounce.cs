@@ -1,4 +1,4 @@
-namespace _scripts._by_scene._store._ui._scripts._by_scene._store._ui;
+namespace _scripts._by_scene._store._ui;
 
 using System.Collections;
 using UnityEngine;

@@ -1,0 +1,6 @@
+namespace JaldaLor.ShopSimulatorModding.Advertisement
+{
+    public enum AdvertisementAspectRatio
+    {
+    }
+}

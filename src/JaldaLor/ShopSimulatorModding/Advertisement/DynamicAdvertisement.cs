@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace JaldaLor.ShopSimulatorModding.Advertisement
+{
+    public class DynamicAdvertisement : MonoBehaviour
+    {
+    }
+}

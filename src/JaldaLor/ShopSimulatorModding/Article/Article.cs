@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace JaldaLor.ShopSimulatorModding.Article
+{
+    public class Article : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace JaldaLor.ShopSimulatorModding.Article
+{
+    public enum ArticleSize
+    {
+    }
+}

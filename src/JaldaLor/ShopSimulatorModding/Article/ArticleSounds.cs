@@ -1,0 +1,9 @@
+using System;
+
+namespace JaldaLor.ShopSimulatorModding.Article
+{
+    [Serializable]
+    public class ArticleSounds
+    {
+    }
+}

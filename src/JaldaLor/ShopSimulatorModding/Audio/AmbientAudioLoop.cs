@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace JaldaLor.ShopSimulatorModding.Audio
+{
+    public class AmbientAudioLoop : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace JaldaLor.ShopSimulatorModding.Background_Music
+{
+    [Serializable]
+    public class MusicClip
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace JaldaLor.ShopSimulatorModding.Background_Music
+{
+    public class MusicClips : ScriptableObject
+    {
+    }
+}

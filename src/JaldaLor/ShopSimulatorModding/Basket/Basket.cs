@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace JaldaLor.ShopSimulatorModding.Basket
+{
+    public class Basket : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace JaldaLor.ShopSimulatorModding.Box
+{
+    public class FurnitureBox : MonoBehaviour
+    {
+    }
+}

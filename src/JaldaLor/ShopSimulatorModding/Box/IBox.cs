@@ -1,0 +1,6 @@
+namespace JaldaLor.ShopSimulatorModding.Box
+{
+    public interface IBox
+    {
+    }
+}

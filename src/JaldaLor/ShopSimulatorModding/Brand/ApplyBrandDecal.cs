@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace JaldaLor.ShopSimulatorModding.Brand
+{
+    public class ApplyBrandDecal : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace JaldaLor.ShopSimulatorModding.Brand
+{
+    public enum BrandDecalStyle
+    {
+    }
+}

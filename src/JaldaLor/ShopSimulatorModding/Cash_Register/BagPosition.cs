@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace JaldaLor.ShopSimulatorModding.Cash_Register
+{
+    public class BagPosition : MonoBehaviour
+    {
+    }
+}

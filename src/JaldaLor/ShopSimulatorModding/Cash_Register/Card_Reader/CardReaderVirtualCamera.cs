@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace JaldaLor.ShopSimulatorModding.Cash_Register.Card_Reader
+{
+    public class CardReaderVirtualCamera : MonoBehaviour
+    {
+    }
+}

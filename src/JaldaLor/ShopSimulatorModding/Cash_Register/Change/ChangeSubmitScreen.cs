@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace JaldaLor.ShopSimulatorModding.Cash_Register.Change
+{
+    public class ChangeSubmitScreen : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace JaldaLor.ShopSimulatorModding.Cash_Register
+{
+    [Serializable]
+    public class FirstCustomerPosition
+    {
+    }
+}

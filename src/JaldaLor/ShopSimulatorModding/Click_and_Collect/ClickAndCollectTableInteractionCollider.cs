@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace JaldaLor.ShopSimulatorModding.Click_and_Collect
+{
+    public class ClickAndCollectTableInteractionCollider : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace JaldaLor.ShopSimulatorModding.Clock
+{
+    public class Clock : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace JaldaLor.ShopSimulatorModding.Common
+{
+    public interface IScreen
+    {
+    }
+}

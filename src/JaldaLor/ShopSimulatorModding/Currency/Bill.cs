@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace JaldaLor.ShopSimulatorModding.Currency
+{
+    public class Bill : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace JaldaLor.ShopSimulatorModding.Customer
+{
+    public enum Age
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace JaldaLor.ShopSimulatorModding.Customer.Inverse_Kinematics
+{
+    public enum Finger
+    {
+    }
+}

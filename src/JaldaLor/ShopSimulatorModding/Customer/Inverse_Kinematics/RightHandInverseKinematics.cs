@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace JaldaLor.ShopSimulatorModding.Customer.Inverse_Kinematics
+{
+    public class RightHandInverseKinematics : MonoBehaviour
+    {
+    }
+}

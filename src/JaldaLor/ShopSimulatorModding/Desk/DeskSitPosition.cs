@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace JaldaLor.ShopSimulatorModding.Desk
+{
+    public class DeskSitPosition : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace JaldaLor.ShopSimulatorModding.Employee
+{
+    public class Employees : ScriptableObject
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace JaldaLor.ShopSimulatorModding.Entry_Sign
+{
+    public class EntrySignOutline : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace JaldaLor.ShopSimulatorModding.Environment
+{
+    public class CustomerSpawnMarker : MonoBehaviour
+    {
+    }
+}

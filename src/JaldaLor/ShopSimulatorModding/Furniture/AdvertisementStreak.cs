@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace JaldaLor.ShopSimulatorModding.Furniture
+{
+    public class AdvertisementStreak : MonoBehaviour
+    {
+    }
+}

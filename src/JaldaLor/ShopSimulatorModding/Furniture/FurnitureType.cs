@@ -1,0 +1,6 @@
+namespace JaldaLor.ShopSimulatorModding.Furniture
+{
+    public enum FurnitureType
+    {
+    }
+}

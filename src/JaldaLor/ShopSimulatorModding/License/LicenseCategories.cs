@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace JaldaLor.ShopSimulatorModding.License
+{
+    public class LicenseCategories : ScriptableObject
+    {
+    }
+}

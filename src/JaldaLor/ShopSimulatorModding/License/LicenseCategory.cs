@@ -1,0 +1,9 @@
+using System;
+
+namespace JaldaLor.ShopSimulatorModding.License
+{
+    [Serializable]
+    public class LicenseCategory
+    {
+    }
+}

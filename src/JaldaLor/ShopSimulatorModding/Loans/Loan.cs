@@ -1,0 +1,9 @@
+using System;
+
+namespace JaldaLor.ShopSimulatorModding.Loans
+{
+    [Serializable]
+    public class Loan
+    {
+    }
+}

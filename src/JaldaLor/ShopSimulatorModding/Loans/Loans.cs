@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace JaldaLor.ShopSimulatorModding.Loans
+{
+    public class Loans : ScriptableObject
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace JaldaLor.ShopSimulatorModding.Localization
+{
+    [Serializable]
+    public class LocalizedString
+    {
+    }
+}

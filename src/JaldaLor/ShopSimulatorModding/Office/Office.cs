@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace JaldaLor.ShopSimulatorModding.Office
+{
+    public class Office : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace JaldaLor.ShopSimulatorModding.Override
+{
+    public interface IOverride
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace JaldaLor.ShopSimulatorModding.Progression
+{
+    public class ExtensionProgressions : MonoBehaviour
+    {
+    }
+}

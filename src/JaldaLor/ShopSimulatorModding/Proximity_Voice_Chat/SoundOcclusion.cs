@@ -1,0 +1,9 @@
+using System;
+
+namespace JaldaLor.ShopSimulatorModding.Proximity_Voice_Chat
+{
+    [Serializable]
+    public class SoundOcclusion
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace JaldaLor.ShopSimulatorModding.Shelf
+{
+    [Serializable]
+    public class ShelfType
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace JaldaLor.ShopSimulatorModding.Shop
+{
+    public interface IShopItem
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace JaldaLor.ShopSimulatorModding.Shop
+{
+    public class ShopCategories : ScriptableObject
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace JaldaLor.ShopSimulatorModding.Shop
+{
+    [Serializable]
+    public class ShopCategory
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace JaldaLor.ShopSimulatorModding.Sign
+{
+    public class Sign : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace JaldaLor.ShopSimulatorModding.Sign
+{
+    public enum SignType
+    {
+    }
+}

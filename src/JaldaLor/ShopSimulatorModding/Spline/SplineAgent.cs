@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace JaldaLor.ShopSimulatorModding.Spline
+{
+    public class SplineAgent : MonoBehaviour
+    {
+    }
+}

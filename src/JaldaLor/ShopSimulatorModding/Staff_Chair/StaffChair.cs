@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace JaldaLor.ShopSimulatorModding.Staff_Chair
+{
+    public class StaffChair : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace JaldaLor.ShopSimulatorModding.Trash_Bin
+{
+    public class TrashBinInteractionCollider : MonoBehaviour
+    {
+    }
+}

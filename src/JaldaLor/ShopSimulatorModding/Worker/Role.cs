@@ -1,0 +1,6 @@
+namespace JaldaLor.ShopSimulatorModding.Worker
+{
+    public enum Role
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace JaldaLor.ShopSimulatorModding.Worker
+{
+    public class Worker : MonoBehaviour
+    {
+    }
+}

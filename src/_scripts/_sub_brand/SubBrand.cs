@@ -1,0 +1,8 @@
+namespace _scripts._sub_brand
+{
+    public enum SubBrand
+    {
+        Supermarket,
+        PetShop
+    }
+}

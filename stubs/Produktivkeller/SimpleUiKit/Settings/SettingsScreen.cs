@@ -1,0 +1,72 @@
+// Stand-in for Produktivkeller.SimpleUiKit (outside toolkit): the settings screen. At start it makes a row
+// "Setting - <id>" for every settings provider in the scenes, showing "<label>: <value>" (label: the text of
+// "settings.<id>"); a click on a row picks the next option, flips a toggle or moves a slider by 0.1 (from 1
+// back to 0), and tells the provider.
+using System;
+using Produktivkeller.SimpleLocalization.Unity.Core;
+using Produktivkeller.SimpleUiKit.Core.Settings.Interface;
+using Produktivkeller.SimpleUiKit.Core.Settings.Scriptable_Objects;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Produktivkeller.SimpleUiKit.Core.Settings
+{
+    public class SettingsScreen : MonoBehaviour
+    {
+        private void Start()
+        {
+            foreach (var component in FindObjectsOfType<MonoBehaviour>(true))
+            {
+                switch (component)
+                {
+                    case ISettingsSingleSelectProvider singleSelect:
+                        var index = singleSelect.GetInitialIndex();
+                        AddRow(singleSelect.GetId(), () => singleSelect.GetLocalizedOption(index), () =>
+                        {
+                            index = (index + 1) % singleSelect.GetCount();
+                            singleSelect.OnSelectionChanged(index);
+                        });
+                        break;
+                    case ISettingsToggleProvider toggle:
+                        var state = toggle.GetInitialState();
+                        AddRow(toggle.GetId(), () => Localize(state ? "settings.on" : "settings.off"), () =>
+                        {
+                            state = !state;
+                            toggle.OnSelectionChanged(state);
+                        });
+                        break;
+                    case ISettingsSliderProvider slider:
+                        var settingsItem = ScriptableObject.CreateInstance<SettingsItem>();
+                        settingsItem.id = slider.GetId();
+                        slider.Initialize(settingsItem);
+                        var value = slider.GetInitialValueBetween0And1();
+                        AddRow(slider.GetId(), () => slider.FormatText(value), () =>
+                        {
+                            value = value >= 1 ? 0 : Mathf.Min(1, (float)Math.Round(value + 0.1f, 1));
+                            slider.OnValueChanged(value);
+                        });
+                        break;
+                }
+            }
+        }
+
+        private void AddRow(string id, Func<string> valueText, Action next)
+        {
+            var row = new GameObject("Setting - " + id);
+            row.transform.SetParent(transform, false);
+            var text = row.AddComponent<TextMeshProUGUI>();
+            text.text = $"{Localize("settings." + id)}: {valueText()}";
+            row.AddComponent<Button>().onClick.AddListener(() =>
+            {
+                next();
+                text.text = $"{Localize("settings." + id)}: {valueText()}";
+            });
+        }
+
+        private static string Localize(string key)
+        {
+            return LocalizationService.Instance.ResolveLocalizationKey(key);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for Rewired (outside library): what a controller (dis)connection event reports.
+using System;
+
+namespace Rewired
+{
+    public class ControllerStatusChangedEventArgs : EventArgs
+    {
+    }
+}

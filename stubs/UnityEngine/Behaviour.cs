@@ -1,0 +1,16 @@
+// Stand-in for UnityEngine.Behaviour (engine): a component that can be enabled and disabled.
+namespace UnityEngine
+{
+    public class Behaviour : Component
+    {
+        private bool _enabled = true;
+
+        public bool enabled
+        {
+            get { return _enabled; }
+            set { if (_enabled == value) return; _enabled = value; Engine.RefreshComponent(this); }
+        }
+
+        public bool isActiveAndEnabled { get { return _enabled && Go != null && Go.activeInHierarchy; } }
+    }
+}
