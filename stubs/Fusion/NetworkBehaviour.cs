@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using UnityEngine;
 
 namespace Fusion
 {
@@ -24,7 +25,6 @@ namespace Fusion
             CreateCollectionStorage();
         }
 
-        public NetworkObject Object { get; internal set; }
         public bool HasStateAuthority => Object != null && Object.HasStateAuthority;
         public bool HasInputAuthority => Object != null && Object.HasInputAuthority;
         public bool IsEditorWritable => Object == null;
@@ -58,7 +58,12 @@ namespace Fusion
         protected ref T MakeRef<T>([CallerMemberName] string key = "")
         {
             _refs ??= new Dictionary<string, Array>();
-            if (!_refs.TryGetValue(key, out var slot)) _refs[key] = slot = new T[1];
+            if (!_refs.TryGetValue(key, out var slot))
+            {
+                object value = default(T);
+                if (value != null) CreateCollectionStorage(value, false);
+                _refs[key] = slot = new[] { (T)value };
+            }
             return ref ((T[])slot)[0];
         }
 
@@ -66,10 +71,16 @@ namespace Fusion
         internal void CreateCollectionStorage(bool onlyMissing = false)
         {
             if (!onlyMissing) _refs = null;
-            foreach (var (field, capacity) in Collections(GetType()))
+            CreateCollectionStorage(this, onlyMissing);
+        }
+
+        /// <summary>The same for a behaviour or a boxed struct (whose [Networked] collections need storage too).</summary>
+        private static void CreateCollectionStorage(object target, bool onlyMissing)
+        {
+            foreach (var (field, capacity) in Collections(target.GetType()))
             {
-                if (onlyMissing && ((INetworkCollection)field.GetValue(this)).HasStorage) continue;
-                field.SetValue(this, Activator.CreateInstance(field.FieldType, capacity));
+                if (onlyMissing && ((INetworkCollection)field.GetValue(target)).HasStorage) continue;
+                field.SetValue(target, Activator.CreateInstance(field.FieldType, capacity));
             }
         }
 
@@ -77,7 +88,7 @@ namespace Fusion
         {
             if (CollectionsByType.TryGetValue(type, out var collections)) return collections;
             var list = new List<(FieldInfo, int)>();
-            for (var t = type; t != typeof(NetworkBehaviour); t = t.BaseType)
+            for (var t = type; t != null && t != typeof(NetworkBehaviour); t = t.BaseType)
             {
                 foreach (var property in t.GetProperties(Members | BindingFlags.DeclaredOnly))
                 {
@@ -104,7 +115,14 @@ namespace Fusion
             {
                 if (Equals(last[i], current[i])) continue;
                 var method = watched[i].Method;
-                method.Invoke(this, method.GetParameters().Length == 0 ? null : new object[method.GetParameters().Length]);
+                try
+                {
+                    method.Invoke(this, method.GetParameters().Length == 0 ? null : new object[method.GetParameters().Length]);
+                }
+                catch (TargetInvocationException e)
+                {
+                    Debug.LogException(e.InnerException);
+                }
             }
         }
 

@@ -14,10 +14,4 @@ namespace Fusion
             Capacity = capacity;
         }
     }
-
-    internal interface INetworkCollection
-    {
-        bool HasStorage { get; }
-        int Version { get; }
-    }
 }

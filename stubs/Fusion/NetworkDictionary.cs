@@ -3,11 +3,13 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace Fusion
 {
     public struct NetworkDictionary<TKey, TValue> : IEnumerable<KeyValuePair<TKey, TValue>>, INetworkCollection
     {
+        private static bool _warned;
         private readonly NetworkCollectionStore<Dictionary<TKey, TValue>> _store;
 
         public NetworkDictionary(int capacity)
@@ -66,6 +68,11 @@ namespace Fusion
         private void Changed()
         {
             if (_store != null) _store.Version++;
+            else if (!_warned)
+            {
+                _warned = true;
+                Debug.LogWarning($"{GetType().Name}: written without storage (a property returning default?); the write is lost.");
+            }
         }
 
         public Dictionary<TKey, TValue>.Enumerator GetEnumerator() => Items.GetEnumerator();

@@ -3,11 +3,13 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace Fusion
 {
     public struct NetworkLinkedList<T> : IEnumerable<T>, INetworkCollection
     {
+        private static bool _warned;
         private readonly NetworkCollectionStore<List<T>> _store;
 
         public NetworkLinkedList(int capacity)
@@ -61,6 +63,11 @@ namespace Fusion
         private void Changed()
         {
             if (_store != null) _store.Version++;
+            else if (!_warned)
+            {
+                _warned = true;
+                Debug.LogWarning($"{GetType().Name}: written without storage (a property returning default?); the write is lost.");
+            }
         }
 
         public List<T>.Enumerator GetEnumerator() => Items.GetEnumerator();

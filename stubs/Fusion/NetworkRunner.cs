@@ -86,6 +86,7 @@ namespace Fusion
             if (reason != ShutdownReason.Ok)
             {
                 Fire(c => c.OnShutdown(this, reason));
+                Destroy(this);
                 return reason;
             }
 
@@ -133,7 +134,8 @@ namespace Fusion
 
         private void LeaveLobby() => LobbyRunners.Remove(this);
 
-        /// <summary>Leaves the session; a host's shutdown ends it and disconnects its clients.</summary>
+        /// <summary>Leaves the session (a host's shutdown ends it and disconnects its clients); the runner
+        /// component is then destroyed, as a runner is used for one session.</summary>
         public void Shutdown(ShutdownReason shutdownReason = ShutdownReason.Ok) => Leave(shutdownReason, false);
 
         /// <summary>The host disconnects a client of its session.</summary>
@@ -145,16 +147,16 @@ namespace Fusion
 
         private void Leave(ShutdownReason reason, bool disconnected)
         {
-            LeaveLobby();
+            var wasInLobby = LobbyRunners.Remove(this);
             var session = SessionInfo;
-            if (session == null) return;
-            if (session.Host == this)
+            if (session == null && !wasInLobby) return;
+            if (session != null && session.Host == this)
             {
                 foreach (var client in session.Runners.Where(r => r != this).ToList()) client.Leave(ShutdownReason.GameClosed, true);
                 foreach (var obj in session.Objects.ToList()) Despawn(obj);
                 Sessions.Remove(session);
             }
-            else
+            else if (session != null)
             {
                 session.Runners.Remove(this);
                 session.Players.Remove(LocalPlayer);
@@ -168,20 +170,27 @@ namespace Fusion
             if (disconnected) Fire(c => c.OnDisconnectedFromServer(this, NetDisconnectReason.Requested));
             Fire(c => c.OnShutdown(this, reason));
             NotifyLobbies();
+            Destroy(this);
         }
 
         public NetworkObject Spawn(GameObject prefab, Vector3? position = null, Quaternion? rotation = null,
             PlayerRef? inputAuthority = null, OnBeforeSpawned onBeforeSpawned = null)
         {
             var session = SessionInfo ?? throw new InvalidOperationException("Spawn needs a running session.");
+            if (prefab == null) throw new ArgumentNullException(nameof(prefab), "No prefab to spawn (an unset prefab reference?).");
             var copy = Instantiate(prefab, position ?? prefab.transform.position, rotation ?? prefab.transform.rotation);
             if (!copy.activeSelf) copy.SetActive(true); // a prefab may be kept as an inactive object
             var obj = copy.GetComponent<NetworkObject>();
             if (obj == null) obj = copy.AddComponent<NetworkObject>();
-            obj.InputAuthority = inputAuthority ?? PlayerRef.None;
-            Attach(obj, session.RunnerOf(obj.InputAuthority) ?? this, false);
+            var objects = copy.GetComponentsInChildren<NetworkObject>(true); // the root and any nested ones
+            foreach (var each in objects)
+            {
+                each.InputAuthority = inputAuthority ?? PlayerRef.None;
+                Attach(each, session.RunnerOf(each.InputAuthority) ?? this, false);
+            }
+
             onBeforeSpawned?.Invoke(this, obj);
-            AddSpawned(session, obj);
+            foreach (var each in objects) AddSpawned(session, each);
             return obj;
         }
 
@@ -190,8 +199,8 @@ namespace Fusion
             Spawn(prefab.gameObject, position, rotation, inputAuthority, onBeforeSpawned);
 
         /// <summary>The same, for the callers that name the callback `beforeSpawned`.</summary>
-        public NetworkObject Spawn(NetworkObject prefab, OnBeforeSpawned beforeSpawned) =>
-            Spawn(prefab.gameObject, null, null, null, beforeSpawned);
+        public NetworkObject Spawn(GameObject prefab, OnBeforeSpawned beforeSpawned) =>
+            Spawn(prefab, null, null, null, beforeSpawned);
 
         public NetworkObject Spawn(NetworkPrefabRef prefab, Vector3? position = null, Quaternion? rotation = null,
             PlayerRef? inputAuthority = null, OnBeforeSpawned onBeforeSpawned = null) =>
@@ -232,7 +241,8 @@ namespace Fusion
             obj.Runner = runner;
             obj.IsSceneObject = isSceneObject;
             obj.Despawned = false;
-            obj.Behaviours = obj.GetComponentsInChildren<NetworkBehaviour>(true);
+            obj.Behaviours = obj.GetComponentsInChildren<NetworkBehaviour>(true)
+                .Where(b => b.GetComponentInParent<NetworkObject>(true) == obj).ToArray();
             foreach (var behaviour in obj.Behaviours)
             {
                 behaviour.Object = obj;
@@ -266,6 +276,14 @@ namespace Fusion
             AddCallbacks(GetComponents<MonoBehaviour>().OfType<INetworkRunnerCallbacks>().ToArray());
             _ownBehaviours = GetComponents<SimulationBehaviour>().Where(b => !(b is NetworkBehaviour)).ToArray();
             foreach (var behaviour in _ownBehaviours) behaviour.Runner = this;
+        }
+
+        /// <summary>A runner destroyed without Shutdown (e.g. by an engine reset) leaves the session list quietly.</summary>
+        private void OnDestroy()
+        {
+            LobbyRunners.Remove(this);
+            if (SessionInfo != null && SessionInfo.Host == this) Sessions.Remove(SessionInfo);
+            SessionInfo?.Runners.Remove(this);
         }
 
         private void Update()
@@ -302,7 +320,10 @@ namespace Fusion
 
         private void Fire(Action<INetworkRunnerCallbacks> call)
         {
-            foreach (var callback in _callbacks.ToList()) Call(() => call(callback));
+            foreach (var callback in _callbacks.ToList())
+            {
+                if (!(callback is UnityEngine.Object component && component == null)) Call(() => call(callback));
+            }
         }
 
         private static void Call(Action action)

@@ -39,7 +39,7 @@ namespace Fusion
             }
         }
 
-        public string Substring(int startIndex) => Value.Substring(startIndex);
+        public string Substring(int startIndex, int length) => Value.Substring(startIndex, length);
 
         public static implicit operator NetworkString<TSize>(string value) => new NetworkString<TSize>(value);
         public static implicit operator string(NetworkString<TSize> value) => value.Value;

@@ -7,6 +7,7 @@ namespace Fusion
     public abstract class SimulationBehaviour : MonoBehaviour
     {
         public NetworkRunner Runner { get; internal set; }
+        public NetworkObject Object { get; internal set; }
 
         /// <summary>Called by the runner once per tick.</summary>
         public virtual void FixedUpdateNetwork()

@@ -100,7 +100,8 @@ namespace TMPro
         }
 
         /// <summary>
-        /// Host hook: types the text as a user would. Focuses the field, adds the characters one by
+        /// Host hook: types the text as a user would. Focuses the field, which selects all of its
+        /// text, so the first character replaces the old text; then adds the characters one by
         /// one (those past the character limit are dropped; onValueChanged per change), then ends
         /// the edit with Enter: onEndEdit and onSubmit with the final text.
         /// </summary>
@@ -108,13 +109,19 @@ namespace TMPro
         {
             ActivateInputField();
             if (!isFocused)
+            {
+                Debug.LogWarning($"{name} cannot be typed into: it is inactive or not interactable.");
                 return;
+            }
 
+            bool allSelected = true;
             foreach (char c in typed ?? "")
             {
-                if (m_CharacterLimit > 0 && m_Text.Length >= m_CharacterLimit)
+                string next = allSelected ? c.ToString() : m_Text + c;
+                allSelected = false;
+                if (m_CharacterLimit > 0 && next.Length > m_CharacterLimit)
                     break;
-                text = m_Text + c;
+                text = next;
             }
 
             string final = m_Text;

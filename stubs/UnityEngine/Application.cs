@@ -9,7 +9,6 @@ namespace UnityEngine
         public static event Action quitting;
         public static event Action<bool> focusChanged;
         public static event Func<bool> wantsToQuit;
-        public static event LogCallback logMessageReceived;
 
         public static string persistentDataPath
         {
@@ -37,9 +36,7 @@ namespace UnityEngine
         public static string companyName { get; set; } = "";
         public static string unityVersion { get { return "stand-in"; } }
         public static string identifier { get { return productName; } }
-        public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
         public static int targetFrameRate { get; set; } = -1;
-        public static NetworkReachability internetReachability { get { return NetworkReachability.NotReachable; } }
 
         public static void OpenURL(string url) { Debug.Log("OpenURL (not opened): " + url); }
 
@@ -60,13 +57,8 @@ namespace UnityEngine
             if (focusChanged != null) focusChanged(focus);
         }
 
-        internal static void RaiseLog(string message, string stack, LogType type) { if (logMessageReceived != null) logMessageReceived(message, stack, type); }
-
-        public delegate void LogCallback(string condition, string stackTrace, LogType type);
     }
 
-    public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
-    public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
 
     public enum RuntimePlatform
     {
@@ -74,12 +66,4 @@ namespace UnityEngine
         LinuxEditor = 16, WebGLPlayer = 17, PS4 = 25, XboxOne = 27, Switch = 32, GameCoreXboxSeries = 36, GameCoreXboxOne = 37, PS5 = 38
     }
 
-    public enum SystemLanguage
-    {
-        Afrikaans = 0, Arabic = 1, Basque = 2, Belarusian = 3, Bulgarian = 4, Catalan = 5, Chinese = 6, Czech = 7, Danish = 8, Dutch = 9,
-        English = 10, Estonian = 11, Faroese = 12, Finnish = 13, French = 14, German = 15, Greek = 16, Hebrew = 17, Hungarian = 18,
-        Icelandic = 19, Indonesian = 20, Italian = 21, Japanese = 22, Korean = 23, Latvian = 24, Lithuanian = 25, Norwegian = 26,
-        Polish = 27, Portuguese = 28, Romanian = 29, Russian = 30, SerboCroatian = 31, Slovak = 32, Slovenian = 33, Spanish = 34,
-        Swedish = 35, Thai = 36, Turkish = 37, Ukrainian = 38, Vietnamese = 39, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42
-    }
 }

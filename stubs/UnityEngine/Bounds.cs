@@ -1,9 +1,10 @@
 // Stand-in for UnityEngine.Bounds (engine value type): an axis-aligned box.
 using System;
+using Newtonsoft.Json;
 
 namespace UnityEngine
 {
-    [Serializable]
+    [Serializable, JsonObject(MemberSerialization.Fields)]
     public struct Bounds
     {
         public Vector3 center;

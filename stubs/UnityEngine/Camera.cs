@@ -16,7 +16,6 @@ namespace UnityEngine
         public float depth { get; set; }
         public int cullingMask { get; set; } = -1;
         public Color backgroundColor { get; set; }
-        public CameraClearFlags clearFlags { get; set; }
         public RenderTexture targetTexture { get; set; }
         public int pixelWidth { get { return Screen.width; } }
         public int pixelHeight { get { return Screen.height; } }
@@ -28,6 +27,8 @@ namespace UnityEngine
         }
 
         public static Camera[] allCameras { get { return FindObjectsOfType<Camera>().Where(c => c.enabled).ToArray(); } }
+
+        public void Render() { }
 
         public Ray ViewportPointToRay(Vector3 p)
         {
@@ -57,26 +58,13 @@ namespace UnityEngine
         public Vector3 ScreenToWorldPoint(Vector3 p) { return ViewportPointToRay(ScreenToViewportPoint(p)).GetPoint(p.z); }
     }
 
-    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
-
     public static class Screen
     {
         public static int width { get; set; } = 1920;
         public static int height { get; set; } = 1080;
         public static bool fullScreen { get; set; }
-        public static FullScreenMode fullScreenMode { get; set; }
         public static float dpi { get { return 96f; } }
-        public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
-        public static Resolution[] resolutions { get { return new[] { currentResolution }; } }
         public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
-        public static void SetResolution(int w, int h, FullScreenMode mode) { width = w; height = h; fullScreenMode = mode; }
     }
 
-    public struct Resolution
-    {
-        public int width, height, refreshRate;
-        public override string ToString() { return width + " x " + height; }
-    }
-
-    public enum FullScreenMode { ExclusiveFullScreen = 0, FullScreenWindow = 1, MaximizedWindow = 2, Windowed = 3 }
 }

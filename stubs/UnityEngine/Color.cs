@@ -1,9 +1,10 @@
 // Stand-in for UnityEngine.Color and Color32 (engine value types).
 using System;
+using Newtonsoft.Json;
 
 namespace UnityEngine
 {
-    [Serializable]
+    [Serializable, JsonObject(MemberSerialization.Fields)]
     public struct Color : IEquatable<Color>
     {
         public float r, g, b, a;
@@ -72,7 +73,7 @@ namespace UnityEngine
         public override string ToString() { return string.Format(System.Globalization.CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
     }
 
-    [Serializable]
+    [Serializable, JsonObject(MemberSerialization.Fields)]
     public struct Color32 : IEquatable<Color32>
     {
         public byte r, g, b, a;

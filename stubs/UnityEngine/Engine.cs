@@ -19,7 +19,8 @@ namespace UnityEngine
         private static readonly List<Coroutine> Coroutines = new List<Coroutine>();
         private static readonly List<Object> ToDestroy = new List<Object>();
         private static readonly List<Action> EndOfFrameActions = new List<Action>();
-        private static readonly Dictionary<string, MethodInfo> Methods = new Dictionary<string, MethodInfo>();
+        private static readonly Dictionary<(Type, string), MethodInfo> Methods = new Dictionary<(Type, string), MethodInfo>();
+        private static readonly Dictionary<MethodInfo, bool> TakesArgument = new Dictionary<MethodInfo, bool>();
         private static readonly Dictionary<Type, int> Orders = new Dictionary<Type, int>();
         private static List<MonoBehaviour> _batch = new List<MonoBehaviour>();
         private static int _batchDepth, _phase;
@@ -47,6 +48,8 @@ namespace UnityEngine
 
         internal static void Added(Component c)
         {
+            if (c is Collider col) Physics.Colliders.Add(col);
+            if (c is AI.NavMeshAgent agent) AI.NavMeshAgent.All.Add(agent);
             MonoBehaviour mb = c as MonoBehaviour;
             if (mb == null) return;
             Behaviours.Add(mb);
@@ -84,7 +87,7 @@ namespace UnityEngine
             if (live && !mb.EnableCalled)
             {
                 mb.EnableCalled = true;
-                if (!mb.Started && !PendingStart.Contains(mb)) PendingStart.Add(mb);
+                if (!mb.Started && !mb.StartQueued) { mb.StartQueued = true; PendingStart.Add(mb); }
                 Call(mb, "OnEnable", null);
             }
             else if (!live && mb.EnableCalled && !mb.Destroyed)
@@ -111,20 +114,22 @@ namespace UnityEngine
             if (m == null) return null;
             try
             {
-                object r = m.Invoke(mb, m.GetParameters().Length == 0 ? null : new[] { arg });
+                bool takes;
+                if (!TakesArgument.TryGetValue(m, out takes)) TakesArgument[m] = takes = m.GetParameters().Length == 1;
+                object r = m.Invoke(mb, takes ? new[] { arg } : null);
                 if (r is IEnumerator e && name == "Start") StartCoroutine(mb, e);
                 return r;
             }
-            catch (TargetInvocationException e)
+            catch (Exception e)
             {
-                Debug.LogException(e.InnerException ?? e);
+                Debug.LogException(e is TargetInvocationException && e.InnerException != null ? e.InnerException : e);
                 return null;
             }
         }
 
         private static MethodInfo Find(Type type, string name)
         {
-            string key = type.FullName + ":" + name;
+            (Type, string) key = (type, name);
             MethodInfo m;
             if (Methods.TryGetValue(key, out m)) return m;
             for (Type t = type; m == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
@@ -141,8 +146,8 @@ namespace UnityEngine
             Input.NextFrame();
             _phase = 1; RunStarts();
             _phase = 2;
-            if (Time.timeScale > 0f) { Each("FixedUpdate"); StepCoroutines(2); }
-            _phase = 3; RunStarts(); Each("Update"); StepCoroutines(3);
+            if (Time.timeScale > 0f) { Each("FixedUpdate"); Physics.StepTriggers(); StepCoroutines(2); }
+            _phase = 3; RunStarts(); Each("Update"); StepCoroutines(3); AI.NavMeshAgent.StepAll();
             _phase = 4; Each("LateUpdate");
             _phase = 5; StepCoroutines(5);
             foreach (Action a in EndOfFrameActions.ToArray()) { EndOfFrameActions.Remove(a); a(); }
@@ -156,10 +161,11 @@ namespace UnityEngine
 
         private static void RunStarts()
         {
-            foreach (MonoBehaviour mb in PendingStart.ToArray())
+            foreach (MonoBehaviour mb in PendingStart.OrderBy(b => Order(b.GetType())).ToArray())
             {
                 if (mb.Destroyed || !mb.isActiveAndEnabled) continue;
                 PendingStart.Remove(mb);
+                mb.StartQueued = false;
                 if (mb.Started) continue;
                 mb.Started = true;
                 Call(mb, "Start", null);
@@ -363,7 +369,7 @@ namespace UnityEngine
                 root.name = srcGo.name + "(Clone)";
                 root.Tf.SetParent(parent, false);
                 if (pos.HasValue) { root.Tf.position = pos.Value; root.Tf.rotation = rot.Value; }
-                else if (worldStays) { root.Tf.position = srcGo.Tf.position; root.Tf.rotation = srcGo.Tf.rotation; }
+                else if (worldStays || parent == null) { root.Tf.position = srcGo.Tf.position; root.Tf.rotation = srcGo.Tf.rotation; }
                 foreach (KeyValuePair<object, object> p in map.ToArray())
                     if (p.Key is Component c && !(c is Transform)) CopyFields(c, p.Value, map, 0);
                 return (Object)map[original];
@@ -381,7 +387,7 @@ namespace UnityEngine
             foreach (Component c in src.Components)
                 if (!(c is Transform) && !c.Destroyed)
                 {
-                    Component n = go.AddComponent(c.GetType());
+                    Component n = go.AddComponent(c.GetType(), false);
                     if (c is Behaviour b) ((Behaviour)n).enabled = b.enabled;
                     map[c] = n;
                 }
@@ -392,8 +398,8 @@ namespace UnityEngine
 
         private static bool Serialized(FieldInfo f)
         {
-            if (f.IsStatic || f.IsInitOnly || f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType)) return false;
-            return f.IsPublic || f.IsDefined(typeof(SerializeField), true) || f.IsDefined(typeof(SerializeReference), true);
+            if (f.IsStatic || f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || typeof(Delegate).IsAssignableFrom(f.FieldType)) return false;
+            return f.IsPublic || f.IsDefined(typeof(SerializeField), true);
         }
 
         private static IEnumerable<FieldInfo> Fields(Type type)
@@ -434,7 +440,7 @@ namespace UnityEngine
                 result = n;
                 return true;
             }
-            if (!type.IsSerializable || (type.Namespace ?? "").StartsWith("System") || type.IsArray) return false;
+            if (!type.IsDefined(typeof(SerializableAttribute), false) || (type.Namespace ?? "").StartsWith("System") || type.IsArray) return false;
             object copy = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
                 ? Activator.CreateInstance(type, true) : RuntimeHelpers.GetUninitializedObject(type);
             CopyFields(v, copy, map, depth + 1);
@@ -471,9 +477,9 @@ namespace UnityEngine
             foreach (FieldInfo f in Fields(c.GetType()))
             {
                 Type t = f.FieldType;
-                if (!typeof(Component).IsAssignableFrom(t) || t.IsAbstract || t.ContainsGenericParameters) continue;
+                if (!f.IsDefined(typeof(SerializeField), true) || !typeof(Component).IsAssignableFrom(t) || t.IsAbstract || t.ContainsGenericParameters) continue;
                 Object v = f.GetValue(c) as Object;
-                if (v != null) continue;
+                if (v != null || c.transform.ParentComponent<Component>(true, t) != null) continue;
                 GameObject child = new GameObject(f.Name);
                 child.Tf.SetParent(c.transform, false);
                 Component n = child.AddComponent(t);
@@ -507,6 +513,9 @@ namespace UnityEngine
             Scenes.Clear(); Active = null; Building = null; DontDestroy = null; _runner = null;
             Time.ResetClock();
             Input.Clear();
+            Physics.ClearTriggers();
+            Physics.Colliders.Clear();
+            AI.NavMeshAgent.All.Clear();
             PlayerPrefs.Reload();
         }
     }

@@ -17,12 +17,15 @@ namespace UnityEngine
         // Set by Application.Quit.
         public static bool QuitRequested { get; internal set; }
 
+        // The last exception logged (the engine logs the exceptions of messages and coroutines and goes on, as Unity does).
+        public static Exception LastException { get; internal set; }
+
         public static void RunFrames(int n) { for (int i = 0; i < n; i++) Engine.RunFrame(); }
 
         public static void RunSeconds(float s) { RunFrames((int)Math.Ceiling(s / Time.fixedDeltaTime - 1e-4)); }
 
         // Destroys every object and scene, resets time, input and the PlayerPrefs cache (for tests). Scene builders stay registered.
-        public static void Reset() { Engine.Reset(); QuitRequested = false; }
+        public static void Reset() { Engine.Reset(); QuitRequested = false; LastException = null; }
 
         // Runs the [RuntimeInitializeOnLoadMethod] methods of the game's assembly in the order of their load types.
         public static void RunStartupMethods(Assembly game)

@@ -45,7 +45,9 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
-        public Component AddComponent(Type type)
+        public Component AddComponent(Type type) { return AddComponent(type, true); }
+
+        internal Component AddComponent(Type type, bool withRequired)
         {
             if (typeof(Transform).IsAssignableFrom(type))
             {
@@ -57,6 +59,9 @@ namespace UnityEngine
                 Tf = n;
                 return n;
             }
+            if (withRequired)
+                foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
+                    foreach (Type t in r.Types) if (GetComponent(t) == null) AddComponent(t);
             Component c = (Component)Activator.CreateInstance(type, true);
             c.Go = this;
             Components.Add(c);
@@ -69,12 +74,12 @@ namespace UnityEngine
         public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null && !(component is Object o && o == null); }
         public T[] GetComponents<T>() { return Components.Where(c => !c.Destroyed).OfType<T>().ToArray(); }
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return Tf.GetComponentInChildren<T>(includeInactive); }
-        public T[] GetComponentsInChildren<T>() { return Tf.GetComponentsInChildren<T>(false); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return Tf.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return Tf.GetComponentInParent<T>(); }
-        public T GetComponentInParent<T>(bool includeInactive) { return Tf.GetComponentInParent<T>(includeInactive); }
-        public T[] GetComponentsInParent<T>() { return Tf.GetComponentsInParent<T>(); }
+        public T GetComponentInChildren<T>(bool includeInactive) { return Tf.ChildComponent<T>(includeInactive); }
+        public T[] GetComponentsInChildren<T>() { return Tf.ChildComponents<T>(false); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive) { return Tf.ChildComponents<T>(includeInactive); }
+        public T GetComponentInParent<T>() { return Tf.ParentComponent<T>(false); }
+        public T GetComponentInParent<T>(bool includeInactive) { return Tf.ParentComponent<T>(includeInactive); }
+        public T[] GetComponentsInParent<T>() { return Tf.ParentComponents<T>(); }
 
         public void SendMessage(string methodName) { SendMessage(methodName, null); }
         public void SendMessage(string methodName, object value)

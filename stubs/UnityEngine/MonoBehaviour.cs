@@ -5,7 +5,7 @@ namespace UnityEngine
 {
     public class MonoBehaviour : Behaviour
     {
-        internal bool Awoken, EnableCalled, Started, InBatch;
+        internal bool Awoken, EnableCalled, Started, StartQueued, InBatch;
 
         public bool useGUILayout { get; set; }
 
@@ -18,8 +18,13 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutine(this, null, routine); }
         public void StopAllCoroutines() { Engine.StopCoroutines(this); }
 
-        public void Invoke(string methodName, float time) { StartCoroutine(Engine.Delayed(this, methodName, time, -1f)); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { StartCoroutine(Engine.Delayed(this, methodName, time, repeatRate)); }
+        public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, -1f); }
+
+        public void InvokeRepeating(string methodName, float time, float repeatRate)
+        {
+            Coroutine c = StartCoroutine(Engine.Delayed(this, methodName, time, repeatRate));
+            if (c != null) c.IsInvoke = true;
+        }
         public void CancelInvoke() { Engine.StopCoroutines(this, true); }
 
         public static void print(object message) { Debug.Log(message); }

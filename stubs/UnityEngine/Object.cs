@@ -13,7 +13,6 @@ namespace UnityEngine
         internal bool Destroyed;
 
         public virtual string name { get { return _name; } set { _name = value; } }
-        public HideFlags hideFlags { get; set; }
 
         public int GetInstanceID() { return _id; }
 
@@ -55,7 +54,4 @@ namespace UnityEngine
         public static Object[] FindObjectsOfType(Type type) { return Engine.FindAll(type, false).ToArray(); }
         public static Object[] FindObjectsOfType(Type type, bool includeInactive) { return Engine.FindAll(type, includeInactive).ToArray(); }
     }
-
-    [Flags]
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
 }

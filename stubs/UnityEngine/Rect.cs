@@ -1,9 +1,10 @@
 // Stand-in for UnityEngine.Rect (engine value type).
 using System;
+using Newtonsoft.Json;
 
 namespace UnityEngine
 {
-    [Serializable]
+    [Serializable, JsonObject(MemberSerialization.Fields)]
     public struct Rect : IEquatable<Rect>
     {
         public float x, y, width, height;

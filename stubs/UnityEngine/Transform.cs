@@ -37,6 +37,8 @@ namespace UnityEngine
         public Vector3 right { get { return rotation * Vector3.right; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
 
+        public Matrix4x4 localToWorldMatrix { get { return Matrix4x4.TRS(position, rotation, lossyScale); } }
+
         public Transform parent { get { return _parent; } set { SetParent(value, true); } }
         public Transform root { get { return _parent == null ? this : _parent.root; } }
         public int childCount { get { return Children.Count; } }
@@ -129,28 +131,28 @@ namespace UnityEngine
 
         public IEnumerator GetEnumerator() { return Children.ToList().GetEnumerator(); }
 
-        public T GetComponentInChildren<T>(bool includeInactive)
+        internal T ChildComponent<T>(bool includeInactive)
         {
             return Walk(includeInactive).SelectMany(t => t.Go.GetComponents<T>()).FirstOrDefault();
         }
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        internal T[] ChildComponents<T>(bool includeInactive)
         {
             return Walk(includeInactive).SelectMany(t => t.Go.GetComponents<T>()).ToArray();
         }
 
-        public T GetComponentInParent<T>(bool includeInactive = false)
+        internal T ParentComponent<T>(bool includeInactive, Type type = null)
         {
             for (Transform t = this; t != null; t = t._parent)
                 if (includeInactive || t.Go.activeInHierarchy)
                 {
-                    T c = t.Go.GetComponent<T>();
-                    if (c != null) return c;
+                    object c = t.Go.GetComponent(type ?? typeof(T));
+                    if (c != null) return (T)c;
                 }
             return default(T);
         }
 
-        public T[] GetComponentsInParent<T>()
+        internal T[] ParentComponents<T>()
         {
             List<T> r = new List<T>();
             for (Transform t = this; t != null; t = t._parent) r.AddRange(t.Go.GetComponents<T>());

@@ -1,9 +1,10 @@
 // Stand-in for UnityEngine.Vector4 (engine value type).
 using System;
+using Newtonsoft.Json;
 
 namespace UnityEngine
 {
-    [Serializable]
+    [Serializable, JsonObject(MemberSerialization.Fields)]
     public struct Vector4 : IEquatable<Vector4>
     {
         public float x, y, z, w;

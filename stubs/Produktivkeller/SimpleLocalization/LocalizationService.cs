@@ -32,9 +32,16 @@ namespace Produktivkeller.SimpleLocalization.Unity.Core
             }
         }
 
-        protected override bool ShouldDestroyOnLoad()
+        /// <summary>
+        /// Created (and kept across loads) when no scene holds one.
+        /// </summary>
+        public new static LocalizationService Instance
         {
-            return false;
+            get
+            {
+                var instance = SingletonMonoBehaviour<LocalizationService>.Instance;
+                return instance ? instance : new GameObject("Localization Service").AddComponent<LocalizationService>();
+            }
         }
 
         public string ResolveLocalizationKey(string key)

@@ -50,11 +50,19 @@ namespace UnityEngine.EventSystems
         }
 
         /// <summary>
-        /// A full click on the target as a pointer makes it: pointer down, pointer up, then click,
-        /// each delivered to the target's enabled components that handle it.
+        /// A full click on the target as a pointer makes it: pressing an interactable UI element
+        /// selects it, then pointer down, pointer up and click are delivered to the target's
+        /// enabled components that handle them.
         /// </summary>
         public void Click(GameObject target)
         {
+            if (!target || !target.activeInHierarchy)
+                return;
+
+            UI.SelectableBase selectable = target.GetComponent<UI.SelectableBase>();
+            if (selectable && selectable.enabled && selectable.IsInteractable())
+                SetSelectedGameObject(target);
+
             PointerEventData eventData = new PointerEventData(this);
             Send<IPointerDownHandler>(target, h => h.OnPointerDown(eventData));
             Send<IPointerUpHandler>(target, h => h.OnPointerUp(eventData));

@@ -1,8 +1,7 @@
-using UnityEngine;
-
 namespace JaldaLor.ShopSimulatorModding.Advertisement
 {
-    public class DynamicAdvertisement : MonoBehaviour
+    public class DynamicAdvertisement : AbstractAdvertisement
     {
+
     }
 }

@@ -1,8 +1,7 @@
-using UnityEngine;
-
 namespace JaldaLor.ShopSimulatorModding.Advertisement
 {
-    public class EnvironmentAdvertisement : MonoBehaviour
+    public class EnvironmentAdvertisement : AbstractAdvertisement
     {
+
     }
 }

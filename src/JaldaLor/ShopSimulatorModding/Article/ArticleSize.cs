@@ -1,6 +1,9 @@
+using UnityEngine;
+
 namespace JaldaLor.ShopSimulatorModding.Article
 {
-    public enum ArticleSize
+    public class ArticleSize : ScriptableObject
     {
+        public string id;
     }
 }

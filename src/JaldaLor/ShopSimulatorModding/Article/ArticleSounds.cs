@@ -1,9 +1,27 @@
-using System;
+using System.Collections.Generic;
+using UnityEngine;
 
 namespace JaldaLor.ShopSimulatorModding.Article
 {
-    [Serializable]
-    public class ArticleSounds
+    public class ArticleSounds : ScriptableObject
     {
+        [SerializeField] private Vector2 placePitchRange;
+        [SerializeField] private float placeVolume;
+        [SerializeField] private List<AudioClip> placeAudioClips;
+
+        public Vector2 GetPlacePitchRange()
+        {
+            return placePitchRange;
+        }
+
+        public float GetPlaceVolume()
+        {
+            return placeVolume;
+        }
+
+        public List<AudioClip> GetPlaceAudioClips()
+        {
+            return placeAudioClips;
+        }
     }
 }

@@ -1,9 +1,12 @@
 using System;
+using UnityEngine;
 
 namespace JaldaLor.ShopSimulatorModding.Background_Music
 {
     [Serializable]
     public class MusicClip
     {
+        public AudioClip audioClip;
+        public float volume;
     }
 }

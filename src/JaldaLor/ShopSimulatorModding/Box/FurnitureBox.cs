@@ -2,7 +2,8 @@ using UnityEngine;
 
 namespace JaldaLor.ShopSimulatorModding.Box
 {
-    public class FurnitureBox : MonoBehaviour
+    public class FurnitureBox : MonoBehaviour, IBox
     {
+
     }
 }

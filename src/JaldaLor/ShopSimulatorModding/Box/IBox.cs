@@ -1,6 +1,9 @@
+using UnityEngine;
+
 namespace JaldaLor.ShopSimulatorModding.Box
 {
     public interface IBox
     {
+        Transform transform { get; }
     }
 }

@@ -4,5 +4,11 @@ namespace JaldaLor.ShopSimulatorModding.Brand
 {
     public class ApplyAccentColor : MonoBehaviour
     {
+        [SerializeField] private int materialSlot;
+
+        public int GetMaterialSlot()
+        {
+            return materialSlot;
+        }
     }
 }

@@ -2,5 +2,10 @@ namespace JaldaLor.ShopSimulatorModding.Brand
 {
     public enum BrandDecalColor
     {
+        Undefined,
+        White,
+        Black,
+        Accent,
+        Contrast
     }
 }

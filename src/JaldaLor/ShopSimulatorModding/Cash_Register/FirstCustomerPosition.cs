@@ -1,9 +1,9 @@
-using System;
+using UnityEngine;
 
 namespace JaldaLor.ShopSimulatorModding.Cash_Register
 {
-    [Serializable]
-    public class FirstCustomerPosition
+    public class FirstCustomerPosition : MonoBehaviour
     {
+
     }
 }

@@ -1,8 +1,10 @@
+using JaldaLor.ShopSimulatorModding.Box;
 using UnityEngine;
 
 namespace JaldaLor.ShopSimulatorModding.Click_and_Collect
 {
-    public class ClickAndCollectBox : MonoBehaviour
+    public class ClickAndCollectBox : MonoBehaviour, IBox
     {
+
     }
 }

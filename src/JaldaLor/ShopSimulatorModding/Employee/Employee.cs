@@ -4,5 +4,11 @@ namespace JaldaLor.ShopSimulatorModding.Employee
 {
     public class Employee : MonoBehaviour
     {
+        [SerializeField] private string id;
+
+        public string GetId()
+        {
+            return id;
+        }
     }
 }

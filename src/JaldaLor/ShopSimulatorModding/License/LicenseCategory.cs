@@ -1,9 +1,12 @@
-using System;
+using System.Collections.Generic;
+using UnityEngine;
 
 namespace JaldaLor.ShopSimulatorModding.License
 {
-    [Serializable]
-    public class LicenseCategory
+    public class LicenseCategory : ScriptableObject
     {
+        public string id;
+        public Sprite icon;
+        public List<License> licenses;
     }
 }

@@ -1,9 +1,15 @@
-using System;
+using UnityEngine;
 
 namespace JaldaLor.ShopSimulatorModding.Loans
 {
-    [Serializable]
-    public class Loan
+    public class Loan : ScriptableObject
     {
+        public string id;
+        public int amountInCents;
+
+        public string GetId()
+        {
+            return id;
+        }
     }
 }

@@ -4,5 +4,8 @@ namespace JaldaLor.ShopSimulatorModding.Loans
 {
     public class Loans : ScriptableObject
     {
+        public Loan smallLoan;
+        public Loan mediumLoan;
+        public Loan bigLoan;
     }
 }

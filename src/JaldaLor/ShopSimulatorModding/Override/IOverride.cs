@@ -2,5 +2,8 @@ namespace JaldaLor.ShopSimulatorModding.Override
 {
     public interface IOverride
     {
+        string GetId();
+
+        int GetOverridePriority();
     }
 }

@@ -1,9 +1,14 @@
-using System;
+using UnityEngine;
 
 namespace JaldaLor.ShopSimulatorModding.Proximity_Voice_Chat
 {
-    [Serializable]
-    public class SoundOcclusion
+    public class SoundOcclusion : MonoBehaviour
     {
+        [SerializeField] private float occlusionStrength;
+
+        public float GetOcclusionStrength()
+        {
+            return occlusionStrength;
+        }
     }
 }

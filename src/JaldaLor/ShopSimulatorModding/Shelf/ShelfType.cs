@@ -1,9 +1,9 @@
-using System;
+using UnityEngine;
 
 namespace JaldaLor.ShopSimulatorModding.Shelf
 {
-    [Serializable]
-    public class ShelfType
+    public class ShelfType : ScriptableObject
     {
+        public string id;
     }
 }

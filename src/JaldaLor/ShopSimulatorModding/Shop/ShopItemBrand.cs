@@ -1,9 +1,14 @@
-using System;
+using UnityEngine;
 
 namespace JaldaLor.ShopSimulatorModding.Shop
 {
-    [Serializable]
-    public class ShopItemBrand
+    public class ShopItemBrand : ScriptableObject
     {
+        [SerializeField] private string id;
+
+        public string GetId()
+        {
+            return id;
+        }
     }
 }

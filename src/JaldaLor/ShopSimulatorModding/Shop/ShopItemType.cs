@@ -2,5 +2,8 @@ namespace JaldaLor.ShopSimulatorModding.Shop
 {
     public enum ShopItemType
     {
+        Article,
+        Furniture,
+        Consumable
     }
 }

@@ -4,5 +4,11 @@ namespace JaldaLor.ShopSimulatorModding.Sign
 {
     public class Sign : MonoBehaviour
     {
+        [SerializeField] private SignType signType;
+
+        public SignType GetSignType()
+        {
+            return signType;
+        }
     }
 }

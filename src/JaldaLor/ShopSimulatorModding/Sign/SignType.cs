@@ -2,5 +2,6 @@ namespace JaldaLor.ShopSimulatorModding.Sign
 {
     public enum SignType
     {
+        Billboard
     }
 }

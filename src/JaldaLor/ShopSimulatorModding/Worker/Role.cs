@@ -2,5 +2,11 @@ namespace JaldaLor.ShopSimulatorModding.Worker
 {
     public enum Role
     {
+        None,
+        Cashier,
+        Restocker,
+        Manager,
+        Customer,
+        Owner
     }
 }

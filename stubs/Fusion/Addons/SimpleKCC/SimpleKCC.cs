@@ -30,10 +30,11 @@ namespace Fusion.Addons.SimpleKCC
             transform.rotation = TransformRotation;
         }
 
-        public void SetLookRotation(Quaternion rotation)
+        public void SetLookRotation(Quaternion rotation, bool preservePitch = false, bool preserveYaw = false)
         {
             var euler = rotation.eulerAngles;
-            SetLookRotation(new Vector2(euler.x > 180f ? euler.x - 360f : euler.x, euler.y));
+            SetLookRotation(new Vector2(preservePitch ? _lookRotation.x : euler.x > 180f ? euler.x - 360f : euler.x,
+                preserveYaw ? _lookRotation.y : euler.y));
         }
 
         public void AddLookRotation(Vector2 delta) => SetLookRotation(_lookRotation + delta);

@@ -19,9 +19,16 @@ namespace Produktivkeller.SimpleUiKit.Core.Loading_Screen
 
         public event Action LoadingHasStarted;
 
-        protected override bool ShouldDestroyOnLoad()
+        /// <summary>
+        /// Created (and kept across loads) when no scene holds one.
+        /// </summary>
+        public new static LoadingScreen Instance
         {
-            return false;
+            get
+            {
+                var instance = SingletonMonoBehaviour<LoadingScreen>.Instance;
+                return instance ? instance : new GameObject("Loading Screen").AddComponent<LoadingScreen>();
+            }
         }
 
         public float GetFadeInDuration()

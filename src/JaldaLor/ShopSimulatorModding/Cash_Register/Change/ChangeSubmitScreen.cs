@@ -1,8 +1,15 @@
+using JaldaLor.ShopSimulatorModding.Common;
 using UnityEngine;
 
 namespace JaldaLor.ShopSimulatorModding.Cash_Register.Change
 {
-    public class ChangeSubmitScreen : MonoBehaviour
+    public class ChangeSubmitScreen : MonoBehaviour, IScreen
     {
+        [SerializeField] private Vector2 scale;
+
+        public Vector2 GetScale()
+        {
+            return scale;
+        }
     }
 }

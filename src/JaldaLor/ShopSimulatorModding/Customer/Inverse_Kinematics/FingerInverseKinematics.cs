@@ -4,5 +4,17 @@ namespace JaldaLor.ShopSimulatorModding.Customer.Inverse_Kinematics
 {
     public class FingerInverseKinematics : MonoBehaviour
     {
+        [SerializeField] private Finger finger;
+        [SerializeField] private Transform target;
+
+        public Finger GetFinger()
+        {
+            return finger;
+        }
+
+        public Transform GetTarget()
+        {
+            return target;
+        }
     }
 }

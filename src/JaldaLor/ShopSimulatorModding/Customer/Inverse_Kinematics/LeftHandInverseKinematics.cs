@@ -1,8 +1,7 @@
-using UnityEngine;
-
 namespace JaldaLor.ShopSimulatorModding.Customer.Inverse_Kinematics
 {
-    public class LeftHandInverseKinematics : MonoBehaviour
+    public class LeftHandInverseKinematics : HandInverseKinematics
     {
+
     }
 }

@@ -1,8 +1,7 @@
-using UnityEngine;
-
 namespace JaldaLor.ShopSimulatorModding.Customer.Inverse_Kinematics
 {
-    public class RightHandInverseKinematics : MonoBehaviour
+    public class RightHandInverseKinematics : HandInverseKinematics
     {
+
     }
 }

@@ -16,6 +16,7 @@ using Produktivkeller.SimpleCoroutines;
 using JaldaLor.ShopSimulatorModding.Article;
 using JaldaLor.ShopSimulatorModding.Shelf;
 using UnityEngine;
+using Time = UnityEngine.Time;
 using Zenject;
 
 namespace _scripts._by_scene._store._article

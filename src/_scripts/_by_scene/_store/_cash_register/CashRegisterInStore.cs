@@ -33,6 +33,7 @@ using JaldaLor.ShopSimulatorModding.Modular_Character;
 using TMPro;
 using Unity.VisualScripting;
 using UnityEngine;
+using Time = UnityEngine.Time;
 using Zenject;
 
 namespace _scripts._by_scene._store._cash_register
@@ -66,10 +67,10 @@ namespace _scripts._by_scene._store._cash_register
 		/// ReserveSlot and PositionInQueueIsAvailable.
 		/// </summary>
 		[Networked, Capacity(3)]
-		public NetworkLinkedList<CustomerInStore> Customers => default;
+		public NetworkLinkedList<CustomerInStore> Customers { get; }
 
 		[Networked, Capacity(40)]
-		public NetworkLinkedList<ArticleInStore> ScannedArticles => default;
+		public NetworkLinkedList<ArticleInStore> ScannedArticles { get; }
 
 		[Networked, OnChangedRender(nameof(OnRegisterStateChanged))]
 		public RegisterState RegisterState { get; private set; }

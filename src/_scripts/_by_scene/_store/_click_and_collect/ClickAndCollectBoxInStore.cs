@@ -30,7 +30,7 @@ namespace _scripts._by_scene._store._click_and_collect
         /// also gives 18.
         /// </summary>
         [Networked, Capacity(18), OnChangedRender(nameof(OnArticlesInBoxChanged))]
-        public NetworkLinkedList<ArticleInStore> ArticlesInBox => default;
+        public NetworkLinkedList<ArticleInStore> ArticlesInBox { get; }
 
         [Inject] private DiContainer _diContainer;
         [Inject] private ClickAndCollectOverlay _clickAndCollectOverlay;

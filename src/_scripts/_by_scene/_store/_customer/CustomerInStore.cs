@@ -28,6 +28,7 @@ using JaldaLor.ShopSimulatorModding.Customer.Inverse_Kinematics;
 using JaldaLor.ShopSimulatorModding.Customer.Simple_Payment;
 using JaldaLor.ShopSimulatorModding.Shelf;
 using UnityEngine;
+using Time = UnityEngine.Time;
 using Zenject;
 using Random = UnityEngine.Random;
 

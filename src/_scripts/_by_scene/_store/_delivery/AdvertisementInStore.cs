@@ -12,6 +12,7 @@ using Fusion;
 using Produktivkeller.SimpleCoroutines;
 using TMPro;
 using UnityEngine;
+using Time = UnityEngine.Time;
 using Zenject;
 
 namespace _scripts._by_scene._store._delivery

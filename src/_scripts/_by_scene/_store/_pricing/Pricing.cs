@@ -18,7 +18,7 @@ namespace _scripts._by_scene._store._pricing
 
         [Networked]
         [Capacity(389)]
-        private NetworkDictionary<byte, int> PricePerArticleId => default;
+        private NetworkDictionary<byte, int> PricePerArticleId { get; }
 
         [Inject] private SignalBus _signalBus;
         [Inject] private ContentProvider _contentProvider;

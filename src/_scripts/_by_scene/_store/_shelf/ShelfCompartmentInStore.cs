@@ -74,7 +74,7 @@ namespace _scripts._by_scene._store._shelf
         /// ArticleCanBePutIntoShelf; change all three together.
         /// </summary>
         [Networked, Capacity(32), OnChangedRender(nameof(OnArticleInStoreListChanged))]
-        public NetworkLinkedList<ArticleInStore> ArticleInStoreList => default;
+        public NetworkLinkedList<ArticleInStore> ArticleInStoreList { get; }
 
         [Inject] private DiContainer _diContainer;
         [Inject] private SignalBus   _signalBus;

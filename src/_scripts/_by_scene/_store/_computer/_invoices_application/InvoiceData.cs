@@ -22,7 +22,7 @@ namespace _scripts._by_scene._store._computer._invoices_application
         /// Holds at most 8 extensions; PopulateRentData stops adding at that limit.
         /// </summary>
         [Networked, Capacity(8)]
-        public NetworkDictionary<NetworkString<_64>, RentInvoiceData> RentInvoiceDataPerExtension => default;
+        public NetworkDictionary<NetworkString<_64>, RentInvoiceData> RentInvoiceDataPerExtension { get; }
 
         [FieldOffset(0)]
         public NetworkString<_128> CreatorId;

@@ -32,7 +32,7 @@ namespace _scripts._by_scene._store._computer._licenses_application
         /// Holds at most 40 ids of up to 64 characters each; Initialize stops adding at that limit.
         /// </summary>
         [Networked, Capacity(40)]
-        public NetworkLinkedList<NetworkString<_64>> UnlockedLicenseIds => default;
+        public NetworkLinkedList<NetworkString<_64>> UnlockedLicenseIds { get; }
 
         [Networked, OnChangedRender(nameof(OnUnlockCountChanged))] public int UnlockCount { get; set; }
 

@@ -26,7 +26,7 @@ namespace _scripts._by_scene._store._delivery._article_box
         /// Capacity 16 matches the hard limit checked in IsFull and PutArticleIntoBox; adding past
         /// it is refused there rather than relying on the list.
         /// </summary>
-        [Networked, Capacity(16)] public NetworkLinkedList<_article.ArticleInStore> ArticleInStoreList => default;
+        [Networked, Capacity(16)] public NetworkLinkedList<_article.ArticleInStore> ArticleInStoreList { get; }
         [Networked] public byte ArticleByteId { get; set; }
         [Networked] public NetworkBool IsOpen { get; set; }
 

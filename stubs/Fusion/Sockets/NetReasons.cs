@@ -1,10 +1,6 @@
-// Stand-in for Photon Fusion's socket layer (outside library): the types its runner callbacks name.
+// Stand-in for Photon Fusion's socket layer (outside library): why a connection ended or failed.
 namespace Fusion.Sockets
 {
-    public struct NetAddress
-    {
-    }
-
     public enum NetDisconnectReason
     {
         Unknown,

@@ -1,6 +1,0 @@
-namespace JaldaLor.ShopSimulatorModding.Customer
-{
-    public enum Age
-    {
-    }
-}

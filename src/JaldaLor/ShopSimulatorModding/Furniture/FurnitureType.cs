@@ -1,6 +1,0 @@
-namespace JaldaLor.ShopSimulatorModding.Furniture
-{
-    public enum FurnitureType
-    {
-    }
-}

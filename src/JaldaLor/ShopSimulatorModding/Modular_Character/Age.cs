@@ -1,0 +1,9 @@
+namespace JaldaLor.ShopSimulatorModding.Modular_Character
+{
+    public enum Age
+    {
+        Young,
+        Adult,
+        Senior
+    }
+}

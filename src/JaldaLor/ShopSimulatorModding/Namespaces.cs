@@ -1,0 +1,24 @@
+// SDK namespaces that the game's files import without taking a type from them.
+namespace JaldaLor.ShopSimulatorModding.Cash_Register.Article_Screen
+{
+}
+
+namespace JaldaLor.ShopSimulatorModding.Configuration
+{
+}
+
+namespace JaldaLor.ShopSimulatorModding.Delivery
+{
+}
+
+namespace JaldaLor.ShopSimulatorModding.Extension
+{
+}
+
+namespace JaldaLor.ShopSimulatorModding.Extensions
+{
+}
+
+namespace JaldaLor.ShopSimulatorModding.Timer
+{
+}

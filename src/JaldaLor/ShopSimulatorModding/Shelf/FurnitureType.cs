@@ -1,0 +1,11 @@
+namespace JaldaLor.ShopSimulatorModding.Shelf
+{
+    public enum FurnitureType
+    {
+        None,
+        Shelf,
+        Decoration,
+        Advertisement,
+        CashRegister
+    }
+}
