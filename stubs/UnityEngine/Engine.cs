@@ -356,7 +356,7 @@ namespace UnityEngine
             GameObject srcGo = original as GameObject ?? (original as Component)?.gameObject;
             if (srcGo == null)
             {
-                Object copy = (Object)Activator.CreateInstance(original.GetType(), true);
+                Object copy = original.ShallowCopy();
                 CopyFields(original, copy, new Dictionary<object, object>(ReferenceEqualityComparer.Instance), 0);
                 copy.name = original.name + "(Clone)";
                 return copy;
@@ -399,7 +399,9 @@ namespace UnityEngine
         private static bool Serialized(FieldInfo f)
         {
             if (f.IsStatic || f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || typeof(Delegate).IsAssignableFrom(f.FieldType)) return false;
-            return f.IsPublic || f.IsDefined(typeof(SerializeField), true);
+            // The engine stand-ins keep their inspector values in auto-properties: those are copied too.
+            bool standIn = f.Name.EndsWith("k__BackingField") && (f.DeclaringType.Namespace ?? "").StartsWith("UnityEngine");
+            return f.IsPublic || standIn || f.IsDefined(typeof(SerializeField), true);
         }
 
         private static IEnumerable<FieldInfo> Fields(Type type)
@@ -458,7 +460,6 @@ namespace UnityEngine
             if (mode == LoadSceneMode.Single || Active == null) SetActive(sd);
             SceneData previous = Building;
             Building = sd;
-            int first = Objects.Count;
             BeginBatch();
             try
             {
@@ -478,8 +479,10 @@ namespace UnityEngine
             {
                 Type t = f.FieldType;
                 if (!f.IsDefined(typeof(SerializeField), true) || !typeof(Component).IsAssignableFrom(t) || t.IsAbstract || t.ContainsGenericParameters) continue;
-                Object v = f.GetValue(c) as Object;
-                if (v != null || c.transform.ParentComponent<Component>(true, t) != null) continue;
+                if (f.GetValue(c) as Object != null) continue;
+                // A type already on this object or above it is used as it is (so fills don't recurse forever).
+                Component existing = t == typeof(Transform) ? null : c.transform.ParentComponent<Component>(true, t);
+                if (existing != null) { f.SetValue(c, existing); continue; }
                 GameObject child = new GameObject(f.Name);
                 child.Tf.SetParent(c.transform, false);
                 Component n = child.AddComponent(t);

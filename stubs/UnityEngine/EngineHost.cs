@@ -10,8 +10,9 @@ namespace UnityEngine
         // Registers the code that builds the scene of that name (scenes are not written as files).
         public static void RegisterScene(string name, Action build) { Engine.Builders[name] = build; }
 
-        // Opt-in: after a scene's builder returns, null [SerializeField]/public component references of the
-        // new objects are filled with a new child object (named after the field) holding that component.
+        // Opt-in: after a scene's builder returns (before Awake), each null [SerializeField] field of a concrete
+        // Component type on the new objects gets a new child object named after the field, holding that component
+        // (recursively for the components it adds); a type already on the object or above it is used instead.
         public static bool FillMissingReferences { get { return Engine.FillMissingReferences; } set { Engine.FillMissingReferences = value; } }
 
         // Set by Application.Quit.

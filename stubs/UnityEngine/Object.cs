@@ -8,13 +8,15 @@ namespace UnityEngine
     public class Object
     {
         private static int _nextId;
-        private readonly int _id = ++_nextId;
+        private int _id = ++_nextId;
         private string _name;
         internal bool Destroyed;
 
         public virtual string name { get { return _name; } set { _name = value; } }
 
         public int GetInstanceID() { return _id; }
+
+        internal Object ShallowCopy() { Object c = (Object)MemberwiseClone(); c._id = ++_nextId; return c; }
 
         public override string ToString() { return (name ?? "") + " (" + GetType().FullName + ")"; }
 

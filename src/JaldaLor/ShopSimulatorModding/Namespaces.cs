@@ -1,8 +1,4 @@
 // SDK namespaces that the game's files import without taking a type from them.
-namespace JaldaLor.ShopSimulatorModding.Cash_Register.Article_Screen
-{
-}
-
 namespace JaldaLor.ShopSimulatorModding.Configuration
 {
 }

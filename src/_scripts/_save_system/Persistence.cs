@@ -50,7 +50,7 @@ namespace _scripts._save_system
         /// </summary>
         private readonly bool _overrideForAutomatedTests;
 
-        public void SetScenario(string scenarioId, ContentSource contentSource, string scenarioName)
+        public void SetScenario(string scenarioId, ContentSource contentSource, string scenarioName = null)
         {
             _saveData.ScenarioId = scenarioId;
             _saveData.ContentSource = contentSource;
@@ -480,7 +480,7 @@ namespace _scripts._save_system
                 return _saveData.InvoiceSchedules[type];
 
             var interval = InvoiceScheduler.GetBaseInterval(type);
-            return new InvoiceSchedule(startDay: interval, nextDay: 2*interval, countGenerated: 0);
+            return new InvoiceSchedule(interval, 2*interval, 0);
         }
 
         public void SetInvoiceSchedule(InvoiceType type, InvoiceSchedule schedule)

@@ -5,6 +5,7 @@ namespace JaldaLor.ShopSimulatorModding.Advertisement
     public abstract class AbstractAdvertisement : MonoBehaviour
     {
         [SerializeField] private AdvertisementAspectRatio advertisementAspectRatio;
+
         // Size of the advertisement surface in world units.
         [SerializeField] private Vector2 size;
 

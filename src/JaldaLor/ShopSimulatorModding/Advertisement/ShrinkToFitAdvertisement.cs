@@ -5,7 +5,7 @@ namespace JaldaLor.ShopSimulatorModding.Advertisement
 {
     public class ShrinkToFitAdvertisement : MonoBehaviour
     {
-        // One child object a aspect ratio; Activate shows the matching one only.
+        // One child object for each aspect ratio; Activate shows only the matching one.
         [SerializeField] private UDictionary<AdvertisementAspectRatio, GameObject> objectsByAspectRatio;
         private GameObject _active;
 

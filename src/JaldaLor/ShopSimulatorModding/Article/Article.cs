@@ -12,6 +12,7 @@ namespace JaldaLor.ShopSimulatorModding.Article
         [SerializeField] private int overridePriority;
         [SerializeField] private Sprite icon;
         [SerializeField] private ShopItemBrand shopItemBrand;
+
         // Prices in cents: the purchase price of one unit and the usual selling price on the market.
         [SerializeField] private int price;
         [SerializeField] private int marketPrice;
@@ -20,7 +21,6 @@ namespace JaldaLor.ShopSimulatorModding.Article
         [SerializeField] private ShelfType shelfType;
         [SerializeField] private bool availableAtStart;
         [SerializeField] private int soldCountForAutomaticRestocking;
-        [SerializeField] private ArticleSounds articleSounds;
 
         public string GetId()
         {
@@ -90,11 +90,6 @@ namespace JaldaLor.ShopSimulatorModding.Article
         public int GetSoldCountForAutomaticRestocking()
         {
             return soldCountForAutomaticRestocking;
-        }
-
-        public ArticleSounds GetArticleSounds()
-        {
-            return articleSounds;
         }
     }
 }

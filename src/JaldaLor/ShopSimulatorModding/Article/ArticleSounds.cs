@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace JaldaLor.ShopSimulatorModding.Article
 {
-    public class ArticleSounds : ScriptableObject
+    public class ArticleSounds : MonoBehaviour
     {
         [SerializeField] private Vector2 placePitchRange;
         [SerializeField] private float placeVolume;

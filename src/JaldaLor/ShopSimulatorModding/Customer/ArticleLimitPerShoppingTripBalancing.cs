@@ -5,6 +5,7 @@ namespace JaldaLor.ShopSimulatorModding.Customer
     public class ArticleLimitPerShoppingTripBalancing : ScriptableObject
     {
         [SerializeField] private int hardMinimum;
+
         // -1 means no upper limit.
         [SerializeField] private int hardMaximum;
         [SerializeField] private int additionalItemsPerCashRegister;

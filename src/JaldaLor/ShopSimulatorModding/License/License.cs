@@ -12,6 +12,7 @@ namespace JaldaLor.ShopSimulatorModding.License
         [SerializeField] private int price;
         [SerializeField] private List<Article.Article> articleList;
         [SerializeField] private List<Furniture.Furniture> furnitureList;
+
         // Requirements for unlocking; money values in cents.
         [SerializeField] private int requiredShopLevel;
         [SerializeField] private int requiredMinimumDay;

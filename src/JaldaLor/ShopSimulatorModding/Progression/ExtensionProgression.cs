@@ -6,6 +6,7 @@ namespace JaldaLor.ShopSimulatorModding.Progression
     public class ExtensionProgression : MonoBehaviour
     {
         [SerializeField] private string id;
+
         // Prices and costs in cents.
         [SerializeField] private int price;
         [SerializeField] private int rentPerDay;

@@ -10,6 +10,7 @@ namespace JaldaLor.ShopSimulatorModding.Shelf
         [SerializeField] private ShelfType shelfType;
         [SerializeField] private PriceLabel priceLabel;
         [SerializeField] private CustomerSockets customerSockets;
+
         // The object holding the ArticleSockets for each size of article the compartment takes.
         [SerializeField] private UDictionary<ArticleSize, GameObject> articleSockets;
 

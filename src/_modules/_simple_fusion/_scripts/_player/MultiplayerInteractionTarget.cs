@@ -34,10 +34,10 @@ namespace _modules._simple_fusion._scripts._player
         [SerializeField] private MultiplayerInteractionTarget alsoBlockedWhenThisIsOccupied;
 
         [Networked, OnChangedRender(nameof(OnPlayerRefChanged)), SerializeField]
-        private PlayerRef PlayerRef { get; set; }
+        public PlayerRef PlayerRef { get; set; }
 
         [Networked, OnChangedRender(nameof(OnWorkerInStoreChanged)), SerializeField]
-        private WorkerInStore WorkerInStore { get; set; }
+        public WorkerInStore WorkerInStore { get; set; }
 
         /// <summary>
         /// Previous values let the change callbacks stop the old occupant before starting the new

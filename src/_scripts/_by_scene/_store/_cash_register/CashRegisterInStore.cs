@@ -73,7 +73,7 @@ namespace _scripts._by_scene._store._cash_register
 		public NetworkLinkedList<ArticleInStore> ScannedArticles { get; }
 
 		[Networked, OnChangedRender(nameof(OnRegisterStateChanged))]
-		public RegisterState RegisterState { get; private set; }
+		public RegisterState RegisterState { get; set; }
 
 		[Networked]
 		public int CashOfCustomer { get; set; }
@@ -189,8 +189,8 @@ namespace _scripts._by_scene._store._cash_register
 			CashRegisterSitPosition cashRegisterSitPosition = _cashRegister.GetComponentInChildren<CashRegisterSitPosition>();
 			GetComponentInChildren<RegisterActivity>().SetPlayerPositionTransform(cashRegisterSitPosition);
 			ScreenPlacer.Place<CardReaderScreen>(_cashRegister, cardReaderCanvas);
-			ScreenPlacer.Place<ArticleScreen>(_cashRegister, articleScreenCanvas);
-			ScreenPlacer.Place<ChangeScreen>(_cashRegister, changeScreenCanvas);
+			ScreenPlacer.Place<JaldaLor.ShopSimulatorModding.Cash_Register.Article_Screen.ArticleScreen>(_cashRegister, articleScreenCanvas);
+			ScreenPlacer.Place<JaldaLor.ShopSimulatorModding.Cash_Register.Change.ChangeScreen>(_cashRegister, changeScreenCanvas);
 			ScreenPlacer.Place<ChangeSubmitScreen>(_cashRegister, changeSubmitScreenCanvas);
 			CinemachineVirtualCamera cardReaderVirtualCamera = GetComponentInChildren<CardReader>().GetCinemachineVirtualCamera();
 			CinemachineVirtualCameraPlacer.Place<CardReaderVirtualCamera>(_cashRegister, cardReaderVirtualCamera);

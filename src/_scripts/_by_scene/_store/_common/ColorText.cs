@@ -23,7 +23,7 @@ namespace _scripts._by_scene._store._common
         /// <summary>
         /// True gives green, false gives red.
         /// </summary>
-        public static string Color(string text, bool positive)
+        public static string Color(string text, bool positive = false)
         {
             return positive ? Positive(text) : Negative(text);
         }

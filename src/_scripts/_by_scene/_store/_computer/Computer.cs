@@ -21,7 +21,7 @@ namespace _scripts._by_scene._store._computer
         [Tooltip("This enum identifies the computer application that is being shown (e.g. the shop application or the license application).")]
         [HideInInspector]
         [SerializeField]
-        private ComputerApplicationId ComputerApplicationId { get; set; }
+        public ComputerApplicationId ComputerApplicationId { get; set; }
 
         [Inject] private FusionCore _fusionCore;
         [Inject] private PlayerManager _playerManager;

@@ -33,9 +33,9 @@ namespace _scripts._by_scene._store._daily_price_changes
         [SerializeField]
         private                PriceChangeNotifications priceChangeNotifications;
         [Networked, Capacity(17), OnChangedRender(nameof(OnMarketPricesChanged))] [SerializeField]
-        private NetworkDictionary<NetworkString<_128>, float> MarketPricePerArticleId { get; }
+        public NetworkDictionary<NetworkString<_128>, float> MarketPricePerArticleId { get; }
         [Networked, Capacity(17), OnChangedRender(nameof(OnPurchasePricesChanged))] [SerializeField]
-        private NetworkDictionary<NetworkString<_128>, float> PurchasePricePerArticleId { get; }
+        public NetworkDictionary<NetworkString<_128>, float> PurchasePricePerArticleId { get; }
         [Networked, Capacity(3)]
         private NetworkDictionary<NetworkString<_128>, bool>  ResetPrices { get; }
         

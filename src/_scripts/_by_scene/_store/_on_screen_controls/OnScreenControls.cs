@@ -215,7 +215,7 @@ namespace _scripts._by_scene._store._on_screen_controls
         /// Unlike the other states this does not clear first and sets the state without an early
         /// return: entries add up to the current set, with duplicates skipped by AddEntry.
         /// </summary>
-        public void ShowForInteraction(bool allowShortInteract, bool allowHoldInteract, bool isPriceLabel)
+        public void ShowForInteraction(bool allowShortInteract, bool allowHoldInteract = false, bool isPriceLabel = false)
         {
             _state = INTERACTION;
             if (allowShortInteract)
@@ -238,7 +238,7 @@ namespace _scripts._by_scene._store._on_screen_controls
         /// Only removes interaction hints, so another context that took over meanwhile is left
         /// alone.
         /// </summary>
-        public void HideIfWasInteractionBefore(bool hideShortInteract, bool hideHoldInteract, bool hidePriceLabel)
+        public void HideIfWasInteractionBefore(bool hideShortInteract, bool hideHoldInteract, bool hidePriceLabel = false)
         {
             if (_state != INTERACTION)
             {

@@ -183,7 +183,7 @@ namespace _scripts._by_scene._store._shelf
             if (_allowAutomaticRestocking)
             {
                 Money.Instance.SpendMoney(purchasePrice);
-                Statistics.Instance.TrackArticleCosts(purchasePrice, amountReturned: 0);
+                Statistics.Instance.TrackArticleCosts(purchasePrice, amount: 0);
                 ShopLevel.Instance.EarnXp(1);
                 var articleInStore = BoxSpawnPosition.Instance.SpawnArticleForAutomaticRestocking(article.GetId());
                 articleInStore.AssignShelfCompartment();
@@ -431,9 +431,9 @@ namespace _scripts._by_scene._store._shelf
                     // scale at their socket. Other articles glide to their socket.
                     if (articleInStore.AlterAnimationForAutomaticRestocking())
                     {
-                        MoneyPopupSpawner.Instance.Spawn(position: socket.transform.position + Vector3.up * 0.2f,
-                            direction: Vector3.forward * 0.2f, amount: -DailyPriceChanges.Instance.GetPurchasePrice(article),
-                            showSign: true, 0.2f, true);
+                        MoneyPopupSpawner.Instance.Spawn(socket.transform.position + Vector3.up * 0.2f,
+                            Vector3.forward * 0.2f, -DailyPriceChanges.Instance.GetPurchasePrice(article),
+                            true, 0.2f, true);
                         articleInStore.transform.localScale = Vector3.zero;
                         articleInStore.InstantMovementToNewParent(socket);
                         var restockingAnimation = articleInStore.GetComponent<ArticleAutomaticRestockingAnimations>();
@@ -449,7 +449,7 @@ namespace _scripts._by_scene._store._shelf
                     else
                     {
                         articleInStore.AnimateMovementToNewParent(socket);
-                        articleInStore.Scale();
+                        articleInStore.Scale(1f);
                     }
                 }
 
@@ -552,7 +552,7 @@ namespace _scripts._by_scene._store._shelf
             );
 
             _persistence.SetShelfCompartmentData
-                (shelfUniqueId: shelfUniqueId, IndexInShelf, shelfCompartmentData: data);
+                (shelfUniqueId, IndexInShelf, data);
         }
 
         /// <summary>

@@ -17,7 +17,7 @@ namespace _scripts._by_scene._store._time
     /// </summary>
     public class Day : NetworkBehaviourInStore, ILocalized
     {
-        [Networked][OnChangedRender(nameof(OnDayValueChanged))] public int DayValue { get; private set; }
+        [Networked][OnChangedRender(nameof(OnDayValueChanged))] public int DayValue { get; set; }
         [SerializeField] private TMP_Text text;
         
         [Inject] private SignalBus _signalBus;

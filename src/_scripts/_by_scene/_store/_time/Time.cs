@@ -22,11 +22,11 @@ namespace _scripts._by_scene._store._time
     /// </summary>
     public class Time : NetworkBehaviourInStore
     {
-        [Networked][OnChangedRender(nameof(OnMinutesSinceMidnightChanged))] private float MinutesSinceMidnight { get; set; }
-        [Networked][OnChangedRender(nameof(OnEndOfDayScreenIsVisibleChanged))] private NetworkBool EndOfDayScreenIsVisible { get; set; }
+        [Networked][OnChangedRender(nameof(OnMinutesSinceMidnightChanged))] public float MinutesSinceMidnight { get; set; }
+        [Networked][OnChangedRender(nameof(OnEndOfDayScreenIsVisibleChanged))] public NetworkBool EndOfDayScreenIsVisible { get; set; }
         [Networked][OnChangedRender(nameof(OnEndOfDayStatisticsChanged))] public EndOfDayStatistics EndOfDayStatistics { get; private set; }
         [Networked][OnChangedRender(nameof(OnReachedEndOfDayChanged))] private NetworkBool ReachedEndOfDay { get; set; }
-        [Networked][OnChangedRender(nameof(OnHourChanged))] private int Hour { get; set; }
+        [Networked][OnChangedRender(nameof(OnHourChanged))] public int Hour { get; set; }
         [SerializeField] private TMP_Text text;
 
         [Inject] private SignalBus _signalBus;

@@ -21,7 +21,7 @@ namespace _scripts._by_scene._store._computer._invoices_application
         /// <summary>
         /// Holds at most 8 extensions; PopulateRentData stops adding at that limit.
         /// </summary>
-        [Networked, Capacity(8)]
+        [Networked, Capacity(8)] [field: FieldOffset(5792)]
         public NetworkDictionary<NetworkString<_64>, RentInvoiceData> RentInvoiceDataPerExtension { get; }
 
         [FieldOffset(0)]

@@ -31,7 +31,7 @@ namespace _scripts._by_scene._store._computer._loan_application
         [Networked, OnChangedRender(nameof(OnContainerForLoanItemsChanged)), Editable(false)]
         public ContainerForLoanItems ContainerForLoanItems { get; set; }
         [Networked, OnChangedRender(nameof(OnLoanDataChanged)), Editable(false)]
-        public LoanData LoanData { get; set; }
+        public ref LoanData LoanData => ref MakeRef<LoanData>();
     
         [InjectOptional] private FusionCore _fusionCore;
         

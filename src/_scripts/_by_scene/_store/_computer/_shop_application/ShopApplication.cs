@@ -37,7 +37,7 @@ namespace _scripts._by_scene._store._computer._shop_application
         /// Replicated so that every peer highlights the same category.
         /// </summary>
         [Networked]
-        private ShopCategorySelectionEntry ShopCategorySelectionEntry { get; set; }
+        public ShopCategorySelectionEntry ShopCategorySelectionEntry { get; set; }
         /// <summary>
         /// Number of available but unseen items across all categories; only the state authority
         /// writes it, and the badge shows it on every peer.

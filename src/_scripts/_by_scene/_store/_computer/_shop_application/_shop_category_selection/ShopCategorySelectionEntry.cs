@@ -37,8 +37,8 @@ namespace _scripts._by_scene._store._computer._shop_application._shop_category_s
         [SerializeField] private LayoutElement layoutElement;
         [SerializeField] private GameObject newPill;
 
-        [Networked] [Editable(false)] private ShopCategorySelection ShopCategorySelection { get; set; }
-        [Networked] [Editable(false)] private NetworkString<_128> ShopCategoryId { get; set; }
+        [Networked] [Editable(false)] public ShopCategorySelection ShopCategorySelection { get; set; }
+        [Networked] [Editable(false)] public NetworkString<_128> ShopCategoryId { get; set; }
         [Networked] [Editable(false)] private NetworkBool IsActive { get; set; }
         [Networked] [Editable(false)] private NetworkBool IsNew { get; set; }
 
