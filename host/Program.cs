@@ -2,12 +2,24 @@ using System;
 
 namespace Host
 {
-    // The start of the program: it does the engine's part (see README.md).
+    /// <summary>
+    /// The start of the program: it does the engine's part. It starts the game at the splash screen (or
+    /// at the scene named by the first argument, as the editor can play any scene), then reads commands
+    /// from standard input, one a line, until `quit` or the end of the input.
+    /// </summary>
     public static class Program
     {
         public static int Main(string[] args)
         {
-            Console.WriteLine("The engine stand-in is not in the build yet.");
+            Start.Game(args.Length > 0 ? string.Join(" ", args) : Start.FirstScene);
+            UnityEngine.EngineHost.RunSeconds(Commands.SecondsAfterCommand);
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                Console.WriteLine("> " + line);
+                if (!Commands.Run(line, Console.WriteLine) || UnityEngine.EngineHost.QuitRequested) break;
+            }
+
             return 0;
         }
     }

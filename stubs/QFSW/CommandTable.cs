@@ -15,16 +15,6 @@ namespace QFSW.QC
             new Dictionary<string, List<MethodInfo>>(StringComparer.OrdinalIgnoreCase);
         private static readonly HashSet<Assembly> Scanned = new HashSet<Assembly>();
 
-        /// <summary>Every command name known so far.</summary>
-        public static IEnumerable<string> Names
-        {
-            get
-            {
-                Scan();
-                return Commands.Keys.OrderBy(k => k).ToList();
-            }
-        }
-
         private static void Scan()
         {
             string consoleAssembly = typeof(CommandAttribute).Assembly.GetName().Name;

@@ -28,6 +28,7 @@ namespace UnityEngine
         public T GetComponentInParent<T>() { return Go.GetComponentInParent<T>(); }
         public T GetComponentInParent<T>(bool includeInactive) { return Go.GetComponentInParent<T>(includeInactive); }
         public T[] GetComponentsInParent<T>() { return Go.GetComponentsInParent<T>(); }
+        public T[] GetComponentsInParent<T>(bool includeInactive) { return Go.GetComponentsInParent<T>(includeInactive); }
         public void SendMessage(string methodName) { Go.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { Go.SendMessage(methodName, value); }
     }

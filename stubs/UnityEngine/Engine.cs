@@ -142,17 +142,19 @@ namespace UnityEngine
         internal static void RunFrame()
         {
             _inFrame = true;
+            UnitySynchronizationContext.Install();
             Time.Advance();
             Input.NextFrame();
             _phase = 1; RunStarts();
             _phase = 2;
             if (Time.timeScale > 0f) { Each("FixedUpdate"); Physics.StepTriggers(); StepCoroutines(2); }
-            _phase = 3; RunStarts(); Each("Update"); StepCoroutines(3); AI.NavMeshAgent.StepAll();
+            _phase = 3; RunStarts(); Each("Update"); StepCoroutines(3); UnitySynchronizationContext.Instance.RunPosted(); AI.NavMeshAgent.StepAll();
             _phase = 4; Each("LateUpdate");
             _phase = 5; StepCoroutines(5);
             foreach (Action a in EndOfFrameActions.ToArray()) { EndOfFrameActions.Remove(a); a(); }
             foreach (Object o in ToDestroy.ToArray()) { ToDestroy.Remove(o); DestroyNow(o); }
             _phase = 9; _inFrame = false;
+            UnitySynchronizationContext.Instance.Pace();
         }
 
         // Runs an action now outside a frame, or at the end of the current frame.
@@ -513,6 +515,7 @@ namespace UnityEngine
             foreach (GameObject go in Objects.ToArray()) if (go.Tf.parent == null) DestroyNow(go);
             Objects.Clear(); Behaviours.Clear(); PendingStart.Clear(); Coroutines.Clear(); ToDestroy.Clear();
             EndOfFrameActions.Clear(); _batch.Clear(); _batchDepth = 0;
+            UnitySynchronizationContext.Instance.Clear();
             Scenes.Clear(); Active = null; Building = null; DontDestroy = null; _runner = null;
             Time.ResetClock();
             Input.Clear();

@@ -31,6 +31,7 @@ namespace UnityEngine
         // Runs the [RuntimeInitializeOnLoadMethod] methods of the game's assembly in the order of their load types.
         public static void RunStartupMethods(Assembly game)
         {
+            UnitySynchronizationContext.Install();
             RuntimeInitializeLoadType[] order =
             {
                 RuntimeInitializeLoadType.SubsystemRegistration, RuntimeInitializeLoadType.AfterAssembliesLoaded,

@@ -79,7 +79,8 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return Tf.ChildComponents<T>(includeInactive); }
         public T GetComponentInParent<T>() { return Tf.ParentComponent<T>(false); }
         public T GetComponentInParent<T>(bool includeInactive) { return Tf.ParentComponent<T>(includeInactive); }
-        public T[] GetComponentsInParent<T>() { return Tf.ParentComponents<T>(); }
+        public T[] GetComponentsInParent<T>() { return Tf.ParentComponents<T>(false); }
+        public T[] GetComponentsInParent<T>(bool includeInactive) { return Tf.ParentComponents<T>(includeInactive); }
 
         public void SendMessage(string methodName) { SendMessage(methodName, null); }
         public void SendMessage(string methodName, object value)

@@ -152,10 +152,10 @@ namespace UnityEngine
             return default(T);
         }
 
-        internal T[] ParentComponents<T>()
+        internal T[] ParentComponents<T>(bool includeInactive)
         {
             List<T> r = new List<T>();
-            for (Transform t = this; t != null; t = t._parent) r.AddRange(t.Go.GetComponents<T>());
+            for (Transform t = this; t != null; t = t._parent) if (includeInactive || t.Go.activeInHierarchy) r.AddRange(t.Go.GetComponents<T>());
             return r.ToArray();
         }
 

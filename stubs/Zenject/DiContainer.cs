@@ -237,7 +237,7 @@ namespace Zenject
                 foreach (Component component in root.GetComponentsInChildren<Component>(true))
                 {
                     if (binding.Concrete.IsInstanceOfType(component)
-                        && (binding.IncludeInactive || component.gameObject.activeInHierarchy))
+                        && (binding.IncludeInactive || IsActive(component.gameObject)))
                     {
                         return component;
                     }
@@ -246,6 +246,17 @@ namespace Zenject
 
             throw new InvalidOperationException(
                 $"Zenject: no {(binding.IncludeInactive ? "" : "active ")}{binding.Concrete.FullName} in the hierarchy (FromComponentInHierarchy of {binding.Contract.FullName})");
+        }
+
+        /// <summary>Active in the hierarchy; the project context's own object counts as active while it is being built.</summary>
+        private static bool IsActive(GameObject gameObject)
+        {
+            for (Transform t = gameObject.transform; t != null; t = t.parent)
+            {
+                if (!t.gameObject.activeSelf && t.GetComponent<ProjectContext>() == null) return false;
+            }
+
+            return true;
         }
 
         private static string Describe(object target)

@@ -19,7 +19,7 @@ namespace Produktivkeller.SimpleAudioSolution.Access
             return _instance ?? (_instance = new SoundAccess());
         }
 
-        public void PlayOneShot2D(string key, bool isUI = false, bool force = false)
+        public void PlayOneShot2D(string key, bool isUI = false, bool force = false, bool randomPitch = false)
         {
             ConsoleLog.Write("DEBUG", "SoundAccess", "play " + key);
         }

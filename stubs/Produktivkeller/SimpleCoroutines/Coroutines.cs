@@ -21,33 +21,33 @@ namespace Produktivkeller.SimpleCoroutines
         }
 
         public static IEnumerator AsynchronousLerpValue(Action<float> onValue, float start, float end, float duration,
-            MappingFunctionType mapping = MappingFunctionType.Linear)
+            MappingFunctionType mappingFunctionType = MappingFunctionType.Linear)
         {
-            return Lerp(t => onValue(start + (end - start) * t), duration, mapping);
+            return Lerp(t => onValue(start + (end - start) * t), duration, mappingFunctionType);
         }
 
         public static IEnumerator AsynchronousLerpValue(Action<Vector2> onValue, Vector2 start, Vector2 end, float duration,
-            MappingFunctionType mapping = MappingFunctionType.Linear)
+            MappingFunctionType mappingFunctionType = MappingFunctionType.Linear)
         {
-            return Lerp(t => onValue(start + (end - start) * t), duration, mapping);
+            return Lerp(t => onValue(start + (end - start) * t), duration, mappingFunctionType);
         }
 
         public static IEnumerator AsynchronousLerpValue(Action<Vector3> onValue, Vector3 start, Vector3 end, float duration,
-            MappingFunctionType mapping = MappingFunctionType.Linear)
+            MappingFunctionType mappingFunctionType = MappingFunctionType.Linear)
         {
-            return Lerp(t => onValue(start + (end - start) * t), duration, mapping);
+            return Lerp(t => onValue(start + (end - start) * t), duration, mappingFunctionType);
         }
 
         public static IEnumerator AsynchronousLerpValue(Action<Color> onValue, Color start, Color end, float duration,
-            MappingFunctionType mapping = MappingFunctionType.Linear)
+            MappingFunctionType mappingFunctionType = MappingFunctionType.Linear)
         {
-            return Lerp(t => onValue(start + (end - start) * t), duration, mapping);
+            return Lerp(t => onValue(start + (end - start) * t), duration, mappingFunctionType);
         }
 
         public static IEnumerator AsynchronousLerpValue(Action<Quaternion> onValue, Quaternion start, Quaternion end,
-            float duration, MappingFunctionType mapping = MappingFunctionType.Linear)
+            float duration, MappingFunctionType mappingFunctionType = MappingFunctionType.Linear)
         {
-            return Lerp(t => onValue(Quaternion.Lerp(start, end, t)), duration, mapping);
+            return Lerp(t => onValue(Quaternion.Lerp(start, end, t)), duration, mappingFunctionType);
         }
 
         // Calls back with the mapped progress each frame from 0, then once with 1 at the end.

@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using _scripts._by_scene._game_mode_selection;
 using _scripts._by_scene._store._article;
 using _scripts._demo;
-using AnzuUnity.Core;
 using Newtonsoft.Json;
 using Produktivkeller.SimpleAudioSolution.Access;
 using Produktivkeller.SimpleCoroutines;

@@ -9,7 +9,6 @@ using _scripts._by_scene._store._delivery;
 using _scripts._by_scene._store._pricing;
 using _scripts._by_scene._store._time;
 using _scripts._custom_settings._currency;
-using AnzuUnity;
 using Cinemachine;
 using Fusion;
 using Fusion.Addons.SimpleKCC;

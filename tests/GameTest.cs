@@ -1,0 +1,56 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Host;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    /// <summary>
+    /// A test that plays the game as the host runs it: its own data folder, the game started at a
+    /// scene, typed commands, and everything ended afterwards. The engine is one per process, so
+    /// tests run one at a time.
+    /// </summary>
+    public abstract class GameTest : IDisposable
+    {
+        protected readonly string DataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+        protected readonly List<string> Output = new List<string>();
+
+        protected GameTest()
+        {
+            Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH", DataPath);
+            Start.Stop();
+        }
+
+        /// <summary>Starts the game at that scene and lets it settle.</summary>
+        protected void StartAt(string scene = Start.FirstScene)
+        {
+            Start.Game(scene);
+            EngineHost.RunSeconds(Commands.SecondsAfterCommand);
+        }
+
+        /// <summary>Runs typed commands, one a line, as the host does.</summary>
+        protected void Type(params string[] lines)
+        {
+            foreach (string line in lines) Commands.Run(line, Output.Add);
+        }
+
+        /// <summary>Ends this run of the game and starts again with the same data, as a restart does.</summary>
+        protected void Restart(string scene = Start.FirstScene)
+        {
+            Start.Stop();
+            StartAt(scene);
+        }
+
+        protected string Shown() => string.Join("\n", Commands.Show());
+
+        public void Dispose()
+        {
+            Start.Stop();
+            if (Directory.Exists(DataPath)) Directory.Delete(DataPath, true);
+        }
+    }
+}
