@@ -4,14 +4,14 @@ namespace Host
 {
     /// <summary>
     /// The start of the program: it does the engine's part. It starts the game at the splash screen (or
-    /// at the scene named by the first argument, as the editor can play any scene), then reads commands
+    /// at the scenes named by the arguments, as the editor can play any scene), then reads commands
     /// from standard input, one a line, until `quit` or the end of the input.
     /// </summary>
     public static class Program
     {
         public static int Main(string[] args)
         {
-            Start.Game(args.Length > 0 ? string.Join(" ", args) : Start.FirstScene);
+            Start.Game(args);
             UnityEngine.EngineHost.RunSeconds(Commands.SecondsAfterCommand);
             string line;
             while ((line = Console.ReadLine()) != null)

@@ -16,12 +16,15 @@ namespace Host
         /// <summary>The splash screen, the first scene of the build.</summary>
         public const string FirstScene = "Splash Screen";
 
-        public static void Game(string firstScene = FirstScene)
+        /// <summary>Starts at the first scene, or at the scenes named (the first one single, the others added).</summary>
+        public static void Game(params string[] scenes)
         {
             EngineHost.RunStartupMethods(typeof(Persistence).Assembly);
             Scenes.Register();
             ProjectContext.Create(Global.Installers, null, Global.Build);
-            SceneManager.LoadScene(firstScene);
+            if (scenes.Length == 0) scenes = new[] { FirstScene };
+            for (int i = 0; i < scenes.Length; i++)
+                SceneManager.LoadScene(scenes[i], i == 0 ? LoadSceneMode.Single : LoadSceneMode.Additive);
         }
 
         /// <summary>Ends a started game: every object, scene, session and the project context (for tests).</summary>

@@ -25,10 +25,10 @@ namespace Tests
             Start.Stop();
         }
 
-        /// <summary>Starts the game at that scene and lets it settle.</summary>
-        protected void StartAt(string scene = Start.FirstScene)
+        /// <summary>Starts the game at the scenes named (the splash screen by default) and lets it settle.</summary>
+        protected void StartAt(params string[] scenes)
         {
-            Start.Game(scene);
+            Start.Game(scenes);
             EngineHost.RunSeconds(Commands.SecondsAfterCommand);
         }
 
@@ -39,10 +39,10 @@ namespace Tests
         }
 
         /// <summary>Ends this run of the game and starts again with the same data, as a restart does.</summary>
-        protected void Restart(string scene = Start.FirstScene)
+        protected void Restart(params string[] scenes)
         {
             Start.Stop();
-            StartAt(scene);
+            StartAt(scenes);
         }
 
         protected string Shown() => string.Join("\n", Commands.Show());

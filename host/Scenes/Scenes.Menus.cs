@@ -8,6 +8,8 @@ using _scripts._by_scene._game_mode_selection;
 using _scripts._by_scene._game_mode_selection._installer;
 using _scripts._by_scene._save_slot_selection;
 using _scripts._by_scene._save_slot_selection._installer;
+using _scripts._by_scene._scenario_selection;
+using _scripts._by_scene._scenario_selection._installer;
 using _scripts._by_scene._shop_configuration;
 using _scripts._by_scene._shop_configuration._color;
 using _scripts._by_scene._shop_configuration._installer;
@@ -42,6 +44,7 @@ namespace Host
             EngineHost.RegisterScene("Connect or Host Screen", ConnectOrHostScreen);
             EngineHost.RegisterScene("Save Slot Selection", SaveSlotSelection);
             EngineHost.RegisterScene("Shop Configuration", ShopConfiguration);
+            EngineHost.RegisterScene("Scenario Selection", ScenarioSelection);
         }
 
         private static void SplashScreen()
@@ -183,6 +186,30 @@ namespace Host
             Build.Add<LogoPreview>("Logo Preview", null);
             Build.Add<ColorPreview>("Color Preview", null);
             BackButton(new List<string>(), new List<string>());
+        }
+
+        private static void ScenarioSelection()
+        {
+            Context("Photon Fusion", typeof(ScenarioSelectionInstaller));
+            Build.Add<ScenarioSelection>("Scenario Selection", null);
+            Hidden(Build.Add<LoadingScenariosHint>("Loading Scenarios Hint", null).gameObject);
+            Transform afterLoading = Hidden(Build.Add<ScenarioSelectionAfterLoading>("Scenarios", null).gameObject).transform;
+            Build.Add<ScenarioThumbnail>("Scenario Thumbnail", afterLoading, ("rawImage", Build.Add<RawImage>("Thumbnail", afterLoading)));
+            GameObject card = Build.Prefab("Scenario Card", () =>
+            {
+                var scenarioCard = Build.Add<ScenarioCard>("Scenario Card", null);
+                Transform cardTransform = scenarioCard.transform;
+                Build.Set(scenarioCard, ("textName", Text("Scenario Name", cardTransform, "")),
+                    ("textDescription", Text("Scenario Description", cardTransform, "")),
+                    ("textCredits", Text("Scenario Credits", cardTransform, "")),
+                    ("textPlayTime", Text("Scenario Play Time", cardTransform, "")),
+                    ("comingSoonOverlay", Build.Object("Coming Soon", cardTransform)),
+                    ("thumbnail", Build.Add<RawImage>("Card Thumbnail", cardTransform)));
+                return scenarioCard.gameObject;
+            });
+            Build.Add<ScenarioCards>("Scenario Cards", afterLoading, ("elementsPerPage", 4), ("maximumPageCount", 5),
+                ("scenarioCardPrefab", card.GetComponent<ScenarioCard>()), ("onlyActiveForMultiplePages", Build.Object("Pages Controls", afterLoading)));
+            BackButton(new List<string> { "Scenario Selection" }, new List<string> { "Save Slot Selection" });
         }
 
         /// <summary>A button that runs the action when clicked, as its onClick is wired in the inspector.</summary>

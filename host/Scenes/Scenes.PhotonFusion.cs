@@ -1,0 +1,92 @@
+using System.Collections.Generic;
+using _modules._simple_fusion._scripts._core;
+using _modules._simple_fusion._scripts._dependency_injection;
+using _modules._simple_fusion._scripts._installer;
+using _modules._simple_fusion._scripts._player;
+using _modules._simple_fusion._scripts._server;
+using _scripts._by_scene._store;
+using _scripts._by_scene._store._employee;
+using Cinemachine;
+using Fusion;
+using Fusion.Addons.SimpleKCC;
+using Photon.Voice.Unity;
+using Produktivkeller.SimpleTools.Raycaster;
+using UnityEngine;
+
+namespace Host
+{
+    /// <summary>
+    /// "Photon Fusion": the networking scene that stays loaded under the menus and the store (the
+    /// Fusion core with its input, the player and server managers, the voice recorder, the camera that
+    /// interaction rays start from), with the player and server prefabs that the runner spawns.
+    /// </summary>
+    internal static partial class Scenes
+    {
+        /// <summary>Where the player's eyes are: the store's interactive objects stand within reach of it.</summary>
+        public static readonly Vector3 EyePosition = new Vector3(0f, 1.7f, 0f);
+
+        static partial void RegisterPhotonFusion()
+        {
+            EngineHost.RegisterScene("Photon Fusion", BuildPhotonFusion);
+        }
+
+        private static void BuildPhotonFusion()
+        {
+            Context(null, typeof(FusionInstaller), typeof(RaycasterCameraInstaller)).ContractNames.Add("Photon Fusion");
+            Build.Object("Fusion Core", null, typeof(FusionCore), typeof(InputManager));
+            Build.Add<PlayerManager>("Player Manager", null, ("playerPrefab", new NetworkPrefabRef(PlayerPrefab())));
+            Build.Add<ServerManager>("Server Manager", null, ("serverPrefab", new NetworkPrefabRef(ServerPrefab())));
+            Build.Add<DisconnectHandler>("Disconnect Handler", null,
+                ("sceneNamesThatShouldBeLoaded", new List<string> { "Start Screen" }));
+            Build.Object("Recorder", null, typeof(Recorder));
+            Build.Object("Fusion Injector", null, typeof(FusionInjector));
+
+            GameObject camera = Build.Object("Main Camera", null, typeof(Camera), typeof(RaycasterCamera));
+            camera.tag = "MainCamera";
+            camera.transform.position = EyePosition;
+        }
+
+        private static GameObject PlayerPrefab()
+        {
+            return Build.Prefab("Player", player =>
+            {
+                player.AddComponent<NetworkObject>();
+                Player playerComponent = Build.Add<Player>(player, ("playerNames", new List<TMPro.TMP_Text>()));
+                player.AddComponent<SimpleKCC>();
+                Transform view = Build.Object("View", player.transform, typeof(CinemachineVirtualCamera)).transform;
+                view.localPosition = EyePosition;
+                var virtualCamera = view.GetComponent<CinemachineVirtualCamera>();
+                Build.Add<PlayerMovement>(player, ("cinemachineVirtualCamera", virtualCamera));
+                Build.Add<DeactivatePlayerCameraIfNotSelf>(player, ("cinemachineVirtualCamera", virtualCamera));
+                Build.Add<PlayerInteractionRaycast>(player, ("player", playerComponent),
+                    ("layerMask", new[] { "Multiplayer Interaction Target" }));
+                player.AddComponent<PlayerAnimation>();
+                player.AddComponent<PlayerInteractionRPC>();
+                player.AddComponent<PlayerCharacterSelectionRPC>();
+                player.AddComponent<PlayerComputerRPC>();
+                player.AddComponent<PlayerShopRPC>();
+                player.AddComponent<PlayerBoxRPC>();
+                player.AddComponent<PlayerShelfRPC>();
+                player.AddComponent<PlayerEntrySignRPC>();
+                player.AddComponent<PlayerRegisterRPC>();
+                player.AddComponent<PlayerNotificationRPC>();
+                player.AddComponent<PlayerSoundRPC>();
+                player.AddComponent<PlayerSitRPC>();
+                player.AddComponent<PlayerStoreNameRPC>();
+                player.AddComponent<PlayerTeleportRPC>();
+                EmployeeInStore employee = Build.Add<EmployeeInStore>("Employee", player.transform);
+                Build.Set(employee, ("speakIndicatorCanvas", Build.Add<Canvas>("Speak Indicator", employee.transform)));
+                employee.transform.Find("Speak Indicator").gameObject.SetActive(false);
+            });
+        }
+
+        private static GameObject ServerPrefab()
+        {
+            return Build.Prefab("Server", server =>
+            {
+                server.AddComponent<NetworkObject>();
+                server.AddComponent<Server>();
+            });
+        }
+    }
+}
