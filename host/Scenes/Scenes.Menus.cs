@@ -163,15 +163,6 @@ namespace Host
             var nameField = Build.Add<ShopNameInputField>(inputField.gameObject, ("inputField", inputField),
                 ("configurationStep", nameStep), ("configurationStepPanel", namePanel));
             inputField.onValueChanged.AddListener(_ => nameField.OnValueChanged());
-            GameObject shopName = Build.Prefab("Shop Name Suggestion", () =>
-            {
-                var suggestion = Build.Add<ShopName>("Shop Name Suggestion", null);
-                Build.Set(suggestion, ("text", Text("Shop Name Suggestion Text", suggestion.transform, "")));
-                return suggestion.gameObject;
-            });
-            Build.Add<ShopNames>("Shop Names", namePanel.transform, ("shopNameKeys", new List<string> { "shop-configuration.name.corner-shop", "shop-configuration.name.fresh-market" }),
-                ("configurationStepPanel", namePanel), ("configurationStep", nameStep), ("shopNamePrefab", shopName.GetComponent<ShopName>()));
-
             GameObject logo = Build.Prefab("Logo", () => Build.Object("Logo", null, typeof(Logo)));
             Build.Add<Logos>("Logos", logoPanel.transform, ("configurationStepPanel", logoPanel), ("configurationStep", logoStep),
                 ("spacingPrefab", Build.Prefab("Spacing", () => Build.Object("Spacing", null))), ("logoPrefab", logo.GetComponent<Logo>()));

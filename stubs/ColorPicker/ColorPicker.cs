@@ -1,5 +1,5 @@
 // Stand-in for a colour-picker asset (namespace ColorPicker): holds the selected colour and reports
-// each change to its listeners; nothing is drawn.
+// it to its listeners when it starts and on each change; nothing is drawn.
 using System;
 using UnityEngine;
 using UnityEngine.Events;
@@ -17,6 +17,11 @@ namespace ColorPicker
         [SerializeField] private ColorEvent onColorChanged = new ColorEvent();
 
         public ColorEvent OnColorChanged => onColorChanged;
+
+        private void Start()
+        {
+            onColorChanged.Invoke(selectedColor);
+        }
 
         public Color SelectedColor
         {

@@ -1,6 +1,6 @@
 // Stand-in for Produktivkeller.SimpleUiKit (outside toolkit): a list of Selectables of which one at a time is
 // selected. Next and previous skip entries that are not selectable and stop at the ends. Destroyed entries
-// drop out of the list.
+// drop out of the list. Deselecting all keeps the active index, so that next and previous go on from it.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -10,6 +10,7 @@ namespace Produktivkeller.SimpleUiKit.Core.Select
     {
         private readonly List<Selectable> _selectables = new List<Selectable>();
         private Selectable _current;
+        private bool _isSelected;
 
         protected virtual void Start()
         {
@@ -34,6 +35,7 @@ namespace Produktivkeller.SimpleUiKit.Core.Select
         {
             _selectables.Clear();
             _current = null;
+            _isSelected = false;
         }
 
         public void SearchForNewSelectables()
@@ -47,7 +49,7 @@ namespace Produktivkeller.SimpleUiKit.Core.Select
         }
 
         /// <summary>
-        /// -1 while nothing is selected.
+        /// -1 while nothing was selected yet.
         /// </summary>
         public int GetActiveIndex()
         {
@@ -69,13 +71,14 @@ namespace Produktivkeller.SimpleUiKit.Core.Select
         /// </summary>
         public void Select(int index, bool deselectOthersImmediately = false)
         {
-            if (index < 0 || index >= Selectables.Count || Selectables[index] == _current) return;
-            if (_current)
+            if (index < 0 || index >= Selectables.Count || (Selectables[index] == _current && _isSelected)) return;
+            if (_current && _isSelected)
             {
                 if (deselectOthersImmediately) _current.DeselectImmediate();
                 else _current.Deselect();
             }
             _current = Selectables[index];
+            _isSelected = true;
             _current.Select();
         }
 
@@ -84,6 +87,7 @@ namespace Produktivkeller.SimpleUiKit.Core.Select
             if (index < 0 || index >= Selectables.Count) return;
             if (_current && _current != Selectables[index]) _current.DeselectImmediate();
             _current = Selectables[index];
+            _isSelected = true;
             _current.SelectImmediate();
         }
 
@@ -119,14 +123,14 @@ namespace Produktivkeller.SimpleUiKit.Core.Select
 
         public void DeselectAll()
         {
-            if (_current) _current.Deselect();
-            _current = null;
+            if (_current && _isSelected) _current.Deselect();
+            _isSelected = false;
         }
 
         public void DeselectAllImmediate()
         {
             foreach (var selectable in Selectables) selectable.DeselectImmediate();
-            _current = null;
+            _isSelected = false;
         }
 
         private int FindSelectable(int from, int step)
