@@ -59,7 +59,7 @@ namespace Host
                     break;
                 case "click":
                 {
-                    GameObject target = Find(rest);
+                    GameObject target = Find(rest) ?? FindByLabel(rest);
                     if (target == null)
                     {
                         output($"nothing called '{rest}' is shown");
@@ -142,6 +142,21 @@ namespace Host
             return UnityEngine.Object.FindObjectsOfType<Transform>()
                 .Where(t => IsVisible(t.gameObject))
                 .FirstOrDefault(t => t.name == name || Path(t).EndsWith("/" + name))?.gameObject;
+        }
+
+        /// <summary>
+        /// What shows that label: the nearest object at or above a visible text reading it that handles
+        /// pointer events (a list entry whose name the game set at run time).
+        /// </summary>
+        public static GameObject FindByLabel(string label)
+        {
+            TMP_Text text = UnityEngine.Object.FindObjectsOfType<TMP_Text>().FirstOrDefault(t => IsVisible(t.gameObject) && t.text == label);
+            for (Transform t = text != null ? text.transform : null; t != null; t = t.parent)
+            {
+                if (t.GetComponent<IEventSystemHandler>() != null) return t.gameObject;
+            }
+
+            return null;
         }
 
         /// <summary>A click reaches what a real one would: pointer down, up and click on that object.</summary>

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using _modules._simple_fusion._scripts._core;
 using _modules._simple_fusion._scripts._dependency_injection;
@@ -40,6 +41,7 @@ namespace Host
                 ("sceneNamesThatShouldBeLoaded", new List<string> { "Start Screen" }));
             Build.Object("Recorder", null, typeof(Recorder));
             Build.Object("Fusion Injector", null, typeof(FusionInjector));
+            Build.Object("Input Sensitivity", null, typeof(InputSensitivity));
 
             GameObject camera = Build.Object("Main Camera", null, typeof(Camera), typeof(RaycasterCamera));
             camera.tag = "MainCamera";
@@ -48,11 +50,16 @@ namespace Host
 
         private static GameObject PlayerPrefab()
         {
-            return Build.Prefab("Player", player =>
+            return Prefab("Player", player =>
             {
                 player.AddComponent<NetworkObject>();
                 Player playerComponent = Build.Add<Player>(player, ("playerNames", new List<TMPro.TMP_Text>()));
                 player.AddComponent<SimpleKCC>();
+                // issue 16: the body that triggers count (the office counts the players standing in it)
+                player.AddComponent<Rigidbody>().isKinematic = true;
+                GameObject body = Build.Object("Body", player.transform, typeof(CapsuleCollider));
+                body.layer = LayerMask.NameToLayer("Player");
+                body.GetComponent<CapsuleCollider>().center = new Vector3(0f, 1f, 0f);
                 Transform view = Build.Object("View", player.transform, typeof(CinemachineVirtualCamera)).transform;
                 view.localPosition = EyePosition;
                 var virtualCamera = view.GetComponent<CinemachineVirtualCamera>();
@@ -80,9 +87,20 @@ namespace Host
             });
         }
 
+        /// <summary>A prefab (kept out of the scenes) that fill gives its components.</summary>
+        private static GameObject Prefab(string name, Action<GameObject> fill)
+        {
+            return Build.Prefab(name, () =>
+            {
+                GameObject prefab = Build.Object(name, null);
+                fill(prefab);
+                return prefab;
+            });
+        }
+
         private static GameObject ServerPrefab()
         {
-            return Build.Prefab("Server", server =>
+            return Prefab("Server", server =>
             {
                 server.AddComponent<NetworkObject>();
                 server.AddComponent<Server>();

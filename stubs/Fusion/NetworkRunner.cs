@@ -286,8 +286,10 @@ namespace Fusion
             SessionInfo?.Runners.Remove(this);
         }
 
+        /// <summary>Only a runner in a session simulates (one that is only in the lobby does not).</summary>
         private void Update()
         {
+            if (!IsRunning) return;
             foreach (var behaviour in _ownBehaviours.OfType<IBeforeUpdate>()) Call(behaviour.BeforeUpdate);
         }
 

@@ -29,6 +29,7 @@ namespace UnityEngine
         internal static readonly List<SceneData> Scenes = new List<SceneData>();
         internal static SceneData Active, Building, DontDestroy;
         internal static bool FillMissingReferences;
+        internal static readonly HashSet<(Component, string)> LeftEmpty = new HashSet<(Component, string)>();
 
         internal static IEnumerable<GameObject> AllObjects() { return Objects.ToArray(); }
 
@@ -445,6 +446,14 @@ namespace UnityEngine
                 return true;
             }
             if (!type.IsDefined(typeof(SerializableAttribute), false) || (type.Namespace ?? "").StartsWith("System") || type.IsArray) return false;
+            if (v is IDictionary dictionary)
+            {
+                // A serializable dictionary (an asset type of its own, not the System one): its entries are copied.
+                IDictionary n = (IDictionary)Activator.CreateInstance(type);
+                foreach (DictionaryEntry e in dictionary) { object k, x; CopyValue(e.Key, map, depth + 1, out k); CopyValue(e.Value, map, depth + 1, out x); n[k] = x; }
+                result = n;
+                return true;
+            }
             object copy = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
                 ? Activator.CreateInstance(type, true) : RuntimeHelpers.GetUninitializedObject(type);
             CopyFields(v, copy, map, depth + 1);
@@ -481,7 +490,9 @@ namespace UnityEngine
             {
                 Type t = f.FieldType;
                 if (!f.IsDefined(typeof(SerializeField), true) || !typeof(Component).IsAssignableFrom(t) || t.IsAbstract || t.ContainsGenericParameters) continue;
-                if (f.GetValue(c) as Object != null) continue;
+                // Auto-properties (the networked state of Fusion objects) are state, not inspector references.
+                if (f.Name.EndsWith("k__BackingField")) continue;
+                if (f.GetValue(c) as Object != null || LeftEmpty.Contains((c, f.Name))) continue;
                 // A type already on this object or above it is used as it is (so fills don't recurse forever).
                 Component existing = t == typeof(Transform) ? null : c.transform.ParentComponent<Component>(true, t);
                 if (existing != null) { f.SetValue(c, existing); continue; }
@@ -514,7 +525,7 @@ namespace UnityEngine
         {
             foreach (GameObject go in Objects.ToArray()) if (go.Tf.parent == null) DestroyNow(go);
             Objects.Clear(); Behaviours.Clear(); PendingStart.Clear(); Coroutines.Clear(); ToDestroy.Clear();
-            EndOfFrameActions.Clear(); _batch.Clear(); _batchDepth = 0;
+            EndOfFrameActions.Clear(); _batch.Clear(); _batchDepth = 0; LeftEmpty.Clear();
             UnitySynchronizationContext.Instance.Clear();
             Scenes.Clear(); Active = null; Building = null; DontDestroy = null; _runner = null;
             Time.ResetClock();

@@ -15,6 +15,9 @@ namespace UnityEngine
         // (recursively for the components it adds); a type already on the object or above it is used instead.
         public static bool FillMissingReferences { get { return Engine.FillMissingReferences; } set { Engine.FillMissingReferences = value; } }
 
+        // An optional reference that the scene leaves empty on purpose: FillMissingReferences skips that field of that component.
+        public static void LeaveEmpty(Component component, string field) { Engine.LeftEmpty.Add((component, field)); }
+
         // Set by Application.Quit.
         public static bool QuitRequested { get; internal set; }
 

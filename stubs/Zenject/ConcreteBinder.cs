@@ -16,8 +16,8 @@ namespace Zenject
             return this;
         }
 
-        /// <summary>Finds the component in the hierarchy of the container's scene when first resolved.</summary>
-        public ConcreteBinder<TContract> FromComponentInHierarchy(bool includeInactive = false)
+        /// <summary>Finds the component in the hierarchy of the container's scene when first resolved (inactive ones too, unless told otherwise, as Zenject's default is).</summary>
+        public ConcreteBinder<TContract> FromComponentInHierarchy(bool includeInactive = true)
         {
             _binding.Source = BindingSource.ComponentInHierarchy;
             _binding.IncludeInactive = includeInactive;

@@ -79,7 +79,15 @@ namespace UnityEngine.EventSystems
             {
                 if (handler is Behaviour behaviour && !behaviour.enabled)
                     continue;
-                call(handler);
+                // As the engine's event system, an exception of a handler is logged and the others still run.
+                try
+                {
+                    call(handler);
+                }
+                catch (System.Exception e)
+                {
+                    Debug.LogException(e is System.Reflection.TargetInvocationException && e.InnerException != null ? e.InnerException : e);
+                }
             }
         }
     }

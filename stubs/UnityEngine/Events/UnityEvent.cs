@@ -1,6 +1,8 @@
-// Stand-in for UnityEngine.Events (engine): events with runtime listeners.
+// Stand-in for UnityEngine.Events (engine): events with runtime listeners, and persistent ones (set in
+// the editor: an object and a method name, kept by Instantiate and pointed at the copy's object).
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine.Events
 {
@@ -13,9 +15,18 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         [NonSerialized] internal readonly List<Delegate> Listeners = new List<Delegate>();
+        [SerializeField] internal List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
 
         public void RemoveAllListeners() { Listeners.Clear(); }
-        public int GetPersistentEventCount() { return 0; }
+        public int GetPersistentEventCount() { return m_PersistentCalls.Count; }
+
+        protected void InvokePersistent()
+        {
+            foreach (PersistentCall call in m_PersistentCalls.ToArray())
+                if (call.target != null)
+                    call.target.GetType().GetMethod(call.methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null)
+                        ?.Invoke(call.target, null);
+        }
 
         protected void Add(Delegate d) { Listeners.Add(d); }
         protected void Remove(Delegate d) { int i = Listeners.LastIndexOf(d); if (i >= 0) Listeners.RemoveAt(i); }
@@ -27,7 +38,7 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction call) { Add(call); }
         public void RemoveListener(UnityAction call) { Remove(call); }
-        public void Invoke() { foreach (Delegate d in Current()) ((UnityAction)d)(); }
+        public void Invoke() { InvokePersistent(); foreach (Delegate d in Current()) ((UnityAction)d)(); }
     }
 
     [Serializable]
@@ -44,5 +55,12 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0, T1> call) { Add(call); }
         public void RemoveListener(UnityAction<T0, T1> call) { Remove(call); }
         public void Invoke(T0 arg0, T1 arg1) { foreach (Delegate d in Current()) ((UnityAction<T0, T1>)d)(arg0, arg1); }
+    }
+
+    [Serializable]
+    internal class PersistentCall
+    {
+        [SerializeField] internal Object target;
+        [SerializeField] internal string methodName;
     }
 }

@@ -32,7 +32,7 @@ namespace _scripts._by_scene._store._cash_register
         
         [SerializeField] private Button submitButton;
 
-        [Networked]
+        [Networked, OnChangedRender(nameof(OnValueChanged))]
         public NetworkString<_8> Value { get; set; }
 
         [Inject] private FirstPersonPointer _firstPersonPointer;

@@ -17,7 +17,7 @@ namespace _scripts._by_scene._store._computer
     {
         [SerializeField] private UDictionary<ComputerApplicationId, ComputerApplication> computerApplicationsById;
 
-        [Networked]
+        [Networked, OnChangedRender(nameof(OnComputerApplicationIdChanged))]
         [Tooltip("This enum identifies the computer application that is being shown (e.g. the shop application or the license application).")]
         [HideInInspector]
         [SerializeField]

@@ -30,7 +30,7 @@ namespace _scripts._by_scene._store._money
         /// Stored as whole cents so all arithmetic stays integral; formatting divides by 100 only
         /// for display.
         /// </summary>
-        [Networked, Editable] public int Cents { get; set; }
+        [Networked, Editable, OnChangedRender(nameof(OnCentsChanged))] public int Cents { get; set; }
     
         [Inject] private SignalBus _signalBus;
         [Inject] private Persistence _persistence;

@@ -16,7 +16,7 @@ namespace _scripts._by_scene._store._pricing
     {
         public static Pricing Instance { get; private set; }
 
-        [Networked]
+        [Networked, OnChangedRender(nameof(OnPricePerArticleIdChanged))]
         [Capacity(389)]
         private NetworkDictionary<byte, int> PricePerArticleId { get; }
 

@@ -19,10 +19,10 @@ namespace _scripts._by_scene._store._shop_level
     /// </summary>
     public class ShopLevel : NetworkBehaviourInStore
     {
-        [Networked]
+        [Networked, OnChangedRender(nameof(OnLevelChanged))]
         public int Level { get; set; }
 
-        [Networked]
+        [Networked, OnChangedRender(nameof(OnProgressToNextLevelChanged))]
         public float ProgressToNextLevel { get; set; }
 
         /// <summary>

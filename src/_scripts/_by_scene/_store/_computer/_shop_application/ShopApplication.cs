@@ -36,13 +36,13 @@ namespace _scripts._by_scene._store._computer._shop_application
         /// <summary>
         /// Replicated so that every peer highlights the same category.
         /// </summary>
-        [Networked]
+        [Networked, OnChangedRender(nameof(OnShopCategorySelectionEntryChanged))]
         public ShopCategorySelectionEntry ShopCategorySelectionEntry { get; set; }
         /// <summary>
         /// Number of available but unseen items across all categories; only the state authority
         /// writes it, and the badge shows it on every peer.
         /// </summary>
-        [Networked]
+        [Networked, OnChangedRender(nameof(OnCountChanged))]
         private int Count { get; set; }
         
         [Inject(Optional = true)]

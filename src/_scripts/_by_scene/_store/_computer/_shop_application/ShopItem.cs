@@ -42,13 +42,13 @@ namespace _scripts._by_scene._store._computer._shop_application
         [SerializeField]
         private GameObject newPill;
         
-        [Networked]
+        [Networked, OnChangedRender(nameof(OnArticleIdChanged))]
         public NetworkString<_128> ArticleId { get; set; }
-        [Networked]
+        [Networked, OnChangedRender(nameof(OnFurnitureIdChanged))]
         public NetworkString<_128> FurnitureId { get; set; }
-        [Networked]
+        [Networked, OnChangedRender(nameof(OnShopContainerForShopItemsChanged))]
         public ContainerForShopItems ContainerForShopItems { get; set; }
-        [Networked]
+        [Networked, OnChangedRender(nameof(OnIsNewChanged))]
         private NetworkBool IsNew { get; set; }
         
         [Inject(Optional = true)]

@@ -28,7 +28,7 @@ namespace _scripts._by_scene._store._delivery._article_box
         /// </summary>
         [Networked, Capacity(16)] public NetworkLinkedList<_article.ArticleInStore> ArticleInStoreList { get; }
         [Networked] public byte ArticleByteId { get; set; }
-        [Networked] public NetworkBool IsOpen { get; set; }
+        [Networked, OnChangedRender(nameof(OnIsOpenChanged))] public NetworkBool IsOpen { get; set; }
 
         public string articleBoxId;
 

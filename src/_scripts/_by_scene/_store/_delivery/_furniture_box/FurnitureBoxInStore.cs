@@ -27,7 +27,7 @@ namespace _scripts._by_scene._store._delivery._furniture_box
 
         [Networked] [UnityEngine.Scripting.Preserve] public NetworkString<_128> FurnitureId { get; set; }
         public string furnitureBoxId;
-        [Networked] [UnityEngine.Scripting.Preserve] public NetworkBool    IsOpen      { get; set; }
+        [Networked, OnChangedRender(nameof(OnIsOpenChanged))] [UnityEngine.Scripting.Preserve] public NetworkBool    IsOpen      { get; set; }
 
         #endregion
 

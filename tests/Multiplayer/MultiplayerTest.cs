@@ -1,0 +1,61 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
+using _modules._simple_fusion._scripts._core;
+using _modules._simple_fusion._scripts._player;
+using Fusion;
+using Produktivkeller.SimpleUiKit.Core.Loading_Screen;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Zenject;
+
+namespace Tests.Multiplayer
+{
+    /// <summary>
+    /// Multiplayer from the menus: the host screen reached with a save slot, and a second player whose
+    /// runner joins in the same process (the Photon cloud is an in-process list of sessions).
+    /// </summary>
+    public abstract class MultiplayerTest : GameTest
+    {
+        protected static SceneContext Fusion =>
+            Object.FindObjectsOfType<SceneContext>().First(c => c.ContractNames.Contains("Photon Fusion"));
+
+        protected static FusionCore HostCore => Fusion.Container.Resolve<FusionCore>();
+
+        protected static PlayerManager Players => Fusion.Container.Resolve<PlayerManager>();
+
+        protected static bool IsLoaded(string scene) => SceneManager.GetSceneByName(scene).isLoaded;
+
+        /// <summary>Multiplayer, host, a new save slot; the shop configuration's Continue then opens the host screen.</summary>
+        protected void ToHostScreen()
+        {
+            StartAt("Game Mode Selection");
+            Type("click Multiplayer", "wait 1", "click Host", "wait 1", "click Save Slot 1", "wait 1");
+            LoadingScreen.Instance.FadeInAndUnloadAndLoad(new List<string> { "Shop Configuration" }, new List<string> { "Host Screen" });
+            Type("wait 1");
+        }
+
+        /// <summary>Hosts from the host screen after the typed settings, and waits until the store is there.</summary>
+        protected void HostGame(params string[] settings)
+        {
+            ToHostScreen();
+            Type(settings);
+            Type("click Host Game", "wait 6");
+        }
+
+        /// <summary>
+        /// A second player in this process: a Fusion core of its own (injected as the scene injects its
+        /// core) whose launcher joins the room by its code.
+        /// </summary>
+        protected Task<StartGameResult> JoinAsClient(string roomCode, out FusionCore clientCore)
+        {
+            clientCore = new GameObject("Client Fusion Core").AddComponent<FusionCore>();
+            Fusion.Container.Inject(clientCore);
+            var launcher = new Launcher();
+            Fusion.Container.Inject(launcher);
+            typeof(Launcher).GetField("_fusionCore", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(launcher, clientCore);
+            return launcher.JoinAsClient(roomCode);
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using Xunit;
+
+namespace Tests.Store
+{
+    public class EntrySignTest : StoreTest
+    {
+        [Fact]
+        public void TurningTheSignOpensTheShopAndRunsTheTimeUntilItIsTurnedBack()
+        {
+            EnterStore();
+            Type("wait 2");
+            Assert.Contains("Time Text: 08:00AM", Shown());
+
+            Type("look Entry Sign Marker", "press InteractWithComputerPrimary", "wait 2");
+            Assert.Contains("Entry Sign Text: entry-sign.open", Shown());
+            Assert.DoesNotContain("Time Text: 08:00AM", Shown());
+
+            Type("press InteractWithComputerPrimary");
+            string closedAt = Shown();
+            Type("wait 2");
+            Assert.Contains("Entry Sign Text: entry-sign.closed", Shown());
+            Assert.Equal(closedAt, Shown());
+        }
+    }
+}

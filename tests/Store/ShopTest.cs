@@ -1,0 +1,46 @@
+using System.Linq;
+using _scripts._by_scene._store._delivery._article_box;
+using JaldaLor.ShopSimulatorModding.Environment;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Store
+{
+    public class ShopTest : StoreTest
+    {
+        private void OpenShop() =>
+            Type("look Desk Marker", "press InteractWithComputerPrimary", "wait 1", "click Shop App");
+
+        private static ArticleBoxInStore[] Boxes() => Object.FindObjectsOfType<ArticleBoxInStore>();
+
+        [Fact]
+        public void BuyingTwoBoxesPaysTheirPriceAndDeliversThem()
+        {
+            EnterStore();
+            OpenShop();
+
+            Type("click realistic-supermarket.shop-item.apple.name", "click Increase Amount");
+            Assert.Contains("Sum: 12.00 $", Shown());
+            Type("click Buy", "wait 3");
+
+            Assert.Contains("Money Text: 38.00 $", Shown());
+            Vector3 delivery = Object.FindObjectOfType<BoxSpawnMarker>().transform.position;
+            Assert.Equal(2, Boxes().Length);
+            Assert.All(Boxes(), b => Assert.True(Vector3.Distance(delivery, b.transform.position) < 1f));
+        }
+
+        [Fact]
+        public void BuyingForMoreThanTheMoneyIsRefused()
+        {
+            EnterStore();
+            OpenShop();
+
+            Type("click realistic-supermarket.shop-item.cereal.name", "click Increase Amount", "click Increase Amount");
+            Assert.Contains("Sum: 64.80 $", Shown());
+            Type("click Buy", "wait 3");
+
+            Assert.Contains("Money Text: 50.00 $", Shown());
+            Assert.Empty(Boxes());
+        }
+    }
+}

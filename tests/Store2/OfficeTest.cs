@@ -1,0 +1,43 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using _modules._simple_fusion._scripts._core;
+using _scripts._save_system;
+using Produktivkeller.SimpleUiKit.Core.Loading_Screen;
+using UnityEngine;
+using Zenject;
+
+namespace Tests.Store2
+{
+    /// <summary>
+    /// A single-player shop entered from its save (as the store test does), the save set up first as a
+    /// game played until then would have left it (day, time, money...). Then the office's desk is used.
+    /// </summary>
+    public abstract class OfficeTest : Tests.Store.StoreTest
+    {
+        protected void EnterSavedStore(Action<Persistence> played)
+        {
+            StartAt("Photon Fusion", "Shop Configuration");
+            var persistence = ProjectContext.Instance.Container.Resolve<Persistence>();
+            persistence.Load(0);
+            persistence.SetInitialShopConfiguration(ShopName, "clubs", Color.blue);
+            played(persistence);
+            persistence.Save();
+            SceneContext fusion = UnityEngine.Object.FindObjectsOfType<SceneContext>().First(c => c.ContractNames.Contains("Photon Fusion"));
+            fusion.Container.Resolve<Launcher>().StartSinglePlayer();
+            LoadingScreen.Instance.FadeInAndUnloadAndLoad(new List<string> { "Shop Configuration" }, new List<string> { "Store" });
+            Type("wait 5", "click Confirm");
+        }
+
+        /// <summary>Sits down at the desk (in the office), where the computer's applications are used.</summary>
+        protected void SitAtDesk()
+        {
+            Type("look Desk(Clone)", "press InteractWithComputerPrimary", "wait 1");
+        }
+
+        protected void OpenShop()
+        {
+            Type("look Entry Sign Marker", "press InteractWithComputerPrimary");
+        }
+    }
+}
