@@ -75,8 +75,8 @@ namespace Host
             Host.Build.Set(roomName, ("roomNameText", Text("Room Name Text", roomName.transform)),
                 ("regionText", Text("Region Text", roomName.transform)));
             Transform buttons = Host.Build.Object("Menu Buttons", menu, typeof(MenuButtons)).transform;
-            Host.Build.Object("Menu Button - Teleport", buttons, typeof(Button), typeof(TeleportMenuAction));
-            Host.Build.Object("Menu Button - Main Menu", buttons, typeof(Button), typeof(ToMainMenuAction));
+            Text("Teleport", Host.Build.Object("Menu Button - Teleport", buttons, typeof(Button), typeof(TeleportMenuAction)).transform).text = "Teleport";
+            Text("Main Menu", Host.Build.Object("Menu Button - Main Menu", buttons, typeof(Button), typeof(ToMainMenuAction)).transform).text = "Main menu";
             Host.Build.Object("Settings Screen", menu, typeof(SettingsScreen),
                 typeof(CurrencyProvider), typeof(CashRegisterFovProvider), typeof(CashRegisterCameraSpeedProvider),
                 typeof(AdConsentProvider), typeof(MultiPlayerRegionProvider));
