@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using _modules._simple_fusion._scripts._settings._multi_player_region;
+using _porting._scripts._simple_localization;
 using _scripts._by_scene._common;
 using _scripts._by_scene._common._debug;
 using _scripts._by_scene._store._debug;
@@ -53,6 +54,8 @@ namespace Host
                 ("hideUiShortcut", Host.Build.Add<HideUiShortcut>("Hide Ui Shortcut", root)));
             Host.Build.Add<LoadingScreen>("Loading Screen", root);
             Host.Build.Add<LocalizationService>("Localization", root);
+            Host.Build.Add<GenericSimpleLocalizationPersistence>("Localization Persistence", root);
+            Host.Build.Add<UseSimplifiedChineseForChinese>("Use Simplified Chinese For Chinese", root);
             Host.Build.Add<Notifications>("Notifications", root);
             Host.Build.Add<TrackPlayTime>("Track Play Time", root);
             Host.Build.Add<OpenUrlOnQuitInDemo>("Open Url On Quit In Demo", root);

@@ -14,9 +14,11 @@ namespace Tests.Menus
             string before = Shown();
             Assert.Contains("Setting - ad-consent: Personalised ads: On", before);
 
-            Type("click Setting - currency", "click Setting - ad-consent", "click Setting - multi-player-region");
+            Assert.Contains("Setting - language: Language: English", before);
+            Type("click Setting - currency", "click Setting - ad-consent", "click Setting - multi-player-region", "click Setting - language");
             string after = Shown();
-            Assert.Contains("Setting - ad-consent: Personalised ads: Off", after);
+            Assert.Contains("Setting - ad-consent: 个性化广告: 关", after);
+            Assert.Contains("Setting - language: 语言: 简体中文", after);
             Assert.NotEqual(Line(before, "Setting - currency"), Line(after, "Setting - currency"));
             Assert.NotEqual(Line(before, "Setting - multi-player-region"), Line(after, "Setting - multi-player-region"));
 
@@ -26,7 +28,7 @@ namespace Tests.Menus
             string restarted = Shown();
             Assert.Equal(Line(after, "Setting - currency"), Line(restarted, "Setting - currency"));
             Assert.Equal(Line(after, "Setting - multi-player-region"), Line(restarted, "Setting - multi-player-region"));
-            Assert.Contains("Setting - ad-consent: Personalised ads: Off", restarted);
+            Assert.Contains("Setting - ad-consent: 个性化广告: 关", restarted);
         }
 
         private static string Line(string shown, string start)

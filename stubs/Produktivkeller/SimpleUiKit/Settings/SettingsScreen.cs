@@ -1,8 +1,14 @@
 // Stand-in for Produktivkeller.SimpleUiKit (outside toolkit): the settings screen. At start it makes a row
 // "Setting - <id>" for every settings provider in the scenes, showing "<label>: <value>" (label: the text of
 // "settings.<id>"); a click on a row picks the next option, flips a toggle or moves a slider by 0.1 (from 1
-// back to 0), and tells the provider.
+// back to 0), and tells the provider. Its own row "Setting - language" goes through the languages that have
+// a table and changes the language.
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using Produktivkeller.SimpleLocalization.Unity.Components;
+using Produktivkeller.SimpleLocalization;
+using Produktivkeller.SimpleLocalization.Unity.Data;
 using Produktivkeller.SimpleLocalization.Unity.Core;
 using Produktivkeller.SimpleUiKit.Core.Settings.Interface;
 using Produktivkeller.SimpleUiKit.Core.Settings.Scriptable_Objects;
@@ -12,10 +18,15 @@ using UnityEngine.UI;
 
 namespace Produktivkeller.SimpleUiKit.Core.Settings
 {
-    public class SettingsScreen : MonoBehaviour
+    public class SettingsScreen : MonoBehaviour, ILocalized
     {
+        private readonly List<Action> _refreshRows = new List<Action>();
+
         private void Start()
         {
+            var languages = ((LanguageId[])Enum.GetValues(typeof(LanguageId))).Where(l => LocalizationTable.Load(l) != null).ToList();
+            AddRow("language", () => Localize("language." + LocalizationService.Instance.CurrentLanguageId), () =>
+                LocalizationService.Instance.ChangeLanguage(languages[(languages.IndexOf(LocalizationService.Instance.CurrentLanguageId) + 1) % languages.Count]));
             foreach (var component in FindObjectsOfType<MonoBehaviour>(true))
             {
                 switch (component)
@@ -56,12 +67,19 @@ namespace Produktivkeller.SimpleUiKit.Core.Settings
             var row = new GameObject("Setting - " + id);
             row.transform.SetParent(transform, false);
             var text = row.AddComponent<TextMeshProUGUI>();
-            text.text = $"{Localize("settings." + id)}: {valueText()}";
+            Action refresh = () => text.text = $"{Localize("settings." + id)}: {valueText()}";
+            refresh();
+            _refreshRows.Add(refresh);
             row.AddComponent<Button>().onClick.AddListener(() =>
             {
                 next();
-                text.text = $"{Localize("settings." + id)}: {valueText()}";
+                refresh();
             });
+        }
+
+        public void OnLanguageHasChanged()
+        {
+            foreach (var refresh in _refreshRows) refresh();
         }
 
         private static string Localize(string key)
