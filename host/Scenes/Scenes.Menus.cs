@@ -18,6 +18,7 @@ using _scripts._by_scene._shop_configuration._shop_name;
 using _scripts._by_scene._start_screen;
 using _scripts._by_scene._start_screen._demo_welcome_screen;
 using _scripts._by_scene._start_screen._installer;
+using _scripts._pages;
 using _scripts._scene_transitions;
 using Produktivkeller.SimpleUiKit.Core.Save_Slot_Selection;
 using Produktivkeller.SimpleUiKit.Core.Simple_UI_Element;
@@ -199,7 +200,8 @@ namespace Host
                 return scenarioCard.gameObject;
             });
             Build.Add<ScenarioCards>("Scenario Cards", afterLoading, ("elementsPerPage", 4), ("maximumPageCount", 5),
-                ("scenarioCardPrefab", card.GetComponent<ScenarioCard>()), ("onlyActiveForMultiplePages", Build.Object("Pages Controls", afterLoading)));
+                ("scenarioCardPrefab", card.GetComponent<ScenarioCard>()), ("onlyActiveForMultiplePages", Build.Object("Pages Controls", afterLoading)),
+                ("pages", Build.Add<Pages>("Pages", afterLoading, ("pagePrefab", Build.Prefab("Page", () => Build.Object("Page", null, typeof(Page)))))));
             BackButton(new List<string> { "Scenario Selection" }, new List<string> { "Save Slot Selection" });
         }
 
