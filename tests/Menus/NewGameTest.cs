@@ -1,5 +1,6 @@
 using _scripts._by_scene._shop_configuration;
 using _scripts._save_system;
+using Produktivkeller.SimpleSaveSystem.Core;
 using Host;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -63,6 +64,7 @@ namespace Tests.Menus
             Type("click Back", "wait 1");
             Assert.True(IsLoaded("Save Slot Selection"));
             Assert.False(IsLoaded("Shop Configuration"));
+            Assert.False(ProjectContext.Instance.Container.Resolve<ISaveService>().Exists(0));
         }
     }
 }
