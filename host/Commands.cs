@@ -57,6 +57,28 @@ namespace Host
                     }
 
                     break;
+                case "hold": // issue 17: hold-to-interact targets need a held button
+                {
+                    int split = rest.LastIndexOf(' ');
+                    if (split < 0 || !float.TryParse(rest.Substring(split + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out float held) || held < 0)
+                    {
+                        output($"hold takes an action and a number of seconds, not '{rest}'");
+                        return true;
+                    }
+
+                    try
+                    {
+                        InputService.Hold(rest.Substring(0, split), held);
+                    }
+                    catch (ArgumentException)
+                    {
+                        output($"unknown action '{rest.Substring(0, split)}'");
+                        return true;
+                    }
+
+                    EngineHost.RunSeconds(held);
+                    break;
+                }
                 case "click":
                 {
                     GameObject target = Find(rest) ?? FindByLabel(rest);
@@ -83,7 +105,7 @@ namespace Host
                 }
                 case "look":
                 {
-                    GameObject target = Find(rest);
+                    GameObject target = FindNearest(rest);
                     if (target == null)
                     {
                         output($"nothing called '{rest}' is shown");
@@ -100,7 +122,7 @@ namespace Host
                     break;
                 }
                 default:
-                    output($"unknown command '{verb}' (press, click, type, look, console, wait, show, quit)");
+                    output($"unknown command '{verb}' (press, hold, click, type, look, console, wait, show, quit)");
                     return true;
             }
 
@@ -141,7 +163,22 @@ namespace Host
             if (string.IsNullOrWhiteSpace(name)) return null;
             return UnityEngine.Object.FindObjectsOfType<Transform>()
                 .Where(t => IsVisible(t.gameObject))
-                .FirstOrDefault(t => t.name == name || Path(t).EndsWith("/" + name))?.gameObject;
+                .FirstOrDefault(t => t.name == name || Path(t) == name || Path(t).EndsWith("/" + name))?.gameObject; // issue 17: a root's child by its whole path
+        }
+
+        /// <summary>
+        /// Of the visible objects with that name (or path end), the nearest to the main camera that can be
+        /// hit (an enabled collider), else the nearest: what a user looks at among several alike (articles).
+        /// </summary>
+        public static GameObject FindNearest(string name)
+        {
+            if (string.IsNullOrWhiteSpace(name)) return null;
+            Vector3 eye = Camera.main != null ? Camera.main.transform.position : Vector3.zero;
+            return UnityEngine.Object.FindObjectsOfType<Transform>()
+                .Where(t => IsVisible(t.gameObject) && (t.name == name || Path(t) == name || Path(t).EndsWith("/" + name))) // issue 17: a root's child by its whole path
+                .OrderBy(t => t.GetComponentsInChildren<Collider>().Any(c => c.enabled) ? 0 : 1)
+                .ThenBy(t => (t.position - eye).sqrMagnitude)
+                .FirstOrDefault()?.gameObject;
         }
 
         /// <summary>

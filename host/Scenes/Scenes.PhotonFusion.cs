@@ -12,6 +12,8 @@ using Fusion;
 using Fusion.Addons.SimpleKCC;
 using Photon.Voice.Unity;
 using Produktivkeller.SimpleTools.Raycaster;
+using Produktivkeller.SimpleUiKit.Core.Camera;
+using _scripts._by_scene._store._quest._pointers._pointer;
 using UnityEngine;
 
 namespace Host
@@ -46,6 +48,7 @@ namespace Host
             GameObject camera = Build.Object("Main Camera", null, typeof(Camera), typeof(RaycasterCamera));
             camera.tag = "MainCamera";
             camera.transform.position = EyePosition;
+            Build.Object("UI Camera", null, typeof(Camera), typeof(SimpleUiKitCamera));
         }
 
         private static GameObject PlayerPrefab()
@@ -81,6 +84,7 @@ namespace Host
                 player.AddComponent<PlayerSitRPC>();
                 player.AddComponent<PlayerStoreNameRPC>();
                 player.AddComponent<PlayerTeleportRPC>();
+                Build.Object("Pointer Camera", view, typeof(Camera), typeof(PointerCamera));
                 EmployeeInStore employee = Build.Add<EmployeeInStore>("Employee", player.transform);
                 Build.Set(employee, ("speakIndicatorCanvas", Build.Add<Canvas>("Speak Indicator", employee.transform)));
                 employee.transform.Find("Speak Indicator").gameObject.SetActive(false);

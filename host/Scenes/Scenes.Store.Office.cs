@@ -173,6 +173,7 @@ namespace Host
             });
             var categories = Build.Add<LicenseCategorySelection>("License Categories", application.transform, ("licenseCategorySelectionEntryPrefab", entry),
                 ("licenseApplication", application), ("multiplayerInteractionTarget", target), ("computer", computer), ("scrollButtons", new List<GameObject>()),
+                ("scrollRect", Build.Object("License Categories Scroll", application.transform, typeof(RectTransform), typeof(ScrollRect)).GetComponent<ScrollRect>()),
                 ("content", Build.Object("Content", application.transform, typeof(RectTransform)).GetComponent<RectTransform>()));
             Build.Set(application, ("licenseItemDetails", details), ("licenseCategorySelection", categories),
                 ("pill", Build.Object("Licenses Pill", application.transform)), ("pillCount", Text("Licenses Pill Count", application.transform)));

@@ -56,6 +56,17 @@ using _scripts._by_scene._store._progression;
 using _scripts._by_scene._shop_configuration._logo;
 using _scripts._ui._dialog;
 using Fusion;
+using _scripts._by_scene._store._cash_register;
+using _scripts._by_scene._store._customer._emotions;
+using _scripts._by_scene._store._customer._inverse_kinematics;
+using JaldaLor.ShopSimulatorModding.Customer.Inverse_Kinematics;
+using Cinemachine;
+using _scripts._by_scene._store._quest._pointers._pointer;
+using _scripts._by_scene._store._quest._pointers._pointer;
+using _scripts._by_scene._store._shelf;
+using _scripts._by_scene._store._furniture;
+using JaldaLor.ShopSimulatorModding.Shelf;
+using UnityEngine.AddressableAssets;
 using _scripts._by_scene._store._delivery._article_box;
 using _scripts._by_scene._store._delivery._furniture_box;
 using _scripts._by_scene._store._delivery._common_box;
@@ -103,7 +114,7 @@ namespace Host
                 typeof(FirstPersonPointer), typeof(OpenMenuByKeyWhenAllowed), typeof(HoldToInteract), typeof(ContentLocalization),
                 typeof(LicenseManager), typeof(SfxAudioMixerGroupProvider), typeof(CustomerLimit), typeof(ArticleLimitPerShoppingTrip),
                 typeof(WorkerAssignment), typeof(ClickAndCollectOrders), typeof(DailyInvoices), typeof(OverdueInvoices),
-                typeof(InvoiceStatistics), typeof(ActiveLoans), typeof(AutoSave), typeof(TodoList), typeof(Pointers));
+                typeof(InvoiceStatistics), typeof(ActiveLoans), typeof(AutoSave), typeof(TodoList));
             roots.Add(store);
             Build.Set(store.GetComponent<WorkerAssignment>(), ("workerInStorePrefab", WorkerInStorePrefab().GetComponent<WorkerInStore>())); // issue 16
             Build.Set(initialization.GetComponent<NetworkObjectInitialization>(),
@@ -113,10 +124,10 @@ namespace Host
                 ("pricingPrefab", Networked("Pricing", typeof(Pricing))),
                 ("dailyPriceChangesPrefab", Networked("Daily Price Changes", typeof(DailyPriceChanges))),
                 ("entrySignPrefab", Interactive(Networked("Entry Sign", typeof(EntrySign), typeof(TurnEntrySignActivity)))),
-                ("customerSpawnerPrefab", Networked("Customer Spawner", typeof(CustomerSpawner))),
+                ("customerSpawnerPrefab", CustomerSpawnerPrefab()),
                 ("storeEntryPrefab", Networked("Store Entry", typeof(StoreEntry))),
                 ("staffChairPrefab", Interactive(Networked("Staff Chair", typeof(StaffChairInStore), typeof(SitActivity)))),
-                ("furnitureSpawnerPrefab", Networked("Furniture Spawner", typeof(FurnitureSpawner))),
+                ("furnitureSpawnerPrefab", FurnitureSpawnerPrefab()),
                 ("scenarioInStorePrefab", Networked("Scenario", typeof(ScenarioInStore))),
                 ("brandInStorePrefab", Networked("Brand", typeof(BrandInStore))),
                 ("extensionProgressionInStorePrefab", Networked("Extension Progression", typeof(ExtensionProgressionInStore))),
@@ -145,6 +156,19 @@ namespace Host
 
             Transform ui = Build.Object("UI", null).transform;
             roots.Add(ui.gameObject);
+            GameObject pointers = Build.Object("Pointers", null, typeof(RectTransform), typeof(Canvas), typeof(Pointers));
+            Build.Set(pointers.GetComponent<Pointers>(), ("pointerPrefab", Prefab("Pointer", pointer =>
+            {
+                pointer.AddComponent<RectTransform>();
+                PointerVisualization Visualization(string name) =>
+                    Build.Object(name, pointer.transform, typeof(RectTransform), typeof(PointerVisualization)).GetComponent<PointerVisualization>();
+                GameObject updater = Build.Object("Pointer Updater", pointer.transform, typeof(RectTransform), typeof(PointerUpdater));
+                Build.Set(updater.GetComponent<PointerUpdater>(), ("rectTransform", updater.GetComponent<RectTransform>()));
+                Build.Add<_scripts._by_scene._store._quest._pointers._pointer.Pointer>(pointer,
+                    ("rectanglePointerVisualization", Visualization("Rectangle")), ("arrowPointerVisualization", Visualization("Arrow")),
+                    ("exclamationMarkVisualization", Visualization("Exclamation Mark")), ("pointerUpdater", updater.GetComponent<PointerUpdater>()));
+            })));
+            roots.Add(pointers);
             Build.Object("Checking Canvas", ui, typeof(CheckingCanvas));
             store.AddComponent<ProceduralImage>(); // the hold-to-interact ring
             CharacterSelection characterSelection = Build.Add<CharacterSelection>("Character Selection", null);
@@ -157,7 +181,12 @@ namespace Host
             Button("Confirm", panel, characterSelection.Confirm);
             Build.Object("Character Selection Pivot", null, typeof(CharacterSelectionPivot));
             Build.Object("Character Selection Camera", null, typeof(CharacterSelectionCamera)).SetActive(false);
-            Build.Object("Price Article Dialog", ui, typeof(PriceArticleDialog), typeof(Dialog));
+            PriceArticleDialog priceDialog = Build.Object("Price Article Dialog", ui, typeof(PriceArticleDialog), typeof(Dialog)).GetComponent<PriceArticleDialog>();
+            var priceField = Build.Add<TMP_InputField>("Price Input Field", priceDialog.transform);
+            priceField.onValueChanged.AddListener(priceDialog.OnPriceValueChanged);
+            Build.Set(priceDialog, ("priceInputField", priceField));
+            Button("Confirm Price", priceDialog.transform, priceDialog.Confirm);
+            Button("Back From Price", priceDialog.transform, priceDialog.Back);
             Build.Add<OnScreenControls>("On Screen Controls", ui, ("onScreenControlPrefab", Prefab("On Screen Control", control =>
             {
                 control.AddComponent<OnScreenControl>();
@@ -190,6 +219,7 @@ namespace Host
             {
                 if (element.name != "Emoji Queue" && element.name != "On Screen Controls") Hidden(element.gameObject);
             }
+            StoreExtras(store, ui); // issue 17: trash bin, quests, tutorials
             foreach (GameObject root in roots) SerializedDefaults(root);
         }
 
@@ -206,7 +236,9 @@ namespace Host
         private static void BuildEnvironment()
         {
             Marker<DeskMarker>("Desk Marker", new Vector3(0f, 0f, 3f), 180f);
-            Marker<BoxSpawnMarker>("Box Spawn Marker", new Vector3(-3f, 0f, 0f), 90f);
+            Marker<CashRegisterMarker>("Cash Register Marker", new Vector3(-2f, 0f, -1f), 90f);
+            Build.Set(Marker<InitialShelfMarker>("Initial Shelf Marker", new Vector3(3f, 0f, 0f), -90f), ("shelf", ContentFurniture<Shelf>()));
+            Marker<BoxSpawnMarker>("Box Spawn Marker", new Vector3(-3f, 0f, 3f), 90f);
             EntrySignMarker sign = Marker<EntrySignMarker>("Entry Sign Marker", new Vector3(0f, 1f, -3f), 0f);
             Text("Entry Sign Text", sign.transform);
             Build.Set(Build.Object("Entry Sign Outline", sign.transform, typeof(EntrySignOutline), typeof(BoxCollider)).GetComponent<BoxCollider>(),
@@ -219,6 +251,14 @@ namespace Host
             Marker<TrashBinMarker>("Trash Bin Marker", new Vector3(-4f, 0f, 4f), 0f);
             Marker<ClickAndCollectTableMarker>("Click and Collect Table Marker", new Vector3(-4f, 0f, -4f), 0f);
             Extensions(); // issue 16: the part of the building that can be unlocked
+            EnvironmentExtras(); // issue 17: the brand on the building
+        }
+
+        /// <summary>The scenario's furniture of that kind (the catalog is loaded before its environment).</summary>
+        private static T ContentFurniture<T>() where T : Component
+        {
+            var handle = Addressables.LoadAssetsAsync<GameObject>(new List<string> { "Furniture" }, null, Addressables.MergeMode.Union);
+            return handle.Result.Select(f => f.GetComponent<T>()).First(f => f != null);
         }
 
         private static T Marker<T>(string name, Vector3 position, float yRotation) where T : Component
@@ -255,6 +295,7 @@ namespace Host
                 Build.Set(desk.GetComponent<StationaryActivity>(), ("computer", computer));
                 ManagementApplications(computer, screen.transform); // issue 16: the office's applications
                 ShopApplicationOnDesk(computer, screen.transform);
+                StoreApplicationOnDesk(computer, screen.transform); // issue 17: rebranding
                 SerializedDefaults(desk);
             });
         }
@@ -308,6 +349,45 @@ namespace Host
             DeskButton("Shop App", screen, computer.LaunchShopApplication);
         }
 
+        /// <summary>Where customers come from, with the customer it sends in.</summary>
+        private static GameObject CustomerSpawnerPrefab()
+        {
+            GameObject spawner = Networked("Customer Spawner", typeof(CustomerSpawner));
+            Build.Set(spawner.GetComponent<CustomerSpawner>(), ("customerInStorePrefab", Prefab("Customer", customer =>
+            {
+                customer.AddComponent<NetworkObject>();
+                customer.AddComponent<UnityEngine.AI.NavMeshAgent>();
+                var movement = customer.AddComponent<CustomerMovement>();
+                customer.AddComponent<CustomerAnimations>();
+                Build.Object("Visuals", customer.transform, typeof(CustomerVisuals));
+                GameObject emotion = Build.Object("Emotion", customer.transform, typeof(RectTransform), typeof(CanvasGroup), typeof(CustomerEmotion));
+                Build.Set(emotion.GetComponent<CustomerEmotion>(), ("textForEmoji", Text("Customer Emotion", emotion.transform)));
+                var kinematics = Build.Add<CustomerInverseKinematics>("Inverse Kinematics", customer.transform);
+                var basket = Build.Add<BasketInStore>("Basket", customer.transform, ("customerInverseKinematics", kinematics));
+                PaymentCardOrMoney Payment(string name, PaymentType type)
+                {
+                    GameObject payment = Build.Object(name, customer.transform, typeof(BoxCollider), typeof(Outline), typeof(PaymentCardOrMoney));
+                    payment.layer = LayerMask.NameToLayer("Payment Card or Money");
+                    payment.transform.localPosition = new Vector3(0f, 1f, 0.4f);
+                    Build.Set(payment.GetComponent<BoxCollider>(), ("m_Size", new Vector3(0.3f, 0.3f, 0.3f)));
+                    payment.GetComponent<PaymentCardOrMoney>().paymentType = type;
+                    payment.SetActive(false);
+                    return payment.GetComponent<PaymentCardOrMoney>();
+                }
+
+                GameObject bills = Build.Object("Bills", customer.transform);
+                Build.Add<CustomerInStore>(customer, ("customerEmotion", emotion.GetComponent<CustomerEmotion>()), ("customerMovement", movement),
+                    ("cardPresentation", Payment("Card", PaymentType.Card)), ("cashPresentation", Payment("Cash", PaymentType.Cash)),
+                    ("basketInStore", basket), ("customerInverseKinematics", kinematics),
+                    ("customerHandTargetForPayment", Build.Object("Hand Target", customer.transform).transform),
+                    ("customerFingerTargetsForPayment", new UDictionary<Finger, Transform>()), ("billOutline", bills),
+                    ("bills", new List<Transform> { Build.Object("Bill Slot", bills.transform).transform }),
+                    ("articlesInShoppingList", new List<JaldaLor.ShopSimulatorModding.Article.Article>()));
+                SerializedDefaults(customer);
+            })));
+            return spawner;
+        }
+
         /// <summary>Where deliveries appear, with the boxes (and the articles in them) that it spawns.</summary>
         private static GameObject BoxSpawnPositionPrefab()
         {
@@ -328,9 +408,9 @@ namespace Host
                 prefab.AddComponent<NetworkObject>();
                 prefab.AddComponent<Rigidbody>();
                 prefab.AddComponent<Fusion.Addons.Physics.NetworkRigidbody3D>();
-                Interactive(prefab);
                 Component boxInStore = prefab.AddComponent(box);
                 Build.Set(prefab.AddComponent(carry), ("commonBoxInStore", boxInStore));
+                Interactive(prefab); // issue 17: after the box, so that its visuals exist when a box is spawned already carried (a re-boxed piece of furniture)
                 if (boxInStore is ArticleBoxInStore articleBox)
                     Build.Set(articleBox, ("articleBoxSockets", Build.Object("Sockets", prefab.transform, typeof(ArticleBoxSockets))
                         .GetComponent<ArticleBoxSockets>()));
@@ -344,8 +424,103 @@ namespace Host
             return Prefab("Article", article =>
             {
                 article.AddComponent<NetworkObject>();
-                article.AddComponent<ArticleInStore>();
+                Build.Add<ArticleInStore>(article, ("yLocalPositionWhileMoving", new AnimationCurve()));
                 SerializedDefaults(article);
+            });
+        }
+
+        /// <summary>What places the furniture: the networked shelf (with its compartments) and the other furniture kinds.</summary>
+        private static GameObject FurnitureSpawnerPrefab()
+        {
+            GameObject spawner = Networked("Furniture Spawner", typeof(FurnitureSpawner));
+            Build.Set(spawner.GetComponent<FurnitureSpawner>(),
+                ("shelfPrefab", Furniture("Shelf", typeof(ShelfInStore)).GetComponent<NetworkObject>()),
+                ("decorationPrefab", Furniture("Decoration", typeof(DecorationInStore)).GetComponent<NetworkObject>()),
+                ("cashRegisterPrefab", CashRegisterPrefab().GetComponent<NetworkObject>()));
+            Build.Set(Furniture("Shelf", typeof(ShelfInStore)).GetComponent<ShelfInStore>(),
+                ("shelfCompartmentInStorePrefab", ShelfCompartment().GetComponent<NetworkObject>()),
+                ("articleInStorePrefab", Article().GetComponent<NetworkObject>()));
+            return spawner;
+        }
+
+        /// <summary>
+        /// The counter: the register a player sits at, its screens (articles, change, card reader with its
+        /// keypad), the bag, the slots the customer's articles are laid in.
+        /// </summary>
+        private static GameObject CashRegisterPrefab()
+        {
+            return Prefab("Cash Register", register =>
+            {
+                register.AddComponent<NetworkObject>();
+                var inStore = register.AddComponent<CashRegisterInStore>();
+                Build.Set(inStore, ("furniturePivotInStore", Build.Add<FurniturePivotInStore>("Furniture Pivot", register.transform)));
+                GameObject editing = Build.Object("Furniture Editing", register.transform, typeof(FurnitureEditingActivity));
+                Build.Set(Interactive(editing).GetComponent<MultiplayerInteractionTarget>(), ("holdToInteract", true));
+                Canvas Screen(string name) => Build.Object(name, register.transform, typeof(RectTransform), typeof(Canvas)).GetComponent<Canvas>();
+                Canvas articleCanvas = Screen("Article Screen"), changeCanvas = Screen("Change Screen"), cardCanvas = Screen("Card Reader Screen");
+                var slots = new List<Transform>();
+                for (int i = 0; i < 8; i++) slots.Add(Build.Object("Article Slot " + i, register.transform).transform);
+                var bag = Build.Add<BagInStore>("Bag", register.transform);
+                Build.Set(inStore, ("articleScreenCanvas", articleCanvas), ("changeScreenCanvas", changeCanvas), ("cardReaderCanvas", cardCanvas),
+                    ("changeSubmitScreenCanvas", Screen("Change Submit Screen")), ("bagInStore", bag), ("articleSlots", slots));
+
+                var articleScreen = Build.Add<ArticleScreen>(articleCanvas.gameObject, ("cashRegisterInStore", inStore),
+                    ("totalText", Text("Register Total", articleCanvas.transform)), ("articleEntryContainer", articleCanvas.transform),
+                    ("articleEntryPrefab", Prefab("Article Screen Entry", entry =>
+                    {
+                        entry.AddComponent<ArticleScreenEntry>();
+                        SerializedDefaults(entry);
+                    })));
+                var changeScreen = Build.Add<ChangeScreen>(changeCanvas.gameObject, ("cashRegisterInStore", inStore),
+                    ("receivedText", Text("Change Received", changeCanvas.transform)), ("totalText", Text("Change Total", changeCanvas.transform)),
+                    ("targetChangeText", Text("Change Due", changeCanvas.transform)), ("currentChangeText", Text("Change Given", changeCanvas.transform)));
+
+                GameObject seat = Interactive(Build.Object("Register", register.transform, typeof(RegisterActivity)));
+                GameObject sittingCamera = Build.Object("Sitting Camera", seat.transform, typeof(CinemachineVirtualCamera), typeof(RegisterCameraControl));
+                GameObject cardCamera = Build.Object("Card Reader Camera", seat.transform, typeof(CinemachineVirtualCamera));
+                // The register's cameras are off until a player sits there or types on the card reader.
+                sittingCamera.GetComponent<CinemachineVirtualCamera>().enabled = false;
+                cardCamera.GetComponent<CinemachineVirtualCamera>().enabled = false;
+                Build.Set(sittingCamera.GetComponent<RegisterCameraControl>(), ("cardReaderVirtualCamera", cardCamera.GetComponent<CinemachineVirtualCamera>()));
+                var cardReader = Build.Add<CardReader>(cardCanvas.gameObject, ("cashRegisterInStore", inStore),
+                    ("multiplayerInteractionTarget", seat.GetComponent<MultiplayerInteractionTarget>()),
+                    ("text", Text("Card Reader Display", cardCanvas.transform)), ("symbol", Text("Card Reader Symbol", cardCanvas.transform)),
+                    ("cinemachineVirtualCamera", cardCamera.GetComponent<CinemachineVirtualCamera>()));
+                var activity = seat.GetComponent<RegisterActivity>();
+                Build.Set(activity, ("cashRegisterInStore", inStore), ("cinemachineVirtualCamera", sittingCamera.GetComponent<CinemachineVirtualCamera>()),
+                    ("changeScreen", changeScreen), ("cardReader", cardReader), ("movementSpeed", 5f));
+                SerializedDefaults(register);
+            });
+        }
+
+        /// <summary>A piece of furniture in the store: the content's furniture goes under its pivot; it can be edited.</summary>
+        private static GameObject Furniture(string name, Type kind)
+        {
+            return Prefab(name, furniture =>
+            {
+                furniture.AddComponent<NetworkObject>();
+                Component inStore = furniture.AddComponent(kind);
+                Build.Set(inStore, ("furniturePivotInStore", Build.Add<FurniturePivotInStore>("Furniture Pivot", furniture.transform)));
+                GameObject editing = Build.Object("Furniture Editing", furniture.transform, typeof(FurnitureEditingActivity));
+                Build.Set(Interactive(editing).GetComponent<MultiplayerInteractionTarget>(), ("holdToInteract", true));
+                SerializedDefaults(furniture);
+            });
+        }
+
+        /// <summary>A shelf's compartment: its articles and its price label, which a player prices.</summary>
+        private static GameObject ShelfCompartment()
+        {
+            return Prefab("Shelf Compartment", compartment =>
+            {
+                compartment.AddComponent<NetworkObject>();
+                compartment.AddComponent<BoxCollider>();
+                compartment.layer = LayerMask.NameToLayer("Shelf Compartment");
+                GameObject label = Build.Object("Price Label", compartment.transform, typeof(PriceLabelInStore), typeof(PriceArticleActivity));
+                Interactive(label);
+                Build.Set(label.GetComponent<PriceLabelInStore>(), ("countAndArticleName", Text("Price Label Article", label.transform)),
+                    ("count", Text("Price Label Count", label.transform)), ("price", Text("Price Label Price", label.transform)));
+                Build.Add<ShelfCompartmentInStore>(compartment, ("priceLabelInStore", label.GetComponent<PriceLabelInStore>()));
+                SerializedDefaults(compartment);
             });
         }
 

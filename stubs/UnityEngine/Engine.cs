@@ -407,6 +407,23 @@ namespace UnityEngine
             return f.IsPublic || standIn || f.IsDefined(typeof(SerializeField), true);
         }
 
+        // As the engine's serializer does for a new component: serialized fields that hold nothing get an empty
+        // list, array or string, or a new instance of their serializable class (such as a UnityEvent).
+        internal static void SerializedDefaults(Component c)
+        {
+            foreach (FieldInfo f in Fields(c.GetType()))
+            {
+                if (f.GetValue(c) != null) continue;
+                Type t = f.FieldType;
+                if (t == typeof(string)) f.SetValue(c, "");
+                else if (t.IsArray) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
+                else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(t));
+                else if (t.IsClass && !t.IsAbstract && !typeof(Object).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute), false)
+                         && !(t.Namespace ?? "").StartsWith("System") && t.GetConstructor(Type.EmptyTypes) != null)
+                    f.SetValue(c, Activator.CreateInstance(t));
+            }
+        }
+
         private static IEnumerable<FieldInfo> Fields(Type type)
         {
             for (Type t = type; t != null && t != typeof(object) && t != typeof(MonoBehaviour) && t != typeof(Behaviour)

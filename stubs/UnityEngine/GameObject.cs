@@ -32,6 +32,11 @@ namespace UnityEngine
         public bool isStatic { get; set; }
         public bool activeSelf { get { return _activeSelf; } }
         public bool activeInHierarchy { get { return _activeSelf && !Destroyed && (Tf.parent == null || Tf.parent.gameObject.activeInHierarchy); } }
+
+        // The inactive holder of loaded assets: its assets never run, yet queries on an asset see its own objects as active, as on a prefab asset.
+        internal bool IsAssetHolder;
+
+        internal bool ActiveForQueries { get { return _activeSelf && !Destroyed && (Tf.parent == null || Tf.parent.gameObject.IsAssetHolder || Tf.parent.gameObject.ActiveForQueries); } }
         public Scene scene { get { Transform r = Tf.root; return new Scene(r.gameObject.SceneOf); } }
 
         public void SetActive(bool value)
@@ -64,6 +69,7 @@ namespace UnityEngine
                     foreach (Type t in r.Types) if (GetComponent(t) == null) AddComponent(t);
             Component c = (Component)Activator.CreateInstance(type, true);
             c.Go = this;
+            Engine.SerializedDefaults(c);
             Components.Add(c);
             Engine.Added(c);
             return c;

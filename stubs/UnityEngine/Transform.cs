@@ -161,7 +161,7 @@ namespace UnityEngine
 
         internal IEnumerable<Transform> Walk(bool includeInactive)
         {
-            if (!includeInactive && !Go.activeInHierarchy) yield break;
+            if (!includeInactive && !Go.ActiveForQueries) yield break;
             yield return this;
             foreach (Transform c in Children.ToArray())
                 foreach (Transform d in c.Walk(includeInactive)) yield return d;

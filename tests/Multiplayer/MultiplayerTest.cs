@@ -1,11 +1,9 @@
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
 using _modules._simple_fusion._scripts._core;
 using _modules._simple_fusion._scripts._player;
 using Fusion;
-using Produktivkeller.SimpleUiKit.Core.Loading_Screen;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Zenject;
@@ -27,13 +25,13 @@ namespace Tests.Multiplayer
 
         protected static bool IsLoaded(string scene) => SceneManager.GetSceneByName(scene).isLoaded;
 
-        /// <summary>Multiplayer, host, a new save slot; the shop configuration's Continue then opens the host screen.</summary>
+        /// <summary>Multiplayer, host, a new save slot and its shop configuration, then the host screen.</summary>
         protected void ToHostScreen()
         {
             StartAt("Game Mode Selection");
-            Type("click Multiplayer", "wait 1", "click Host", "wait 1", "click Save Slot 1", "wait 1");
-            LoadingScreen.Instance.FadeInAndUnloadAndLoad(new List<string> { "Shop Configuration" }, new List<string> { "Host Screen" });
-            Type("wait 1");
+            Type("click Multiplayer", "wait 1", "click Host", "wait 1", "click Save Slot 1", "wait 1",
+                "type Shop Name Input Field Corner Shop", "click Continue", "click Logo(Clone)", "click Continue",
+                "click Color - Green", "click Continue", "wait 2");
         }
 
         /// <summary>Hosts from the host screen after the typed settings, and waits until the store is there.</summary>
@@ -45,13 +43,14 @@ namespace Tests.Multiplayer
         }
 
         /// <summary>
-        /// A second player in this process: a Fusion core of its own (injected as the scene injects its
-        /// core) whose launcher joins the room by its code.
+        /// A second player in this process: a Fusion core of its own with its input (as the scene's), and a launcher that uses it (the scene binds one core, so the test gives it) and joins
+        /// the room by its code.
         /// </summary>
         protected Task<StartGameResult> JoinAsClient(string roomCode, out FusionCore clientCore)
         {
-            clientCore = new GameObject("Client Fusion Core").AddComponent<FusionCore>();
-            Fusion.Container.Inject(clientCore);
+            var core = new GameObject("Client Fusion Core", typeof(FusionCore), typeof(InputManager));
+            Fusion.Container.InjectGameObject(core);
+            clientCore = core.GetComponent<FusionCore>();
             var launcher = new Launcher();
             Fusion.Container.Inject(launcher);
             typeof(Launcher).GetField("_fusionCore", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(launcher, clientCore);

@@ -6,7 +6,9 @@ using _scripts._by_scene._photon_fusion._proximity_voice_chat;
 using _scripts._by_scene._store._employee;
 using _scripts._by_scene._store._player_list;
 using Fusion;
+using Host;
 using Photon.Voice.Unity;
+using Produktivkeller.SimpleInput;
 using UnityEngine;
 using Xunit;
 
@@ -70,7 +72,10 @@ namespace Tests.Multiplayer
             Assert.Equal(0.25f, client.GetComponent<PlayerProximityVoiceChat>().GetLocalVolumeModifier());
             Assert.InRange(client.GetComponentInChildren<Speaker>().GetComponent<AudioSource>().volume, 0.24f, 0.27f);
 
-            entry.Kick();
+            Type("click Confirm", "press PlayerList");
+            Commands.Click(entry.gameObject);
+            InputService.Press("UiSubmit");
+            EngineHost.RunFrames(2);
             Assert.False(_client.NetworkRunner.IsRunning);
             Assert.Single(HostCore.NetworkRunner.ActivePlayers);
             Assert.Single(Players.GetAllPlayers());

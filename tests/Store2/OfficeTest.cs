@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using _modules._simple_fusion._scripts._core;
+using _scripts._by_scene._store._tutorial;
 using _scripts._save_system;
 using Produktivkeller.SimpleUiKit.Core.Loading_Screen;
 using UnityEngine;
@@ -11,7 +12,8 @@ namespace Tests.Store2
 {
     /// <summary>
     /// A single-player shop entered from its save (as the store test does), the save set up first as a
-    /// game played until then would have left it (day, time, money...). Then the office's desk is used.
+    /// game played until then would have left it (day, time, money..., the welcome tutorial seen). Then
+    /// the office's desk is used.
     /// </summary>
     public abstract class OfficeTest : Tests.Store.StoreTest
     {
@@ -22,6 +24,7 @@ namespace Tests.Store2
             persistence.Load(0);
             persistence.SetInitialShopConfiguration(ShopName, "clubs", Color.blue);
             played(persistence);
+            TutorialTracker.MarkAsSeen(TutorialId.Welcome);
             persistence.Save();
             SceneContext fusion = UnityEngine.Object.FindObjectsOfType<SceneContext>().First(c => c.ContractNames.Contains("Photon Fusion"));
             fusion.Container.Resolve<Launcher>().StartSinglePlayer();
@@ -33,6 +36,19 @@ namespace Tests.Store2
         protected void SitAtDesk()
         {
             Type("look Desk(Clone)", "press InteractWithComputerPrimary", "wait 1");
+        }
+
+        /// <summary>Stands up from the desk (the key differs while an application is open).</summary>
+        protected void StandUp()
+        {
+            Type("press WorkExit", "press WorkExitForShortcutPC", "wait 1");
+        }
+
+        /// <summary>The money that the HUD shows, in cents.</summary>
+        protected int MoneyShown()
+        {
+            string line = Shown().Split('\n').First(l => l.StartsWith("Money Text: "));
+            return (int)Math.Round(decimal.Parse(line.Substring(12).TrimEnd('$', ' '), System.Globalization.CultureInfo.InvariantCulture) * 100);
         }
 
         protected void OpenShop()

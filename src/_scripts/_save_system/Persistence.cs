@@ -295,7 +295,7 @@ namespace _scripts._save_system
         }
         
         /// <summary>
-        /// Any worker not in the cashier list counts as a customer.
+        /// Any worker not in the cashier list has no role: not hired (the worker application hires on Role.None).
         /// </summary>
         public Role GetRole(string workerId)
         {
@@ -304,7 +304,7 @@ namespace _scripts._save_system
                 return Role.Cashier;
             }
             
-            return Role.Customer;
+            return Role.None;
         }
 
         /// <summary>

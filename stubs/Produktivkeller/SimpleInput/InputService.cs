@@ -47,6 +47,16 @@ namespace Produktivkeller.SimpleInput
             UseDevice(device);
         }
 
+        /// <summary>Host hook: as Press, but the button stays held for the seconds given before it is released.</summary>
+        public static void Hold(string actionName, float seconds)
+        {
+            int id = IdOf(actionName);
+            Sync();
+            DownFrames[id] = Time.frameCount + 1;
+            UpFrames[id] = Time.frameCount + 2 + Mathf.Max(0, Mathf.RoundToInt(seconds / Time.fixedDeltaTime));
+            UseDevice(InputType.MouseAndKeyboard);
+        }
+
         public static void SetAxis(string actionName, float value)
         {
             Sync();

@@ -12,5 +12,12 @@ namespace UnityEditor.Events
             if (!(call.Target is UnityEngine.Object target)) throw new ArgumentException("a persistent listener is a method of an engine object");
             unityEvent.m_PersistentCalls.Add(new PersistentCall { target = target, methodName = call.Method.Name });
         }
+
+        /// <summary>A dynamic listener: the method gets the event's argument.</summary>
+        public static void AddPersistentListener<T0>(UnityEvent<T0> unityEvent, UnityAction<T0> call)
+        {
+            if (!(call.Target is UnityEngine.Object target)) throw new ArgumentException("a persistent listener is a method of an engine object");
+            unityEvent.m_PersistentCalls.Add(new PersistentCall { target = target, methodName = call.Method.Name, dynamic = true });
+        }
     }
 }

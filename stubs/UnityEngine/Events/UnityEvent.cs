@@ -22,10 +22,16 @@ namespace UnityEngine.Events
 
         protected void InvokePersistent()
         {
+            InvokePersistent(Type.EmptyTypes);
+        }
+
+        /// <summary>Static calls take no argument; dynamic ones (set with the event's own argument types) take the event's arguments.</summary>
+        protected void InvokePersistent(Type[] types, params object[] args)
+        {
             foreach (PersistentCall call in m_PersistentCalls.ToArray())
                 if (call.target != null)
-                    call.target.GetType().GetMethod(call.methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null)
-                        ?.Invoke(call.target, null);
+                    call.target.GetType().GetMethod(call.methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, call.dynamic ? types : Type.EmptyTypes, null)
+                        ?.Invoke(call.target, call.dynamic ? args : null);
         }
 
         protected void Add(Delegate d) { Listeners.Add(d); }
@@ -46,7 +52,7 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction<T0> call) { Add(call); }
         public void RemoveListener(UnityAction<T0> call) { Remove(call); }
-        public void Invoke(T0 arg0) { foreach (Delegate d in Current()) ((UnityAction<T0>)d)(arg0); }
+        public void Invoke(T0 arg0) { InvokePersistent(new[] { typeof(T0) }, arg0); foreach (Delegate d in Current()) ((UnityAction<T0>)d)(arg0); }
     }
 
     [Serializable]
@@ -62,5 +68,6 @@ namespace UnityEngine.Events
     {
         [SerializeField] internal Object target;
         [SerializeField] internal string methodName;
+        [SerializeField] internal bool dynamic;
     }
 }

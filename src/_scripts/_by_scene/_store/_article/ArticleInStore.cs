@@ -36,13 +36,13 @@ namespace _scripts._by_scene._store._article
         /// method clears the others.
         /// </summary>
         [Networked] [SerializeField] [DrawIf(nameof(IsEditorWritable), true)] public byte ArticleByteId { get; set; }
-        [Networked] [SerializeField] [DrawIf(nameof(IsEditorWritable), true)] private ArticleBoxInStore ArticleBoxInStore { get; set; }
-        [Networked] [SerializeField] [DrawIf(nameof(IsEditorWritable), true)] public ClickAndCollectBoxInStore ClickAndCollectBoxInStore { get; set; }
+        [Networked, OnChangedRender(nameof(OnVisualAssignmentChanged))] [SerializeField] [DrawIf(nameof(IsEditorWritable), true)] private ArticleBoxInStore ArticleBoxInStore { get; set; }
+        [Networked, OnChangedRender(nameof(OnVisualAssignmentChanged))] [SerializeField] [DrawIf(nameof(IsEditorWritable), true)] public ClickAndCollectBoxInStore ClickAndCollectBoxInStore { get; set; }
         [Networked] [SerializeField] [DrawIf(nameof(IsEditorWritable), true)] private int PositionInArticleBox { get; set; }
         [Networked] [SerializeField] [DrawIf(nameof(IsEditorWritable), true)] public int PriceAtPickUp { get; set; }
-        [Networked] [SerializeField] [DrawIf(nameof(IsEditorWritable), true)] private CustomerInStore CustomerInStore { get; set; }
-        [Networked] [SerializeField] [DrawIf(nameof(IsEditorWritable), true)] private CashRegisterInStore CashRegisterInStore { get; set; }
-        [Networked] [SerializeField] [DrawIf(nameof(IsEditorWritable), true)] private BagInStore BagInStore { get; set; }
+        [Networked, OnChangedRender(nameof(OnVisualAssignmentChanged))] [SerializeField] [DrawIf(nameof(IsEditorWritable), true)] private CustomerInStore CustomerInStore { get; set; }
+        [Networked, OnChangedRender(nameof(OnVisualAssignmentChanged))] [SerializeField] [DrawIf(nameof(IsEditorWritable), true)] private CashRegisterInStore CashRegisterInStore { get; set; }
+        [Networked, OnChangedRender(nameof(OnVisualAssignmentChanged))] [SerializeField] [DrawIf(nameof(IsEditorWritable), true)] private BagInStore BagInStore { get; set; }
         [Networked] [SerializeField] [DrawIf(nameof(IsEditorWritable), true)] private Vector3 Position { get; set; }
         [Networked] [SerializeField] [DrawIf(nameof(IsEditorWritable), true)] private Quaternion Rotation { get; set; }
         [Networked] [SerializeField] [DrawIf(nameof(IsEditorWritable), true)] public NetworkBool IsCreatedByAutomaticRestocking { get; set; }

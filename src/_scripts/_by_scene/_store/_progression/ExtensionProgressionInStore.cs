@@ -21,10 +21,10 @@ namespace _scripts._by_scene._store._progression
 
         public static ExtensionProgressions ExtensionProgressions;
 
-        [Networked]
+        [Networked, OnChangedRender(nameof(OnExtensionProgressionIdChanged))]
         private NetworkString<_64> ExtensionProgressionId { get; set; }
 
-        [Networked]
+        [Networked, OnChangedRender(nameof(OnIsActiveChanged))]
         private NetworkBool IsActive { get; set; }
 
         [Inject] private SignalBus _signalBus;

@@ -17,7 +17,7 @@ namespace _scripts._by_scene._store._worker
         /// <summary>
         /// At most 64 characters; clients build the worker model from this networked id.
         /// </summary>
-        [Networked] public NetworkString<_64> WorkerId { get; set; }
+        [Networked, OnChangedRender(nameof(OnWorkerIdChanged))] public NetworkString<_64> WorkerId { get; set; }
         [Inject] private DiContainer _diContainer;
 
         /// <summary>

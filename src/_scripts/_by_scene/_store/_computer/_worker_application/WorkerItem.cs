@@ -34,12 +34,12 @@ namespace _scripts._by_scene._store._computer._worker_application
     {
         [SerializeField] private TMP_Text nameText;
 
-        [Networked] [Tooltip("Defines the worker modeled.")] [HideInInspector] [SerializeField] public NetworkString<_64> WorkerId { get; set; }
-        [Networked] [Tooltip("Defines the role that was assigned to the worker.")] [HideInInspector] [SerializeField] public Role Role { get; set; }
+        [Networked, OnChangedRender(nameof(OnWorkerIdChanged))] [Tooltip("Defines the worker modeled.")] [HideInInspector] [SerializeField] public NetworkString<_64> WorkerId { get; set; }
+        [Networked, OnChangedRender(nameof(OnRoleChanged))] [Tooltip("Defines the role that was assigned to the worker.")] [HideInInspector] [SerializeField] public Role Role { get; set; }
         /// <summary>
         /// Networked so clients can reparent the row under the same container in their UI.
         /// </summary>
-        [Networked] [Tooltip("The container is used to move the instance in the UI.\nIt is set by the ItemsContainer that is the parent.")] [HideInInspector] [SerializeField] public ContainerForWorkerItems ContainerForWorkerItems { get; set; }
+        [Networked, OnChangedRender(nameof(OnContainerForWorkerItemsChanged))] [Tooltip("The container is used to move the instance in the UI.\nIt is set by the ItemsContainer that is the parent.")] [HideInInspector] [SerializeField] public ContainerForWorkerItems ContainerForWorkerItems { get; set; }
 
         // Optional injection. Will be not the case when running in editor.
         [InjectOptional] private FusionCore _fusionCore;

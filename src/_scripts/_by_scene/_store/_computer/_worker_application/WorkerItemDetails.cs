@@ -51,7 +51,7 @@ namespace _scripts._by_scene._store._computer._worker_application
         [SerializeField] private Button hireAsRestockerButton;
         [SerializeField] private Button fireButton;
 
-        [Networked] [Tooltip("This defines what is currently being shown.")] [HideInInspector] [SerializeField] public WorkerItem WorkerItem { get; set; }
+        [Networked, OnChangedRender(nameof(OnWorkerItemChanged))] [Tooltip("This defines what is currently being shown.")] [HideInInspector] [SerializeField] public WorkerItem WorkerItem { get; set; }
 
         [Inject] private SignalBus _signalBus;
         [Inject] private InputService _inputService;

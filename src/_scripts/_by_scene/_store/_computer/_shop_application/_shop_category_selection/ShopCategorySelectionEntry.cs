@@ -37,9 +37,9 @@ namespace _scripts._by_scene._store._computer._shop_application._shop_category_s
         [SerializeField] private LayoutElement layoutElement;
         [SerializeField] private GameObject newPill;
 
-        [Networked] [Editable(false)] public ShopCategorySelection ShopCategorySelection { get; set; }
+        [Networked, OnChangedRender(nameof(OnShopCategorySelectionChanged))] [Editable(false)] public ShopCategorySelection ShopCategorySelection { get; set; }
         [Networked, OnChangedRender(nameof(OnShopCategoryIdChanged))] [Editable(false)] public NetworkString<_128> ShopCategoryId { get; set; }
-        [Networked] [Editable(false)] private NetworkBool IsActive { get; set; }
+        [Networked, OnChangedRender(nameof(OnIsActiveChanged))] [Editable(false)] private NetworkBool IsActive { get; set; }
         [Networked, OnChangedRender(nameof(OnIsNewChanged))] [Editable(false)] private NetworkBool IsNew { get; set; }
 
         [Inject] private FusionCore _fusionCore;

@@ -44,9 +44,9 @@ namespace _scripts._by_scene._store._computer._shop_application._shop_item_detai
         [SerializeField] private TMP_Text shelfTypeText;
         [SerializeField] private TMP_Text automaticRestockingDescriptionText;
         [SerializeField] private TMP_Text automaticRestockingButtonText;
-        [Networked] [UnitySerializeField] public int Amount { get; set; }
+        [Networked, OnChangedRender(nameof(OnAmountChanged))] [UnitySerializeField] public int Amount { get; set; }
         [Networked, OnChangedRender(nameof(OnShopItemChanged))] [UnitySerializeField] public ShopItem ShopItem { get; set; }
-        [Networked] [UnitySerializeField] private int CountMissingForAutomaticRestocking { get; set; }
+        [Networked, OnChangedRender(nameof(OnCountMissingForAutomaticRestockingChanged))] [UnitySerializeField] private int CountMissingForAutomaticRestocking { get; set; }
         [Networked, OnChangedRender(nameof(OnAutomaticRestockingChanged))] [UnitySerializeField] public NetworkBool AutomaticRestocking { get; set; }
 
         [Inject] private ContentLocalization _contentLocalization;

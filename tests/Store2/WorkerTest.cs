@@ -1,0 +1,80 @@
+using System.Linq;
+using System.Threading;
+using _scripts._by_scene._store._cash_register;
+using _scripts._by_scene._store._worker;
+using Xunit;
+
+namespace Tests.Store2
+{
+    public class WorkerTest : OfficeTest
+    {
+        private void Hire()
+        {
+            // The shop's first register is placed by an asynchronous task that waits on real time.
+            for (int i = 0; i < 100 && CashRegisterInStore.All.Count == 0; i++)
+            {
+                Thread.Sleep(20);
+                Type("wait 0.1");
+            }
+
+            SitAtDesk();
+            Type("click Workers App", "press SelectNext", "click Hire As Cashier", "wait 1");
+        }
+
+        [Fact]
+        public void AHiredCashierServesTheCustomersAtTheRegister()
+        {
+            EnterSavedStore(saved => saved.SetMoneyInCents(200000));
+            Hire();
+            Assert.Contains("notification: Worker hired: Carla works for you now.", Shown());
+            Assert.Contains("<b>Working as:</b> Cashier", Shown());
+            Assert.Single(WorkerInStore.All);
+
+            // A shelf of apples at 0.49 $ each, then the shop opens; the cashier takes the customers' money.
+            Type("click Shop App", "click realistic-supermarket.shop-item.apple.name", "click Buy", "wait 2");
+            StandUp();
+            Type("look Box Spawn Marker", "press InteractWithComputerPrimary", "press Interact", "look Shelf Compartment(Clone)",
+                "press Use", "press Use", "press Use", "press Use", "press Throw", "wait 1",
+                "look Price Label", "press InteractWithComputerPrimary", "wait 1", "type Price Input Field 0.49", "click Confirm Price", "wait 1");
+            int money = MoneyShown();
+            OpenShop();
+            Type("wait 90");
+            Assert.True(MoneyShown() >= money + 49);
+        }
+
+        [Fact]
+        public void TheWagesArePaidAtEightAndAFiredWorkerLeaves()
+        {
+            EnterSavedStore(saved => { saved.SetMinutesSinceMidnight(19 * 60 + 58); saved.SetMoneyInCents(200000); });
+            Hire();
+            System.IO.File.WriteAllText("/tmp/p3-a.txt", CashRegisterInStore.All.Count + "\n" + Shown());
+            StandUp();
+            System.IO.File.AppendAllText("/tmp/p3-a.txt", "\n=====STANDUP " + WorkerInStore.All.Count + "\n" + Shown());
+            OpenShop();
+            System.IO.File.AppendAllText("/tmp/p3-a.txt", "\n=====OPEN " + WorkerInStore.All.Count + "\n" + Shown());
+            Type("wait 4");
+            System.IO.File.AppendAllText("/tmp/p3-a.txt", "\n=====END " + WorkerInStore.All.Count + "\n" + Shown());
+            Assert.Contains("notification: Wages paid: Your workers were paid <color=red>-80.00 $</color>.", Shown());
+            Assert.Contains("Money Text: 1920.00 $", Shown());
+
+            SitAtDesk();
+            Type("click Fire Worker", "wait 1");
+            Assert.Contains("notification: Worker fired: Carla no longer works for you.", Shown());
+            Assert.Contains("<b>Working as:</b> -", Shown());
+            Assert.Empty(WorkerInStore.All.Where(w => w));
+        }
+
+        [Fact]
+        public void AWorkerAboveTheShopLevelIsNotHired()
+        {
+            EnterSavedStore(saved => saved.SetMoneyInCents(200000));
+            SitAtDesk();
+            Type("click Workers App", "press SelectNext", "press SelectNext");
+            Assert.Contains("Worker Name: Dario", Shown());
+            Assert.Contains("Shop level <b><color=red>1</color></b>/<b>2</b>", Shown());
+            Type("click Hire As Cashier", "wait 1");
+            Assert.Contains("<b>Working as:</b> -", Shown());
+            Assert.Empty(WorkerInStore.All.Where(w => w));
+        }
+    }
+}
