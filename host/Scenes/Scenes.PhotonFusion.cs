@@ -42,6 +42,7 @@ namespace Host
             Build.Add<DisconnectHandler>("Disconnect Handler", null,
                 ("sceneNamesThatShouldBeLoaded", new List<string> { "Start Screen" }));
             Build.Object("Recorder", null, typeof(Recorder));
+            Build.Object("Toggle Recorder", null, typeof(_scripts._by_scene._photon_fusion._proximity_voice_chat.ToggleRecorder));
             Build.Object("Fusion Injector", null, typeof(FusionInjector));
             Build.Object("Input Sensitivity", null, typeof(InputSensitivity));
 
@@ -84,6 +85,7 @@ namespace Host
                 player.AddComponent<PlayerSitRPC>();
                 player.AddComponent<PlayerStoreNameRPC>();
                 player.AddComponent<PlayerTeleportRPC>();
+                AddProximityVoiceChat(player);
                 Build.Object("Pointer Camera", view, typeof(Camera), typeof(PointerCamera));
                 EmployeeInStore employee = Build.Add<EmployeeInStore>("Employee", player.transform);
                 Build.Set(employee, ("speakIndicatorCanvas", Build.Add<Canvas>("Speak Indicator", employee.transform)));

@@ -13,6 +13,7 @@ using _scripts._by_scene._store._computer._loan_application;
 using _scripts._by_scene._store._computer._price_fluctuation_application;
 using _scripts._by_scene._store._computer._shop_application._shop_item_details;
 using _scripts._by_scene._store._computer._worker_application;
+using _scripts._by_scene._store._click_and_collect;
 using _scripts._by_scene._store._end_of_day._end_of_day_hint;
 using _scripts._by_scene._store._end_of_day._end_of_day_screen;
 using _scripts._by_scene._store._shop_level;
@@ -66,6 +67,17 @@ namespace Host
                 worker.AddComponent<WorkerInStore>();
                 worker.AddComponent<WorkerAnimations>();
                 Build.Object("Worker Visuals", worker.transform, typeof(WorkerVisuals));
+            });
+        }
+
+        /// <summary>The table where click and collect crates are delivered: its collider on the layer that a carried crate looks for.</summary>
+        private static GameObject ClickAndCollectTablePrefab()
+        {
+            return Prefab("Click and Collect Table", table =>
+            {
+                table.AddComponent<NetworkObject>();
+                table.layer = LayerMask.NameToLayer("Click and Collect Table");
+                Build.Add<ClickAndCollectTableInStore>(table, ("boxCollider", table.AddComponent<BoxCollider>()));
             });
         }
 

@@ -135,7 +135,7 @@ namespace Host
                 ("statisticsPrefab", Networked("Statistics", typeof(Statistics))),
                 ("questsPrefab", Networked("Quests", typeof(Quests))),
                 ("trashBinPrefab", Networked("Trash Bin", typeof(TrashBinInStore))),
-                ("clickAndCollectTableInStorePrefab", Networked("Click and Collect Table", typeof(ClickAndCollectTableInStore))));
+                ("clickAndCollectTableInStorePrefab", ClickAndCollectTablePrefab())); // issue 16: the table that crates are delivered to
 
             // The HUD: the networked elements are spawned by the host and put under it.
             GameObject hud = Build.Add<SpawnNetworkedUiElements>("HUD", null, ("prefabs", new List<GameObject>
@@ -213,6 +213,8 @@ namespace Host
                 })));
             Build.Object("Click and Collect Overlay", ui, typeof(ClickAndCollectOverlay));
             Build.Object("Player List Dialog", ui, typeof(PlayerListDialog), typeof(Dialog));
+            AddPlayerList(ui.Find("Player List Dialog").GetComponent<PlayerListDialog>());
+            Build.Object("Show Room Name In Menu", null, typeof(ShowRoomNameInMenu));
 
             // The dialogs and hints are hidden until the code shows them.
             foreach (Transform element in ui)
@@ -248,7 +250,7 @@ namespace Host
             Marker<CustomerSpawnMarker>("Customer Spawn Marker", new Vector3(0f, 0f, -20f), 0f);
             Marker<StoreEntryMarker>("Store Entry Marker", new Vector3(0f, 0f, -5f), 0f);
             Marker<StaffChairMarker>("Staff Chair Marker", new Vector3(4f, 0f, 4f), 0f);
-            Marker<TrashBinMarker>("Trash Bin Marker", new Vector3(-4f, 0f, 4f), 0f);
+            Marker<TrashBinMarker>("Trash Bin Marker", new Vector3(4f, 0f, -3f), 0f); // issue 17: in sight of the spawn, not behind the office
             Marker<ClickAndCollectTableMarker>("Click and Collect Table Marker", new Vector3(-4f, 0f, -4f), 0f);
             Extensions(); // issue 16: the part of the building that can be unlocked
             EnvironmentExtras(); // issue 17: the brand on the building
@@ -361,7 +363,8 @@ namespace Host
                 customer.AddComponent<CustomerAnimations>();
                 Build.Object("Visuals", customer.transform, typeof(CustomerVisuals));
                 GameObject emotion = Build.Object("Emotion", customer.transform, typeof(RectTransform), typeof(CanvasGroup), typeof(CustomerEmotion));
-                Build.Set(emotion.GetComponent<CustomerEmotion>(), ("textForEmoji", Text("Customer Emotion", emotion.transform)));
+                Build.Set(emotion.GetComponent<CustomerEmotion>(), ("textForEmoji", Text("Customer Emotion", emotion.transform)),
+                    ("emotionSoundPlayer", customer.AddComponent<EmotionSoundPlayer>()));
                 var kinematics = Build.Add<CustomerInverseKinematics>("Inverse Kinematics", customer.transform);
                 var basket = Build.Add<BasketInStore>("Basket", customer.transform, ("customerInverseKinematics", kinematics));
                 PaymentCardOrMoney Payment(string name, PaymentType type)

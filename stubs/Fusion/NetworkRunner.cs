@@ -38,6 +38,9 @@ namespace Fusion
         /// <summary>Host hook for tests: forgets every in-process session and lobby.</summary>
         public static void ResetSessions()
         {
+            // As a host's shutdown does, the sessions' objects are despawned first (their Despawned runs).
+            foreach (var session in Sessions.ToList())
+                foreach (var obj in session.Objects.ToList()) session.Host?.Despawn(obj);
             Sessions.Clear();
             LobbyRunners.Clear();
         }

@@ -93,8 +93,6 @@ namespace UnityEngine
             {
                 Bounds b = c.bounds;
                 if (radius > 0f) b.Expand(radius * 2f);
-                // As in the engine, a cast does not detect a collider that it starts inside of.
-                if (b.Contains(ray.origin)) continue;
                 float d;
                 if (b.IntersectRay(ray, out d) && d <= maxDistance)
                 {

@@ -1,4 +1,6 @@
 using System.IO;
+using System.Threading;
+using _scripts._by_scene._store._click_and_collect;
 using Xunit;
 
 namespace Tests.Store2
@@ -8,20 +10,29 @@ namespace Tests.Store2
         [Fact]
         public void Explore()
         {
-            EnterSavedStore(p => { p.SetMoneyInCents(200000); });
+            EnterSavedStore(p => { p.SetDay(3); p.SetMinutesSinceMidnight(8 * 60 + 59); p.SetMoneyInCents(200000); });
             var log = new System.Text.StringBuilder();
             void Step(params string[] lines) { foreach (var l in lines) { Output.Clear(); Type(l); log.AppendLine("> " + l); foreach (var o in Output) log.AppendLine(o); } log.AppendLine(Shown()); File.WriteAllText("/tmp/p3-explore.txt", log.ToString()); }
             SitAtDesk();
-            Step("click Workers App", "press SelectNext", "click Hire As Cashier", "wait 1");
-            Step("click Shop App", "click realistic-supermarket.shop-item.apple.name", "click Buy", "wait 2");
+            Type("click Shop App", "click realistic-supermarket.shop-item.apple.name", "click Buy", "wait 2");
             StandUp();
-            Step("look Box Spawn Marker", "press InteractWithComputerPrimary", "press Interact", "look Shelf Compartment(Clone)",
+            Type("look Box Spawn Marker", "press InteractWithComputerPrimary", "press Interact", "look Shelf Compartment(Clone)",
                 "press Use", "press Use", "press Use", "press Use", "press Use", "press Use", "press Throw", "wait 1");
-            Step("look Price Label", "press InteractWithComputerPrimary", "wait 1", "type Price Input Field 0.49", "click Confirm Price", "wait 1");
             OpenShop();
-            for (int i = 0; i < 6; i++) Step("wait 20");
-            log.AppendLine("customers: " + _scripts._by_scene._store._statistics.Statistics.Instance.GetDailyStatisticsSnapshot().Customers + " income " + _scripts._by_scene._store._statistics.Statistics.Instance.GetDailyStatisticsSnapshot().Income);
-            File.WriteAllText("/tmp/p3-explore.txt", log.ToString());
+            for (int i = 0; i < 200 && ClickAndCollectOrders.Instance.GetCurrentOrders().Count == 0; i++) { Thread.Sleep(50); Type("wait 1"); }
+            log.AppendLine("orders " + ClickAndCollectOrders.Instance.GetCurrentOrders().Count);
+            foreach (var o in ClickAndCollectOrders.Instance.GetCurrentOrders()) foreach (var a in o.ClickAndCollectArticles) log.AppendLine(o.Hash + " " + a.ArticleId + " x" + a.Amount + " @" + a.PricePerArticle);
+            Step("press Tab", "wait 12", "press Tab", "wait 1");
+            SitAtDesk();
+            string hash = ClickAndCollectOrders.Instance.GetCurrentOrders()[0].Hash;
+            Step("click Click and Collect App", "click " + hash, "wait 1");
+            Step("click Accept Order", "wait 2");
+            for (int i = 0; i < 20; i++) { Thread.Sleep(100); Type("wait 0.5"); }
+            StandUp();
+            log.AppendLine("crates " + UnityEngine.Object.FindObjectsOfType<ClickAndCollectBoxInStore>().Length);
+            Step("look Box Spawn Marker", "press InteractWithComputerPrimary", "wait 1");
+            Step("look Shelf Compartment(Clone)", "press ClickAndCollectBox_TakeFromShelf", "wait 1", "press ClickAndCollectBox_TakeFromShelf", "wait 1");
+            Step("look Click and Collect Table(Clone)", "press CarryBox_Deliver", "wait 2");
         }
     }
 }

@@ -47,13 +47,9 @@ namespace Tests.Store2
         {
             EnterSavedStore(saved => { saved.SetMinutesSinceMidnight(19 * 60 + 58); saved.SetMoneyInCents(200000); });
             Hire();
-            System.IO.File.WriteAllText("/tmp/p3-a.txt", CashRegisterInStore.All.Count + "\n" + Shown());
             StandUp();
-            System.IO.File.AppendAllText("/tmp/p3-a.txt", "\n=====STANDUP " + WorkerInStore.All.Count + "\n" + Shown());
             OpenShop();
-            System.IO.File.AppendAllText("/tmp/p3-a.txt", "\n=====OPEN " + WorkerInStore.All.Count + "\n" + Shown());
             Type("wait 4");
-            System.IO.File.AppendAllText("/tmp/p3-a.txt", "\n=====END " + WorkerInStore.All.Count + "\n" + Shown());
             Assert.Contains("notification: Wages paid: Your workers were paid <color=red>-80.00 $</color>.", Shown());
             Assert.Contains("Money Text: 1920.00 $", Shown());
 

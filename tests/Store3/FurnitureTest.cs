@@ -40,7 +40,7 @@ namespace Tests.Store3
             Assert.Single(Object.FindObjectsOfType<FurnitureBoxInStore>());
 
             int cents = Money.Instance.Cents;
-            Type("look Trash Bin Marker", "press Throw_Away", "wait 1");
+            Type("look Trash Bin(Clone)", "press Throw_Away", "wait 1");
             Assert.Empty(Object.FindObjectsOfType<FurnitureBoxInStore>());
             Assert.InRange(Money.Instance.Cents - cents, 500, 1650);
         }

@@ -1,6 +1,11 @@
 using System.IO;
+using System.Linq;
+using _scripts._by_scene._store._delivery;
+using _scripts._by_scene._store._delivery._article_box;
+using _scripts._by_scene._store._shelf;
 using Newtonsoft.Json.Linq;
 using Tests.Store;
+using UnityEngine;
 using Xunit;
 
 namespace Tests.Store3
@@ -9,20 +14,43 @@ namespace Tests.Store3
     public class SaveRoundTripTest : StoreTest
     {
         /// <summary>What Persistence keeps in the slot's file (the save game's play time aside).</summary>
-        private string SavedData() => (string)JObject.Parse(File.ReadAllText(Path.Combine(DataPath, "Save0.json")))["data"]["saveData"];
+        /// <summary>
+        /// What Persistence keeps in the slot's file (the save game's play time aside), its numbers to four
+        /// decimals: a rotation read back from its angles may differ in the last bit of a float.
+        /// </summary>
+        private string SavedData()
+        {
+            JToken data = JToken.Parse((string)JObject.Parse(File.ReadAllText(Path.Combine(DataPath, "Save0.json")))["data"]["saveData"]);
+            foreach (JValue number in data.SelectTokens("$..*").OfType<JValue>().Where(v => v.Type == JTokenType.Float).ToList())
+                number.Value = System.Math.Round((double)number, 4);
+            return data.ToString();
+        }
 
         [Fact]
         public void ASavedStoreLoadsBackEqualFromItsSlot()
         {
             EnterStore();
+            Type("look Desk Marker", "press InteractWithComputerPrimary", "wait 1", "click Store App", "type Store Name Input Field Jolly Grocer",
+                "click Shop App", "click realistic-supermarket.shop-item.apple.name", "click Increase Amount", "click Buy",
+                "click realistic-supermarket.shop-category.furniture.name", "click realistic-supermarket.shop-item.plant.name", "click Buy",
+                "wait 2", "press WorkExit", "wait 1",
+                "look Furniture Box(Clone)", "press InteractWithComputerPrimary", "press Toggle_Cash_Register", "look Floor Spot A",
+                "press Start_Building_Mode_Confirm", "wait 1",
+                "look Article Box(Clone)", "press InteractWithComputerPrimary", "press Interact", "look Shelf Compartment(Clone)", "press Use",
+                "press Consignment_Customers", "wait 10");
             Type("press Menu", "click Menu Button - Main Menu", "wait 3");
+            Assert.Contains("scenes: Start Screen", Shown());
             string saved = SavedData();
+            Assert.Contains("Jolly Grocer", saved);
+            Assert.Contains("\"plant\"", saved);
 
             Restart("Start Screen");
-            Type("press Jump", "wait 1", "click Single Player", "wait 1", "click Save Slot 1", "wait 5");
-            Assert.Contains("scenes: Photon Fusion, Store", Shown());
-            Assert.Contains("Shop Name: " + ShopName, Shown());
-            Type("click Confirm", "press Menu", "click Menu Button - Main Menu", "wait 3");
+            Type("press Jump", "wait 1", "click Single Player", "wait 1", "click Save Slot 1", "wait 5", "click Confirm", "wait 1");
+            Assert.Contains("Shop Name: Jolly Grocer", Shown());
+            Assert.Single(Object.FindObjectsOfType<DecorationInStore>());
+            Assert.Equal(2, Object.FindObjectsOfType<ArticleBoxInStore>().Length);
+            Assert.Equal(1, Object.FindObjectOfType<ShelfCompartmentInStore>().ArticleInStoreList.Count);
+            Type("press Menu", "click Menu Button - Main Menu", "wait 3");
             Assert.Equal(saved, SavedData());
         }
     }

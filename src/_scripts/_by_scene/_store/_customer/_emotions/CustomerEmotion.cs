@@ -32,7 +32,7 @@ namespace _scripts._by_scene._store._customer._emotions
         [SerializeField]
         private Image articleImage;
 
-        [Networked, UnityEngine.SerializeField]
+        [Networked, OnChangedRender(nameof(OnCustomerEmotionStateChanged)), UnityEngine.SerializeField]
         public ref CustomerEmotionState CustomerEmotionState => ref MakeRef<CustomerEmotionState>();
 
         [Inject]
