@@ -1,17 +1,24 @@
 using System.Collections.Generic;
 using _modules._simple_fusion._scripts._player;
+using _scripts._by_scene._store._advertisement;
 using _scripts._by_scene._store._brand;
 using _scripts._by_scene._store._computer;
 using _scripts._by_scene._store._computer._store_application;
 using _scripts._by_scene._store._delivery;
 using _scripts._by_scene._store._delivery._furniture_box;
 using _scripts._by_scene._store._furniture;
+using _scripts._by_scene._store._money;
+using _scripts._by_scene._store._music;
 using _scripts._by_scene._store._quest;
 using _scripts._by_scene._store._quest._pointers;
+using _scripts._by_scene._store._todo_list;
 using _scripts._by_scene._store._trash_bin;
 using _scripts._by_scene._store._tutorial;
 using Bewildered;
+using Cinemachine;
 using Fusion;
+using JaldaLor.ShopSimulatorModding.Advertisement;
+using JaldaLor.ShopSimulatorModding.Audio;
 using JaldaLor.ShopSimulatorModding.Brand;
 using Produktivkeller.SimpleAudioSolution.Emitter;
 using Produktivkeller.SimpleUiKit.Core.Simple_UI_Element;
@@ -50,6 +57,17 @@ namespace Host
             // The quest panel is shown and hidden as a whole.
             GameObject questProgress = ui.Find("Quest Progress").gameObject;
             Build.Set(questProgress.GetComponent<QuestProgress>(), ("simpleUiElement", questProgress.AddComponent<SimpleUiElement>()));
+            // The to-do list's entries: open click and collect orders and unpaid invoices, each a count on a pill.
+            TodoListEntry Entry(string name)
+            {
+                var entry = Build.Add<TodoListEntry>(name, ui, ("pill", Build.Object(name + " Pill", ui, typeof(RectTransform)).GetComponent<RectTransform>()),
+                    ("pulseMaximumScale", 1.2f));
+                Build.Set(entry, ("countText", Text(name + " Count", entry.transform)));
+                return entry;
+            }
+
+            Build.Set(store.GetComponent<TodoList>(), ("todoListEntryClickAndCollect", Entry("To-do Click and Collect")),
+                ("todoListEntryInvoice", Entry("To-do Invoices")));
             // What the quest guidance points at (through the store's pointers).
             Build.Object("World Space Pointer Targets", null, typeof(WorldSpacePointerTargets));
 
@@ -59,6 +77,22 @@ namespace Host
             GameObject spawner = Build.Prefab("Furniture Spawner", null);
             Build.Set(spawner.GetComponent<FurnitureSpawner>(), ("advertisementPrefab",
                 Furniture("Advertisement", typeof(AdvertisementInStore)).GetComponent<NetworkObject>()));
+            // The staff chair: the seat the player is moved onto and the seated view.
+            GameObject chair = Build.Prefab("Staff Chair", null);
+            if (!chair.transform.Find("Seat"))
+                Build.Set(chair.GetComponent<SitActivity>(), ("movementSpeed", 5f), ("playerPositionTransform", Build.Object("Seat", chair.transform).transform),
+                    ("cinemachineVirtualCamera", Build.Add<CinemachineVirtualCamera>("Seated View", chair.transform)));
+            // The music, chosen by the time of day.
+            Build.Object("Background Music", null, typeof(AudioSource), typeof(BackgroundMusic));
+            // The in-store ad service's ad surface, placed on each ad space of the environment.
+            Build.Add<Anzu>("Anzu", null, ("anzuAdPrefab", Build.Prefab("Anzu Ad", () => Build.Object("Anzu Ad", null, typeof(MeshRenderer)))));
+            // The money that an advertisement earns rises from it.
+            Build.Add<MoneyPopupSpawner>("Money Popup Spawner", null, ("worldSpacePopupPrefab", Build.Prefab("Money Popup", () =>
+            {
+                var popup = Build.Add<MoneyPopup>("Money Popup", null);
+                Build.Set(popup, ("textMesh", Build.Add<TextMeshPro>("Money Popup Text", popup.transform)), ("canvasGroup", popup.gameObject.AddComponent<CanvasGroup>()));
+                return popup.gameObject;
+            })));
             GameObject editingPreview = Build.Prefab("Furniture Editing Preview", () => Preview(typeof(FurnitureEditingPreview)));
             foreach (string furniture in new[] { "Shelf", "Decoration", "Cash Register", "Advertisement" })
                 Build.Set(Build.Prefab(furniture, null).GetComponentInChildren<FurnitureEditingActivity>(true), ("furnitureEditingPreviewPrefab", editingPreview));
@@ -75,6 +109,14 @@ namespace Host
         private static void EnvironmentExtras()
         {
             Build.Object("Apply Brand On Environment", null, typeof(ApplyBrandOnEnvironment));
+            // The shop's ambient sound, heard inside its volume (around the spawn, not out at the staff chair).
+            GameObject ambient = Build.Object("Ambient Sound", null, typeof(AudioSource), typeof(BoxCollider));
+            Build.Set(ambient.GetComponent<BoxCollider>(), ("m_Size", new Vector3(4f, 3f, 4f)), ("m_Center", new Vector3(0f, 1.5f, 0f)));
+            ambient.GetComponent<BoxCollider>().isTrigger = true;
+            ambient.GetComponent<AudioSource>().clip = AudioClip.Create("Ambient Loop", 441000, 1, 44100, false); // the sound itself is missing: a silent placeholder
+            Build.Add<AmbientAudioLoop>(ambient, ("volume", 0.5f), ("fadeDuration", 1f));
+            Build.Add<EnvironmentAdvertisement>("Ad Space", null, ("advertisementAspectRatio", AdvertisementAspectRatio.Wide169),
+                ("size", new Vector2(1.6f, 0.9f))).transform.position = new Vector3(-3f, 2f, -4f);
             // The floor that furniture is placed on, and spots of it to look at.
             GameObject floor = Build.Object("Floor", null, typeof(BoxCollider));
             floor.layer = LayerMask.NameToLayer("Ground");

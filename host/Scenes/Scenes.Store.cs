@@ -378,9 +378,10 @@ namespace Host
                     return payment.GetComponent<PaymentCardOrMoney>();
                 }
 
-                GameObject bills = Build.Object("Bills", customer.transform);
+                PaymentCardOrMoney cash = Payment("Cash", PaymentType.Cash);
+                GameObject bills = Build.Object("Bills", cash.transform); // the notes the customer holds out
                 Build.Add<CustomerInStore>(customer, ("customerEmotion", emotion.GetComponent<CustomerEmotion>()), ("customerMovement", movement),
-                    ("cardPresentation", Payment("Card", PaymentType.Card)), ("cashPresentation", Payment("Cash", PaymentType.Cash)),
+                    ("cardPresentation", Payment("Card", PaymentType.Card)), ("cashPresentation", cash),
                     ("basketInStore", basket), ("customerInverseKinematics", kinematics),
                     ("customerHandTargetForPayment", Build.Object("Hand Target", customer.transform).transform),
                     ("customerFingerTargetsForPayment", new UDictionary<Finger, Transform>()), ("billOutline", bills),

@@ -8,10 +8,8 @@ namespace Tests.Store
         public void ThePriceTypedAtTheShelfShowsOnItsLabel()
         {
             EnterStore();
-            Type("look Desk Marker", "press InteractWithComputerPrimary", "wait 1", "click Shop App",
-                "click realistic-supermarket.shop-item.apple.name", "click Buy", "wait 2", "press WorkExit", "wait 1",
-                "look Box Spawn Marker", "press InteractWithComputerPrimary", "press Interact", "look Shelf Compartment(Clone)",
-                "press Use", "press Throw", "wait 1");
+            BuyABoxOfApples();
+            StockApples(1);
             Assert.Contains("Price Label Price: -", Shown());
 
             Type("look Price Label", "press InteractWithComputerPrimary", "wait 1");

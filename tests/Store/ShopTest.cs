@@ -21,7 +21,9 @@ namespace Tests.Store
 
             Type("click realistic-supermarket.shop-item.apple.name", "click Increase Amount");
             Assert.Contains("Sum: 12.00 $", Shown());
-            Type("click Buy", "wait 3");
+            Type("click Buy");
+            // The boxes come one after the other.
+            for (int i = 0; i < 20 && Boxes().Length < 2; i++) Type("wait 1");
 
             Assert.Contains("Money Text: 38.00 $", Shown());
             Vector3 delivery = Object.FindObjectOfType<BoxSpawnMarker>().transform.position;

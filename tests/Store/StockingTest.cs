@@ -11,9 +11,8 @@ namespace Tests.Store
         /// <summary>Buys a box of apples at the desk, carries it from the delivery spot, opens it and faces the shelf.</summary>
         private void CarryOpenAppleBoxToTheShelf()
         {
-            Type("look Desk Marker", "press InteractWithComputerPrimary", "wait 1", "click Shop App",
-                "click realistic-supermarket.shop-item.apple.name", "click Buy", "wait 2", "press WorkExit", "wait 1",
-                "look Box Spawn Marker", "press InteractWithComputerPrimary", "press Interact", "look Shelf Compartment(Clone)");
+            BuyABoxOfApples();
+            Type("look Box Spawn Marker", "press InteractWithComputerPrimary", "press Interact", "look Shelf Compartment(Clone)");
         }
 
         [Fact]

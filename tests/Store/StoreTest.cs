@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using _modules._simple_fusion._scripts._core;
 using _scripts._by_scene._store._cash_register;
+using _scripts._by_scene._store._delivery._article_box;
 using _scripts._save_system;
 using Produktivkeller.SimpleUiKit.Core.Loading_Screen;
 using UnityEngine;
@@ -46,7 +47,9 @@ namespace Tests.Store
         protected void BuyABoxOfApples()
         {
             Type("look Desk Marker", "press InteractWithComputerPrimary", "wait 1", "click Shop App",
-                "click realistic-supermarket.shop-item.apple.name", "click Buy", "wait 2", "press WorkExit", "wait 1");
+                "click realistic-supermarket.shop-item.apple.name", "click Buy");
+            for (int i = 0; i < 20 && Object.FindObjectOfType<ArticleBoxInStore>() == null; i++) Type("wait 1");
+            Type("press WorkExit", "wait 1");
         }
 
         /// <summary>The delivered box carried to the shelf, opened, that many apples put in, the box thrown away.</summary>

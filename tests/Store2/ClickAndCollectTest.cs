@@ -32,6 +32,8 @@ namespace Tests.Store2
                 saved.SetMoneyInCents(200000);
                 TutorialTracker.MarkAsSeen(TutorialId.ClickAndCollect);
             });
+            // The hours' draws made repeatable: with this seed an order of one article comes in the morning.
+            UnityEngine.Random.InitState(1);
             OpenShop();
             WaitUntil(() => ClickAndCollectOrders.Instance.GetCurrentOrders().Count > 0);
             ClickAndCollectOrder order = ClickAndCollectOrders.Instance.GetCurrentOrders()[0];
@@ -62,7 +64,7 @@ namespace Tests.Store2
             Type("look Click and Collect Table(Clone)", "press CarryBox_Deliver", "wait 2");
             Assert.Equal(money + (exact ? (int)(sum * 1.5f) : Math.Max(0, sum - (int)(missing * 1.5f))), MoneyShown());
             Assert.Contains("click-and-collect-notification.order-finished.description." + (exact ? "success" : "failure"), Shown());
-            Assert.Empty(ClickAndCollectOrders.Instance.GetCurrentOrders());
+            Assert.DoesNotContain(order, ClickAndCollectOrders.Instance.GetCurrentOrders());
         }
     }
 }

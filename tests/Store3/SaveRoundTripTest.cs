@@ -31,7 +31,7 @@ namespace Tests.Store3
         {
             EnterStore();
             Type("look Desk Marker", "press InteractWithComputerPrimary", "wait 1", "click Store App", "type Store Name Input Field Jolly Grocer",
-                "click Shop App", "click realistic-supermarket.shop-item.apple.name", "click Increase Amount", "click Buy",
+                "click Loans App", "press SelectNext", "click Take Loan", "wait 2", "click Shop App", "click realistic-supermarket.shop-item.apple.name", "click Increase Amount", "click Buy",
                 "click realistic-supermarket.shop-category.furniture.name", "click realistic-supermarket.shop-item.plant.name", "click Buy",
                 "wait 2", "press WorkExit", "wait 1",
                 "look Furniture Box(Clone)", "press InteractWithComputerPrimary", "press Toggle_Cash_Register", "look Floor Spot A",
@@ -43,6 +43,7 @@ namespace Tests.Store3
             string saved = SavedData();
             Assert.Contains("Jolly Grocer", saved);
             Assert.Contains("\"plant\"", saved);
+            Assert.Contains("\"serializableLoanData\"", saved);
 
             Restart("Start Screen");
             Type("press Jump", "wait 1", "click Single Player", "wait 1", "click Save Slot 1", "wait 5", "click Confirm", "wait 1");

@@ -19,6 +19,7 @@ namespace Tests.Store3
             Type("look Staff Chair Marker", "press InteractWithComputerPrimary", "wait 2");
             Assert.False(player.GetComponent<PlayerMovement>().enabled);
             Assert.Equal(player.Object.InputAuthority, chair.PlayerRef);
+            Assert.True(Vector3.Distance(chair.transform.position, player.transform.position) < 0.3f, "at " + player.transform.position);
 
             Type("press StandUp", "wait 1");
             Assert.True(player.GetComponent<PlayerMovement>().enabled);
