@@ -12,9 +12,11 @@ using _scripts._custom_settings._ad_consent;
 using _scripts._custom_settings._cash_register_camera_speed;
 using _scripts._custom_settings._cash_register_fov;
 using _scripts._custom_settings._currency;
+using _scripts._by_scene._shop_configuration._logo;
 using _scripts._custom_settings._installer;
 using _scripts._save_system;
 using Produktivkeller.SimpleSaveSystem.Lifecycle;
+using Produktivkeller.SimpleTools.Scriptable_Objects;
 using Produktivkeller.SimpleUiKit.Core.Menu;
 using Produktivkeller.SimpleUiKit.Core.Menu._scripts._main_menu;
 using Produktivkeller.SimpleUiKit.Core.Notifications;
@@ -46,6 +48,7 @@ namespace Host
 
         public static void Build(GameObject context)
         {
+            ShopLogos();
             Transform root = context.transform;
             Host.Build.Add<QuantumConsole>("Quantum Console", root);
             Host.Build.Add<DisableDebugFeaturesInBuild>("Debug Features", root,
@@ -83,6 +86,19 @@ namespace Host
             Host.Build.Object("Settings Screen", menu, typeof(SettingsScreen),
                 typeof(CurrencyProvider), typeof(CashRegisterFovProvider), typeof(CashRegisterCameraSpeedProvider),
                 typeof(AdConsentProvider), typeof(MultiPlayerRegionProvider));
+        }
+
+        /// <summary>The logos a shop can choose (assets the game ships); their art is a blank placeholder.</summary>
+        private static void ShopLogos()
+        {
+            foreach (string id in new[] { "clubs", "diamonds", "hearts", "spades" })
+            {
+                if (ScriptableObjectProvider.GetById<ShopLogo>(id) != null) continue;
+                var shopLogo = ScriptableObject.CreateInstance<ShopLogo>();
+                shopLogo.id = id;
+                shopLogo.name = id;
+                shopLogo.sprite = Sprite.Create(new Texture2D(1, 1), new Rect(0f, 0f, 1f, 1f), Vector2.zero);
+            }
         }
 
         private static TMP_Text Text(string name, Transform parent)

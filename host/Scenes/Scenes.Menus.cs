@@ -34,8 +34,6 @@ namespace Host
     {
         private const int SaveSlotCount = 3;
 
-        private static readonly List<ShopLogo> ShopLogos = new List<ShopLogo>();
-
         static partial void RegisterMenus()
         {
             EngineHost.RegisterScene("Splash Screen", SplashScreen);
@@ -126,19 +124,6 @@ namespace Host
         private static void ShopConfiguration()
         {
             Context("Photon Fusion", typeof(ShopConfigurationInstaller));
-            if (ShopLogos.Count == 0 || !ShopLogos[0])
-            {
-                ShopLogos.Clear();
-                foreach (string id in new[] { "clubs", "diamonds", "hearts", "spades" })
-                {
-                    var shopLogo = ScriptableObject.CreateInstance<ShopLogo>();
-                    shopLogo.id = id;
-                    shopLogo.name = id;
-                    Object.DontDestroyOnLoad(shopLogo);
-                    ShopLogos.Add(shopLogo);
-                }
-            }
-
             Transform panels = Build.Object("Configuration Step Panels", null, typeof(ConfigurationStepPanels)).transform;
             var namePanel = Hidden(Build.Add<ConfigurationStepPanel>("Shop Name Panel", panels).gameObject).GetComponent<ConfigurationStepPanel>();
             var logoPanel = Hidden(Build.Add<ConfigurationStepPanel>("Logo Panel", panels).gameObject).GetComponent<ConfigurationStepPanel>();

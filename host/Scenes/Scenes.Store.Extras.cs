@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using _modules._simple_fusion._scripts._player;
+using _scripts._by_scene._store;
 using _scripts._by_scene._store._advertisement;
 using _scripts._by_scene._store._brand;
 using _scripts._by_scene._store._computer;
@@ -43,6 +44,8 @@ namespace Host
         /// <summary>The store scene's parts of issue 17, added before the serializer's defaults are filled in.</summary>
         private static void StoreExtras(GameObject store, Transform ui)
         {
+            // The pointer in the middle of the view: hidden (its object deactivated) while a dialog or a seat has the view.
+            Build.Object("First Person Pointer", null, typeof(FirstPersonPointer));
             // The bin is aimed at through a collider on its own object (the carried box looks for the bin on the collider hit).
             GameObject trashBin = Build.Prefab("Trash Bin", null);
             if (!trashBin.GetComponent<BoxCollider>())

@@ -105,13 +105,12 @@ namespace Host
         private static void BuildStore()
         {
             Context("Photon Fusion", typeof(StoreInstaller));
-            ShopLogoPlaceholders();
             var roots = new List<GameObject>();
             // First, so that the store's networked objects exist before the other store parts initialize.
             GameObject initialization = Build.Object("Network Object Initialization", null, typeof(NetworkObjectInitialization));
             roots.Add(initialization);
             GameObject store = Build.Object("Store", null, typeof(StoreInjector), typeof(ContentProvider), typeof(CheckingProcess),
-                typeof(FirstPersonPointer), typeof(OpenMenuByKeyWhenAllowed), typeof(HoldToInteract), typeof(ContentLocalization),
+                /* issue 17: the first-person pointer has an object of its own (StoreExtras), as the code hides it by deactivating its object */ typeof(OpenMenuByKeyWhenAllowed), typeof(HoldToInteract), typeof(ContentLocalization),
                 typeof(LicenseManager), typeof(SfxAudioMixerGroupProvider), typeof(CustomerLimit), typeof(ArticleLimitPerShoppingTrip),
                 typeof(WorkerAssignment), typeof(ClickAndCollectOrders), typeof(DailyInvoices), typeof(OverdueInvoices),
                 typeof(InvoiceStatistics), typeof(ActiveLoans), typeof(AutoSave), typeof(TodoList));
@@ -225,15 +224,6 @@ namespace Host
             foreach (GameObject root in roots) SerializedDefaults(root);
         }
 
-
-        /// <summary>The logos' art is missing: each logo gets a blank placeholder picture.</summary>
-        private static void ShopLogoPlaceholders()
-        {
-            foreach (ShopLogo logo in ScriptableObjectProvider.GetAll<ShopLogo>())
-            {
-                if (logo.sprite == null) logo.sprite = Sprite.Create(new Texture2D(1, 1), new Rect(0f, 0f, 1f, 1f), Vector2.zero);
-            }
-        }
 
         private static void BuildEnvironment()
         {

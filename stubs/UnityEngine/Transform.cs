@@ -131,10 +131,9 @@ namespace UnityEngine
 
         public IEnumerator GetEnumerator() { return Children.ToList().GetEnumerator(); }
 
-        // The object itself is always searched, active or not (as the engine does); its children only while active.
         internal T ChildComponent<T>(bool includeInactive)
         {
-            return Go.GetComponents<T>().Concat(Children.ToArray().SelectMany(c => c.Walk(includeInactive)).SelectMany(t => t.Go.GetComponents<T>())).FirstOrDefault();
+            return Walk(includeInactive).SelectMany(t => t.Go.GetComponents<T>()).FirstOrDefault();
         }
 
         internal T[] ChildComponents<T>(bool includeInactive)

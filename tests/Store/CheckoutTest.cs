@@ -13,10 +13,13 @@ namespace Tests.Store
 {
     public class CheckoutTest : StoreTest
     {
-        /// <summary>The day's first customer: apples stocked and priced, the shop opened, the customer waiting.</summary>
-        private void FirstCustomerAtTheRegister()
+        /// <summary>The day's first customer (all customers paying as chanceForCardPayment says): apples stocked and priced, the shop opened, the customer waiting.</summary>
+        private void FirstCustomerAtTheRegister(float chanceForCardPayment)
         {
             EnterStore();
+            var contentProvider = Object.FindObjectOfType<ContentProvider>();
+            FieldInfo chance = typeof(Customer).GetField("chanceForCardPayment", BindingFlags.Instance | BindingFlags.NonPublic);
+            foreach (Customer customer in contentProvider.GetAllCustomers()) chance.SetValue(customer, chanceForCardPayment);
             BuyABoxOfApples();
             StockApples(3);
             SetPrice("0.45");
@@ -27,7 +30,7 @@ namespace Tests.Store
         [Fact]
         public void ACashPayerIsServedWhenTheChangeIsRight()
         {
-            FirstCustomerAtTheRegister();
+            FirstCustomerAtTheRegister(0f);
             SitDownAndScan();
             Assert.Equal(RegisterState.TakePayment, Register().RegisterState);
             int total = Register().GetTotalForScannedArticlesOfCurrentCustomer();
@@ -56,16 +59,7 @@ namespace Tests.Store
         [Fact]
         public void ACardPayerIsServedWhenTheTypedAmountMatches()
         {
-            EnterStore();
-            // Every customer of the scenario pays by card.
-            var contentProvider = Object.FindObjectOfType<ContentProvider>();
-            FieldInfo chance = typeof(Customer).GetField("chanceForCardPayment", BindingFlags.Instance | BindingFlags.NonPublic);
-            foreach (Customer customer in contentProvider.GetAllCustomers()) chance.SetValue(customer, 1f);
-            BuyABoxOfApples();
-            StockApples(3);
-            SetPrice("0.45");
-            TurnEntrySign();
-            WaitForACustomerAtTheRegister();
+            FirstCustomerAtTheRegister(1f);
             SitDownAndScan();
             int total = Register().GetTotalForScannedArticlesOfCurrentCustomer();
             CustomerInStore served = Register().Customers.First();

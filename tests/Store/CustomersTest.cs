@@ -31,10 +31,13 @@ namespace Tests.Store
             Assert.Equal(0, CustomersInStore());
 
             TurnEntrySign();
-            Assert.True(WaitUntilShown(_ => CustomersInStore() > 0));
-            Assert.True(WaitUntilShown(s => !s.Contains("Price Label Article: 3x")));
-            // The shelf holds no cereal: a customer who wants some shows it.
-            Assert.True(WaitUntilShown(s => s.Contains("Customer Emotion: <sprite name=\"sad\">") && s.Contains("Missing Article Text")));
+            bool sadAboutMissing = false;
+            Assert.True(WaitUntilShown(s =>
+            {
+                // The shelf holds no cereal: a customer who wants some shows it.
+                sadAboutMissing |= s.Contains("Customer Emotion: <sprite name=\"sad\">") && s.Contains("Missing Article Text");
+                return sadAboutMissing && CustomersInStore() > 0 && !s.Contains("Price Label Article: 3x");
+            }));
             Assert.InRange(CustomersInStore(), 1, UnityEngine.Object.FindObjectOfType<CustomerLimit>().Calculate());
         }
 

@@ -1,5 +1,6 @@
 using System.Reflection;
 using _scripts._by_scene._store._delivery;
+using _scripts._by_scene._store._money;
 using _scripts._by_scene._store._statistics;
 using JaldaLor.ShopSimulatorModding.License;
 using Tests.Store2;
@@ -29,13 +30,14 @@ namespace Tests.Store3
                 "press Rotate_Building_Clockwise", "press Rotate_Building_Clockwise", "press Rotate_Building_Clockwise", "press Rotate_Building_Clockwise",
                 "look Floor Spot A", "press Start_Building_Mode_Confirm", "wait 1");
             Assert.Single(Object.FindObjectsOfType<AdvertisementInStore>());
-            int money = MoneyShown();
+            int cents = Money.Instance.Cents;
 
             OpenShop();
             Type("wait 60");
 
             int earned = Statistics.Instance.GetDailyStatisticsSnapshot().AdvertisementEarnings;
             Assert.True(earned >= 100, "earned " + earned);
+            Assert.Equal(cents + earned, Money.Instance.Cents);
         }
     }
 }

@@ -27,6 +27,17 @@ namespace Tests.Store3
         }
 
         [Fact]
+        public void TheStoreSavesItselfEveryTwentySeconds()
+        {
+            EnterStore();
+            Type("look Desk Marker", "press InteractWithComputerPrimary", "wait 1", "click Store App", "type Store Name Input Field Jolly Grocer");
+            Assert.Contains(ShopName, SavedData());
+
+            Type("wait 20");
+            Assert.Contains("Jolly Grocer", SavedData());
+        }
+
+        [Fact]
         public void ASavedStoreLoadsBackEqualFromItsSlot()
         {
             EnterStore();
