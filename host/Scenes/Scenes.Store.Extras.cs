@@ -31,8 +31,11 @@ using UnityEngine.UI;
 namespace Host
 {
     /// <summary>
-    /// Issue 17: the store's parts for its other jobs (the trash bin's aim, the tutorial quests, the
-    /// tutorials, the store application that rebrands the shop, the environment's brand colour).
+    /// Issue 17: the store's parts for its other jobs: the first-person pointer, the trash bin's aim, the
+    /// tutorial quests and their panel, the to-do list, the furniture previews and the advertisement
+    /// furniture, the staff chair's seat, music, the ad service's surface, the tutorials, the store
+    /// application that rebrands the shop; in the environment the brand, ambient sound, an ad space and the
+    /// floor that furniture is placed on.
     /// </summary>
     internal static partial class Scenes
     {
@@ -108,7 +111,7 @@ namespace Host
             TutorialPage(dialog, TutorialId.ClickAndCollect, "tutorial.click-and-collect", 1);
         }
 
-        /// <summary>The environment's parts of issue 17: the brand applied to it, a wall in the accent colour.</summary>
+        /// <summary>The environment's parts of issue 17: the brand applied to it, ambient sound, an ad space, the floor, a wall in the accent colour.</summary>
         private static void EnvironmentExtras()
         {
             Build.Object("Apply Brand On Environment", null, typeof(ApplyBrandOnEnvironment));
