@@ -13,5 +13,16 @@ namespace Fusion
         {
             Capacity = capacity;
         }
+
+        /// <summary>Counts a write; a collection without storage loses it, and says so once.</summary>
+        public static void Changed(NetworkCollectionStore<TData> store, string collection, ref bool warned)
+        {
+            if (store != null) store.Version++;
+            else if (!warned)
+            {
+                warned = true;
+                UnityEngine.Debug.LogWarning($"{collection}: written without storage (a property returning default?); the write is lost.");
+            }
+        }
     }
 }

@@ -67,12 +67,7 @@ namespace Fusion
 
         private void Changed()
         {
-            if (_store != null) _store.Version++;
-            else if (!_warned)
-            {
-                _warned = true;
-                Debug.LogWarning($"{GetType().Name}: written without storage (a property returning default?); the write is lost.");
-            }
+            NetworkCollectionStore<Dictionary<TKey, TValue>>.Changed(_store, GetType().Name, ref _warned);
         }
 
         public Dictionary<TKey, TValue>.Enumerator GetEnumerator() => Items.GetEnumerator();

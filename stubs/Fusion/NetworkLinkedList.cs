@@ -62,12 +62,7 @@ namespace Fusion
 
         private void Changed()
         {
-            if (_store != null) _store.Version++;
-            else if (!_warned)
-            {
-                _warned = true;
-                Debug.LogWarning($"{GetType().Name}: written without storage (a property returning default?); the write is lost.");
-            }
+            NetworkCollectionStore<List<T>>.Changed(_store, GetType().Name, ref _warned);
         }
 
         public List<T>.Enumerator GetEnumerator() => Items.GetEnumerator();
