@@ -171,10 +171,7 @@ namespace Host
             foreach (var (name, color) in StoreColors)
                 Build.Add<ColorSwatch>("Store Color - " + name, application.transform, ("color", color), ("colorPicker", picker));
 
-            var applications = (UDictionary<ComputerApplicationId, ComputerApplication>)typeof(Computer)
-                .GetField("computerApplicationsById", InstanceFields).GetValue(computer);
-            applications[ComputerApplicationId.Store] = application;
-            DeskButton("Store App", screen, computer.LaunchManagementApplication);
+            AddApplication(computer, screen, ComputerApplicationId.Store, "Store App", application, computer.LaunchManagementApplication);
         }
     }
 }

@@ -98,18 +98,9 @@ namespace Host
             var target = computer.GetComponentInParent<MultiplayerInteractionTarget>();
             // Sitting down moves the player to the desk's seat (in the office).
             Build.Set(computer.GetComponentInParent<StationaryActivity>(), ("movementSpeed", 5f));
-            var applications = (UDictionary<ComputerApplicationId, ComputerApplication>)typeof(Computer)
-                .GetField("computerApplicationsById", InstanceFields).GetValue(computer);
-            if (applications == null)
-            {
-                applications = new UDictionary<ComputerApplicationId, ComputerApplication>();
-                Build.Set(computer, ("computerApplicationsById", applications));
-            }
-
             void Add(ComputerApplicationId id, string name, ComputerApplication application, UnityAction launch)
             {
-                applications[id] = application;
-                DeskButton(name + " App", screen, launch);
+                AddApplication(computer, screen, id, name + " App", application, launch);
             }
 
             Add(ComputerApplicationId.Invoices, "Invoices", InvoicesApplication(computer, target, screen), computer.LaunchInvoicesApplication);

@@ -335,10 +335,23 @@ namespace Host
                     .GetComponent<UnityEngine.UI.ScrollRect>()));
             Build.Set(application, ("shopItemDetails", details), ("shopCategorySelection", categories), ("multiplayerInteractionTarget", target));
 
+            AddApplication(computer, screen, ComputerApplicationId.Shop, "Shop App", application, computer.LaunchShopApplication);
+        }
+
+        /// <summary>An app of the desk computer (its inspector list of apps by id) and the button on its screen that launches it.</summary>
+        private static void AddApplication(Computer computer, Transform screen, ComputerApplicationId id, string button,
+            ComputerApplication application, UnityEngine.Events.UnityAction launch)
+        {
             var applications = (UDictionary<ComputerApplicationId, ComputerApplication>)typeof(Computer)
                 .GetField("computerApplicationsById", InstanceFields).GetValue(computer);
-            applications[ComputerApplicationId.Shop] = application;
-            DeskButton("Shop App", screen, computer.LaunchShopApplication);
+            if (applications == null)
+            {
+                applications = new UDictionary<ComputerApplicationId, ComputerApplication>();
+                Build.Set(computer, ("computerApplicationsById", applications));
+            }
+
+            applications[id] = application;
+            DeskButton(button, screen, launch);
         }
 
         /// <summary>Where customers come from, with the customer it sends in.</summary>
