@@ -36,7 +36,7 @@ namespace _scripts._by_scene._store._delivery
         /// Synced over the network so that clients without state authority can show the streak
         /// display.
         /// </summary>
-        [Networked] private int CurrentStreak { get; set; }
+        [Networked, OnChangedRender(nameof(OnCurrentStreakChanged))] private int CurrentStreak { get; set; }
 
         private int _centsPerConvincedCustomer;
         private Transform _furniturePivot;

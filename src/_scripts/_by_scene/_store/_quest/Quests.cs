@@ -30,13 +30,13 @@ namespace _scripts._by_scene._store._quest
 
         [SerializeField] private List<QuestId> questIds;
 
-        [Networked]
+        [Networked, OnChangedRender(nameof(OnQuestIdChanged))]
         public QuestId QuestId { get; private set; }
 
-        [Networked]
+        [Networked, OnChangedRender(nameof(OnLicenseIdChanged))]
         public NetworkString<_32> LicenseId { get; private set; }
 
-        [Networked] public NetworkString<_32> ExtensionProgressionId { get; private set; }
+        [Networked, OnChangedRender(nameof(OnExtensionProgressionIdChanged))] public NetworkString<_32> ExtensionProgressionId { get; private set; }
 
         [Inject] private SignalBus _signalBus;
         [Inject] private Persistence _persistence;
