@@ -57,7 +57,7 @@ namespace Host
                     }
 
                     break;
-                case "hold": // issue 17: hold-to-interact targets need a held button
+                case "hold":
                 {
                     int split = rest.LastIndexOf(' ');
                     if (split < 0 || !float.TryParse(rest.Substring(split + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out float held) || held < 0)
