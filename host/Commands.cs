@@ -163,7 +163,7 @@ namespace Host
             if (string.IsNullOrWhiteSpace(name)) return null;
             return UnityEngine.Object.FindObjectsOfType<Transform>()
                 .Where(t => IsVisible(t.gameObject))
-                .FirstOrDefault(t => t.name == name || Path(t) == name || Path(t).EndsWith("/" + name))?.gameObject; // issue 17: a root's child by its whole path
+                .FirstOrDefault(t => t.name == name || Path(t) == name || Path(t).EndsWith("/" + name))?.gameObject; // a root's child by its whole path
         }
 
         /// <summary>
@@ -175,7 +175,7 @@ namespace Host
             if (string.IsNullOrWhiteSpace(name)) return null;
             Vector3 eye = Camera.main != null ? Camera.main.transform.position : Vector3.zero;
             return UnityEngine.Object.FindObjectsOfType<Transform>()
-                .Where(t => IsVisible(t.gameObject) && (t.name == name || Path(t) == name || Path(t).EndsWith("/" + name))) // issue 17: a root's child by its whole path
+                .Where(t => IsVisible(t.gameObject) && (t.name == name || Path(t) == name || Path(t).EndsWith("/" + name))) // a root's child by its whole path
                 .OrderBy(t => t.GetComponentsInChildren<Collider>().Any(c => c.enabled) ? 0 : 1)
                 .ThenBy(t => (t.position - eye).sqrMagnitude)
                 .FirstOrDefault()?.gameObject;

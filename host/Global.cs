@@ -62,7 +62,7 @@ namespace Host
             Host.Build.Add<Notifications>("Notifications", root);
             Host.Build.Add<TrackPlayTime>("Track Play Time", root);
             Host.Build.Add<OpenUrlOnQuitInDemo>("Open Url On Quit In Demo", root);
-            Host.Build.Add<AnzuLifecycle>("Anzu", root, ("appSettingsSupermarketProduction", new anzu.AppSettings())); // issue 17: the ad service's settings of the build
+            Host.Build.Add<AnzuLifecycle>("Anzu", root, ("appSettingsSupermarketProduction", new anzu.AppSettings())); // the ad service's settings of the build
             Host.Build.Add<ResponsiveDesign>("Responsive Design", root);
 
             Transform settings = Host.Build.Object("Settings", root).transform;

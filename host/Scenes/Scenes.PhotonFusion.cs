@@ -59,7 +59,7 @@ namespace Host
                 player.AddComponent<NetworkObject>();
                 Player playerComponent = Build.Add<Player>(player, ("playerNames", new List<TMPro.TMP_Text>()));
                 player.AddComponent<SimpleKCC>();
-                // issue 16: the body that triggers count (the office counts the players standing in it)
+                // the body that triggers count (the office counts the players standing in it)
                 player.AddComponent<Rigidbody>().isKinematic = true;
                 GameObject body = Build.Object("Body", player.transform, typeof(CapsuleCollider));
                 body.layer = LayerMask.NameToLayer("Player");

@@ -44,7 +44,7 @@ namespace Host
             ("Red", new Color(0.8f, 0.1f, 0.1f)), ("Green", new Color(0.1f, 0.6f, 0.2f)), ("Blue", new Color(0.1f, 0.3f, 0.8f))
         };
 
-        /// <summary>The store scene's parts of issue 17, added before the serializer's defaults are filled in.</summary>
+        /// <summary>The store scene's parts for furniture, trash, quests, tutorials, ads and music, added before the serializer's defaults are filled in.</summary>
         private static void StoreExtras(GameObject store, Transform ui)
         {
             // The pointer in the middle of the view: hidden (its object deactivated) while a dialog or a seat has the view.
@@ -111,7 +111,7 @@ namespace Host
             TutorialPage(dialog, TutorialId.ClickAndCollect, "tutorial.click-and-collect", 1);
         }
 
-        /// <summary>The environment's parts of issue 17: the brand applied to it, ambient sound, an ad space, the floor, a wall in the accent colour.</summary>
+        /// <summary>The environment's further parts: the brand applied to it, ambient sound, an ad space, the floor, a wall in the accent colour.</summary>
         private static void EnvironmentExtras()
         {
             Build.Object("Apply Brand On Environment", null, typeof(ApplyBrandOnEnvironment));

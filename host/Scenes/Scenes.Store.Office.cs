@@ -31,7 +31,7 @@ using UnityEngine.UI;
 namespace Host
 {
     /// <summary>
-    /// The store's office work (issue 16): the management applications of the desk's computer (invoices,
+    /// The store's office work: the management applications of the desk's computer (invoices,
     /// loans, licences, construction, workers, click and collect, news), the end-of-day hint and dialog,
     /// the level-up hint, the worker that a hire spawns, and the building's extension that can be unlocked.
     /// </summary>

@@ -110,12 +110,12 @@ namespace Host
             GameObject initialization = Build.Object("Network Object Initialization", null, typeof(NetworkObjectInitialization));
             roots.Add(initialization);
             GameObject store = Build.Object("Store", null, typeof(StoreInjector), typeof(ContentProvider), typeof(CheckingProcess),
-                /* issue 17: the first-person pointer has an object of its own (StoreExtras), as the code hides it by deactivating its object */ typeof(OpenMenuByKeyWhenAllowed), typeof(HoldToInteract), typeof(ContentLocalization),
+                /* the first-person pointer has an object of its own (StoreExtras), as the code hides it by deactivating its object */ typeof(OpenMenuByKeyWhenAllowed), typeof(HoldToInteract), typeof(ContentLocalization),
                 typeof(LicenseManager), typeof(SfxAudioMixerGroupProvider), typeof(CustomerLimit), typeof(ArticleLimitPerShoppingTrip),
                 typeof(WorkerAssignment), typeof(ClickAndCollectOrders), typeof(DailyInvoices), typeof(OverdueInvoices),
                 typeof(InvoiceStatistics), typeof(ActiveLoans), typeof(AutoSave), typeof(TodoList));
             roots.Add(store);
-            Build.Set(store.GetComponent<WorkerAssignment>(), ("workerInStorePrefab", WorkerInStorePrefab().GetComponent<WorkerInStore>())); // issue 16
+            Build.Set(store.GetComponent<WorkerAssignment>(), ("workerInStorePrefab", WorkerInStorePrefab().GetComponent<WorkerInStore>()));
             Build.Set(initialization.GetComponent<NetworkObjectInitialization>(),
                 ("fallbackScenarioId", "realistic-supermarket"), ("fallbackContentSource", ContentSource.BuiltIn),
                 ("deskPrefab", Desk()),
@@ -134,7 +134,7 @@ namespace Host
                 ("statisticsPrefab", Networked("Statistics", typeof(Statistics))),
                 ("questsPrefab", Networked("Quests", typeof(Quests))),
                 ("trashBinPrefab", Networked("Trash Bin", typeof(TrashBinInStore))),
-                ("clickAndCollectTableInStorePrefab", ClickAndCollectTablePrefab())); // issue 16: the table that crates are delivered to
+                ("clickAndCollectTableInStorePrefab", ClickAndCollectTablePrefab())); // the table that crates are delivered to
 
             // The HUD: the networked elements are spawned by the host and put under it.
             GameObject hud = Build.Add<SpawnNetworkedUiElements>("HUD", null, ("prefabs", new List<GameObject>
@@ -142,7 +142,7 @@ namespace Host
                 Hud("Money", typeof(Money)), Hud("Time", typeof(StoreTime)), Hud("Day", typeof(Day)), Hud("Shop Level", typeof(ShopLevel))
             })).gameObject;
             GameObject shopLevel = Hud("Shop Level", typeof(ShopLevel));
-            GameObject xpPopUp = Build.Object("XP Pop Up", shopLevel.transform, typeof(RectTransform), typeof(TextMeshProUGUI), typeof(CanvasGroup)); // issue 16: the pop-up fades out
+            GameObject xpPopUp = Build.Object("XP Pop Up", shopLevel.transform, typeof(RectTransform), typeof(TextMeshProUGUI), typeof(CanvasGroup)); // the pop-up fades out
             xpPopUp.SetActive(false);
             Build.Set(shopLevel.GetComponent<ShopLevel>(), ("popUpOriginal", xpPopUp),
                 ("xpPerLevel", new List<int> { 100, 250, 500, 1000, 2000, 4000, 8000, 16000 }));
@@ -194,7 +194,7 @@ namespace Host
             Build.Object("Tutorial Dialog", ui, typeof(TutorialDialog), typeof(Dialog));
             Build.Object("Demo End Dialog", ui, typeof(DemoEndDialog), typeof(Dialog));
             Build.Object("Proximity Voice Chat", ui, typeof(ProximityVoiceChatUi));
-            OfficeUi(ui); // issue 16: the end-of-day hint and dialog, the level-up hint
+            OfficeUi(ui); // the end-of-day hint and dialog, the level-up hint
             Build.Object("Quest Progress", ui, typeof(QuestProgress));
             Build.Add<EmojiAnimationQueue>("Emoji Queue", ui,
                 ("emojiPrefab", Prefab("Emoji", emoji =>
@@ -220,7 +220,7 @@ namespace Host
             {
                 if (element.name != "Emoji Queue" && element.name != "On Screen Controls") Hidden(element.gameObject);
             }
-            StoreExtras(store, ui); // issue 17: trash bin, quests, tutorials
+            StoreExtras(store, ui); // trash bin, quests, tutorials
             foreach (GameObject root in roots) SerializedDefaults(root);
         }
 
@@ -235,15 +235,15 @@ namespace Host
             Text("Entry Sign Text", sign.transform);
             Build.Set(Build.Object("Entry Sign Outline", sign.transform, typeof(EntrySignOutline), typeof(BoxCollider)).GetComponent<BoxCollider>(),
                 ("m_Size", new Vector3(1.5f, 1f, 0.2f)));
-            Build.Set(Marker<Office>("Office", new Vector3(0f, 0f, 3f), 0f) /* issue 16: the office holds the desk */.gameObject.AddComponent<BoxCollider>(),
+            Build.Set(Marker<Office>("Office", new Vector3(0f, 0f, 3f), 0f) /* the office holds the desk */.gameObject.AddComponent<BoxCollider>(),
                 ("m_Size", new Vector3(4f, 3f, 4f)));
             Marker<CustomerSpawnMarker>("Customer Spawn Marker", new Vector3(0f, 0f, -20f), 0f);
             Marker<StoreEntryMarker>("Store Entry Marker", new Vector3(0f, 0f, -5f), 0f);
             Marker<StaffChairMarker>("Staff Chair Marker", new Vector3(4f, 0f, 4f), 0f);
-            Marker<TrashBinMarker>("Trash Bin Marker", new Vector3(4f, 0f, -3f), 0f); // issue 17: in sight of the spawn, not behind the office
+            Marker<TrashBinMarker>("Trash Bin Marker", new Vector3(4f, 0f, -3f), 0f); // in sight of the spawn, not behind the office
             Marker<ClickAndCollectTableMarker>("Click and Collect Table Marker", new Vector3(-4f, 0f, -4f), 0f);
-            Extensions(); // issue 16: the part of the building that can be unlocked
-            EnvironmentExtras(); // issue 17: the brand on the building
+            Extensions(); // the part of the building that can be unlocked
+            EnvironmentExtras(); // the brand on the building
         }
 
         /// <summary>The scenario's furniture of that kind (the catalog is loaded before its environment).</summary>
@@ -285,9 +285,9 @@ namespace Host
                 Build.Set(desk.GetComponent<DeskInStore>(), ("canvas", screen));
                 desk.AddComponent<StationaryActivity>();
                 Build.Set(desk.GetComponent<StationaryActivity>(), ("computer", computer));
-                ManagementApplications(computer, screen.transform); // issue 16: the office's applications
+                ManagementApplications(computer, screen.transform); // the office's applications
                 ShopApplicationOnDesk(computer, screen.transform);
-                StoreApplicationOnDesk(computer, screen.transform); // issue 17: rebranding
+                StoreApplicationOnDesk(computer, screen.transform); // rebranding
                 SerializedDefaults(desk);
             });
         }
@@ -417,7 +417,7 @@ namespace Host
                 prefab.AddComponent<Fusion.Addons.Physics.NetworkRigidbody3D>();
                 Component boxInStore = prefab.AddComponent(box);
                 Build.Set(prefab.AddComponent(carry), ("commonBoxInStore", boxInStore));
-                Interactive(prefab); // issue 17: after the box, so that its visuals exist when a box is spawned already carried (a re-boxed piece of furniture)
+                Interactive(prefab); // after the box, so that its visuals exist when a box is spawned already carried (a re-boxed piece of furniture)
                 if (boxInStore is ArticleBoxInStore articleBox)
                     Build.Set(articleBox, ("articleBoxSockets", Build.Object("Sockets", prefab.transform, typeof(ArticleBoxSockets))
                         .GetComponent<ArticleBoxSockets>()));
