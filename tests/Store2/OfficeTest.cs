@@ -44,9 +44,10 @@ namespace Tests.Store2
             Type("press WorkExit", "press WorkExitForShortcutPC", "wait 1");
         }
 
-        /// <summary>The money that the HUD shows, in cents.</summary>
+        /// <summary>The money that the HUD shows, in cents (once the HUD shows again after a dialog).</summary>
         protected int MoneyShown()
         {
+            for (int i = 0; i < 50 && !Shown().Contains("Money Text: "); i++) Type("wait 0.1");
             string line = Shown().Split('\n').First(l => l.StartsWith("Money Text: "));
             return (int)Math.Round(decimal.Parse(line.Substring(12).TrimEnd('$', ' '), System.Globalization.CultureInfo.InvariantCulture) * 100);
         }

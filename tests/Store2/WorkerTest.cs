@@ -38,7 +38,7 @@ namespace Tests.Store2
                 "look Price Label", "press InteractWithComputerPrimary", "wait 1", "type Price Input Field 0.49", "click Confirm Price", "wait 1");
             int money = MoneyShown();
             OpenShop();
-            Type("wait 90");
+            for (int i = 0; i < 30 && MoneyShown() < money + 49; i++) Type("wait 10");
             Assert.True(MoneyShown() >= money + 49);
         }
 
