@@ -543,7 +543,7 @@ namespace UnityEngine
             foreach (GameObject go in Objects.ToArray()) if (go.Tf.parent == null) DestroyNow(go);
             Objects.Clear(); Behaviours.Clear(); PendingStart.Clear(); Coroutines.Clear(); ToDestroy.Clear();
             EndOfFrameActions.Clear(); _batch.Clear(); _batchDepth = 0; LeftEmpty.Clear();
-            UnitySynchronizationContext.Instance.Clear();
+            UnitySynchronizationContext.Renew();
             Scenes.Clear(); Active = null; Building = null; DontDestroy = null; _runner = null;
             Time.ResetClock();
             Input.Clear();

@@ -11,7 +11,7 @@ namespace UnityEngine
     {
         private const float PaceFactor = 10f;
 
-        internal static readonly UnitySynchronizationContext Instance = new UnitySynchronizationContext();
+        internal static UnitySynchronizationContext Instance { get; private set; } = new UnitySynchronizationContext();
 
         private readonly Queue<(SendOrPostCallback, object)> _queue = new Queue<(SendOrPostCallback, object)>();
         private readonly AutoResetEvent _posted = new AutoResetEvent(false);
@@ -59,10 +59,12 @@ namespace UnityEngine
             _posted.WaitOne((int)(Time.fixedDeltaTime * 1000f / PaceFactor));
         }
 
-        internal void Clear()
+        // A new context for a new run of the game (EngineHost.Reset): the awaits of the run before, still
+        // waiting, go on posting to the old context, which no frame runs any more, as if their process had ended.
+        internal static void Renew()
         {
-            lock (_queue) _queue.Clear();
-            _pending = 0;
+            Instance = new UnitySynchronizationContext();
+            Install();
         }
     }
 }
