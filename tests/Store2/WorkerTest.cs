@@ -11,7 +11,7 @@ namespace Tests.Store2
         private void Hire()
         {
             // The shop's first register is placed by an asynchronous task that waits on real time.
-            for (int i = 0; i < 100 && CashRegisterInStore.All.Count == 0; i++)
+            for (int i = 0; i < 100 && !CashRegisterInStore.All.Any(register => register); i++)
             {
                 Thread.Sleep(20);
                 Type("wait 0.1");
@@ -28,7 +28,7 @@ namespace Tests.Store2
             Hire();
             Assert.Contains("notification: Worker hired: Carla works for you now.", Shown());
             Assert.Contains("<b>Working as:</b> Cashier", Shown());
-            Assert.Single(WorkerInStore.All);
+            Assert.Single(WorkerInStore.All.Where(w => w));
 
             // A shelf of apples at 0.49 $ each, then the shop opens; the cashier takes the customers' money.
             Type("click Shop App", "click realistic-supermarket.shop-item.apple.name", "click Buy", "wait 2");
