@@ -38,6 +38,19 @@ namespace Tests
             foreach (string line in lines) Commands.Run(line, Output.Add);
         }
 
+        /// <summary>
+        /// Lets game time pass until the condition holds, at most that many seconds of it: for what the
+        /// game's code waits for in real time (its awaits), which a busy machine can make late.
+        /// </summary>
+        protected void WaitFor(Func<bool> condition, float maxSeconds = 30f)
+        {
+            for (float waited = 0f; waited < maxSeconds && !condition(); waited += 0.1f)
+            {
+                System.Threading.Thread.Sleep(5);
+                EngineHost.RunSeconds(0.1f);
+            }
+        }
+
         /// <summary>Ends this run of the game and starts again with the same data, as a restart does.</summary>
         protected void Restart(params string[] scenes)
         {

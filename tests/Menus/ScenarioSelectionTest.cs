@@ -13,7 +13,7 @@ namespace Tests.Menus
         public void TheBuiltInScenarioIsListedAndPickingItGoesToTheShopConfiguration()
         {
             StartAt("Photon Fusion", "Scenario Selection");
-            Type("wait 3");
+            WaitFor(() => Shown().Contains("Scenario Name: Small Supermarket"));
             Assert.Contains("Scenario Name: Small Supermarket", Shown());
 
             Type("click Scenario Card(Clone)", "wait 1");

@@ -18,7 +18,9 @@ namespace Tests.Store2
             }
 
             SitAtDesk();
-            Type("click Workers App", "press SelectNext", "click Hire As Cashier", "wait 1");
+            Type("click Workers App");
+            WaitFor(() => Shown().Contains("Worker Item Name: "));
+            Type("press SelectNext", "click Hire As Cashier", "wait 1");
         }
 
         [Fact]
