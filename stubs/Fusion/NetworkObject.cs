@@ -17,5 +17,11 @@ namespace Fusion
         public bool IsValid => Runner != null && Runner.IsRunning && !Despawned;
         public bool HasStateAuthority => IsValid;
         public bool HasInputAuthority => IsValid && InputAuthority.IsRealPlayer && Runner.LocalPlayer == InputAuthority;
+
+        // Destroyed while spawned (its scene unloaded, or the game ended): it is despawned first, as the runner does.
+        private void OnDestroy()
+        {
+            if (!Despawned && !ReferenceEquals(Runner, null)) Runner.DespawnDestroyed(this);
+        }
     }
 }

@@ -224,6 +224,16 @@ namespace Fusion
             Destroy(obj.gameObject);
         }
 
+        internal void DespawnDestroyed(NetworkObject obj)
+        {
+            var session = SessionInfo;
+            foreach (var behaviour in obj.Behaviours) Call(() => behaviour.Despawned(this, false));
+            obj.Despawned = true;
+            if (session == null) return;
+            session.Objects.Remove(obj);
+            foreach (var pair in session.PlayerObjects.Where(p => p.Value == obj).ToList()) session.PlayerObjects.Remove(pair.Key);
+        }
+
         public void SetPlayerObject(PlayerRef player, NetworkObject obj)
         {
             if (SessionInfo == null) return;
