@@ -142,6 +142,8 @@ namespace UnityEngine
 
         internal static void RunFrame()
         {
+            // What a command destroyed between frames goes at the end of the frame its input came in.
+            foreach (Object o in ToDestroy.ToArray()) { ToDestroy.Remove(o); DestroyNow(o); }
             _inFrame = true;
             UnitySynchronizationContext.Install();
             Time.Advance();
