@@ -6,6 +6,8 @@ namespace JaldaLor.ShopSimulatorModding.Loans
     {
         public string id;
         public int amountInCents;
+        public int requiredShopLevel;
+        public int interestRateInPercent;
 
         public string GetId()
         {
