@@ -75,6 +75,7 @@ namespace _scripts._by_scene._store._loans
             if (LOGS_ENABLED)
                 SLog.Debug("AddActiveLoan called");
 
+            loanData.StartDay = Day.Instance.DayValue;
             // Erstelle eine neue ActiveLoan-Instanz, um die zusätzlichen Informationen zu speichern.
             var activeLoan = new ActiveLoan(loanData, Day.Instance.DayValue, Day.Instance.DayValue + 1, InvoiceGuidGenerator.GenerateGuid());
             _activeLoans.Add(activeLoan);
@@ -157,13 +158,14 @@ namespace _scripts._by_scene._store._loans
         }
         
         /// <summary>
-        /// LoanData is rebuilt field by field with one payment fewer; fields not listed here, such
-        /// as LoanHasBeenTaken, are not copied over.
+        /// LoanData is rebuilt field by field with one payment fewer, keeping LoanHasBeenTaken so
+        /// the saved loan still counts as taken.
         /// </summary>
         private LoanData ReduceRemainingDays(LoanData oldLoanData)
         {
             var updatedLoanData = new LoanData
             {
+                LoanHasBeenTaken = oldLoanData.LoanHasBeenTaken,
                 LoanId = oldLoanData.LoanId,
                 RequiredShopLevel = oldLoanData.RequiredShopLevel,
                 InterestRateInPercent = oldLoanData.InterestRateInPercent,

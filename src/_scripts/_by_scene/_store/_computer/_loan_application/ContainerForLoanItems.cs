@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using _modules._simple_fusion._scripts._core;
 using _modules._simple_fusion._scripts._player;
 using _scripts._by_scene._store._computer._common;
+using _scripts._by_scene._store._invoices._cost_calculation;
+using _scripts._by_scene._store._loans;
 using Produktivkeller.SimpleCoroutines;
 using JaldaLor.ShopSimulatorModding.Loans;
 using UnityEngine;
@@ -43,10 +45,15 @@ namespace _scripts._by_scene._store._computer._loan_application
             {
                 var loanItem = obj.GetComponent<LoanItem>();
                 loanItem.ContainerForLoanItems = this;
-                loanItem.LoanData = new LoanData
+                // An active loan's item gets that loan's data (taken flag, start day, remaining payments).
+                var activeLoan = ActiveLoans.Instance.GetActiveLoan(loan.GetId());
+                loanItem.LoanData = activeLoan?.GetLoanData() ?? new LoanData
                 {
                     LoanId = loan.GetId(),
-                    AmountInCents = loan.amountInCents
+                    RequiredShopLevel = loan.requiredShopLevel,
+                    InterestRateInPercent = loan.interestRateInPercent,
+                    AmountInCents = loan.amountInCents,
+                    RemainingPayments = LoanCalculator.AMOUNT_OF_PAYMENTS
                 };
             });
         
