@@ -5,7 +5,7 @@ namespace Tests.Store2
     public class LoanTest : OfficeTest
     {
         [Fact]
-        public void ATakenLoanAddsItsMoneyAndItsInstalmentIsInvoicedTheNextDay()
+        public void ATakenLoanAddsItsMoneyAndItsInstalmentWithInterestIsInvoicedTheNextDay()
         {
             EnterSavedStore(saved => saved.SetMinutesSinceMidnight(19 * 60 + 59));
             SitAtDesk();
@@ -29,20 +29,29 @@ namespace Tests.Store2
             Assert.Matches("Invoice Name: INV-....: Loan \\(day 1\\)", Shown());
             int money = MoneyShown();
             Type("click Pay Invoice", "wait 2");
-            Assert.Equal(money - 10000, MoneyShown());
+            Assert.Equal(money - 10500, MoneyShown());
+
+            Type("click Loans App");
+            Assert.Contains("Loan Name: Small loan", Shown());
+            Assert.Contains("loan.description.already-got-loan", Shown());
         }
 
         [Fact]
-        public void TheSameLoanIsNotTakenAgainWhileItRuns()
+        public void ATakenLoanShowsAsTakenAndALoanAboveTheShopLevelIsRefused()
         {
             EnterSavedStore(saved => { });
             SitAtDesk();
             Type("click Loans App", "press SelectNext", "click Take Loan", "wait 2");
             Assert.Contains("Money Text: 1050.00 $", Shown());
+            Assert.Contains("loan.description.already-got-loan", Shown());
+            Assert.Contains("loan.description.still-owe", Shown());
+            Assert.Contains("loan.description.your-next-payment", Shown());
+            Assert.DoesNotContain("Take Loan", Shown());
 
-            Type("press SelectNext", "click Take Loan", "wait 2");
-            Assert.Contains("Loan Name: Small loan", Shown());
-            Assert.Contains("Money Text: 1050.00 $", Shown());
+            Type("press SelectNext");
+            Assert.Contains("Loan Name: Medium loan", Shown());
+            Assert.Contains("loan.description.level-up-shop", Shown());
+            Assert.DoesNotContain("Take Loan", Shown());
         }
     }
 }
