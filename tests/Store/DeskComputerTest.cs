@@ -22,7 +22,7 @@ namespace Tests.Store
 
             Type("click Shop App");
             Assert.Equal(ComputerApplicationId.Shop, Computer().ComputerApplicationId);
-            Assert.Contains("Shop Category Name: realistic-supermarket.shop-category.food.name", Shown());
+            Assert.Contains("Shop Category Name: Food", Shown());
             Type("click News App");
             Assert.Equal(ComputerApplicationId.News, Computer().ComputerApplicationId);
             Assert.Contains("News Text:", Shown());

@@ -19,7 +19,7 @@ namespace Tests.Store
             EnterStore();
             OpenShop();
 
-            Type("click realistic-supermarket.shop-item.apple.name", "click Increase Amount");
+            Type("click Apple", "click Increase Amount");
             Assert.Contains("Sum: 12.00 $", Shown());
             Type("click Buy");
             // The boxes come one after the other.
@@ -37,7 +37,7 @@ namespace Tests.Store
             EnterStore();
             OpenShop();
 
-            Type("click realistic-supermarket.shop-item.cereal.name", "click Increase Amount", "click Increase Amount");
+            Type("click Cereal", "click Increase Amount", "click Increase Amount");
             Assert.Contains("Sum: 64.80 $", Shown());
             Type("click Buy", "wait 3");
 

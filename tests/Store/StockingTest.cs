@@ -22,9 +22,9 @@ namespace Tests.Store
             CarryOpenAppleBoxToTheShelf();
 
             Type("press Use", "press Use");
-            Assert.Contains("Price Label Article: 2x\nrealistic-supermarket.shop-item.apple.name", Shown());
+            Assert.Contains("Price Label Article: 2x\nApple", Shown());
             Type("press Special");
-            Assert.Contains("Price Label Article: 1x\nrealistic-supermarket.shop-item.apple.name", Shown());
+            Assert.Contains("Price Label Article: 1x\nApple", Shown());
         }
 
         [Fact]

@@ -47,7 +47,7 @@ namespace Tests.Store
         protected void BuyABoxOfApples()
         {
             Type("look Desk Marker", "press InteractWithComputerPrimary", "wait 1", "click Shop App",
-                "click realistic-supermarket.shop-item.apple.name", "click Buy");
+                "click Apple", "click Buy");
             for (int i = 0; i < 20 && Object.FindObjectOfType<ArticleBoxInStore>() == null; i++) Type("wait 1");
             Type("press WorkExit", "wait 1");
         }

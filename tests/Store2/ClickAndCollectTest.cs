@@ -3,6 +3,7 @@ using System.Linq;
 using System.Threading;
 using _scripts._by_scene._store._click_and_collect;
 using _scripts._by_scene._store._tutorial;
+using Produktivkeller.SimpleLocalization.Unity.Core;
 using UnityEngine;
 using Xunit;
 
@@ -38,18 +39,18 @@ namespace Tests.Store2
             WaitUntil(() => ClickAndCollectOrders.Instance.GetCurrentOrders().Count > 0);
             ClickAndCollectOrder order = ClickAndCollectOrders.Instance.GetCurrentOrders()[0];
             var packed = order.ClickAndCollectArticles[0];
-            Assert.Contains("notification: click-and-collect-notification.order-arrived.header", Shown());
+            Assert.Contains("notification: New click & collect order", Shown());
 
             // A box of the order's first article goes onto the shelf.
             SitAtDesk();
-            Type("click Shop App", $"click realistic-supermarket.shop-item.{packed.ArticleId}.name", "click Buy", "wait 2");
+            Type("click Shop App", "click " + LocalizationService.Instance.ResolveLocalizationKey($"realistic-supermarket.shop-item.{packed.ArticleId}.name"), "click Buy", "wait 2");
             StandUp();
             Type("look Box Spawn Marker", "press InteractWithComputerPrimary", "press Interact", "look Shelf Compartment(Clone)",
                 "press Use", "press Use", "press Use", "press Throw", "wait 1");
 
             SitAtDesk();
             Type("click Click and Collect App", "click " + order.Hash);
-            Assert.Contains("Order Description: click-and-collect-item-details.status.pending", Shown());
+            Assert.Contains("Order Description: Not accepted yet", Shown());
             Type("click Accept Order");
             WaitUntil(() => UnityEngine.Object.FindObjectsOfType<ClickAndCollectBoxInStore>().Length > 0);
             StandUp();
@@ -63,7 +64,7 @@ namespace Tests.Store2
             int money = MoneyShown();
             Type("look Click and Collect Table(Clone)", "press CarryBox_Deliver", "wait 2");
             Assert.Equal(money + (exact ? (int)(sum * 1.5f) : Math.Max(0, sum - (int)(missing * 1.5f))), MoneyShown());
-            Assert.Contains("click-and-collect-notification.order-finished.description." + (exact ? "success" : "failure"), Shown());
+            Assert.Contains("Order " + order.Hash + (exact ? " was complete" : " was not right"), Shown());
             Assert.DoesNotContain(order, ClickAndCollectOrders.Instance.GetCurrentOrders());
         }
     }

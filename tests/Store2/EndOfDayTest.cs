@@ -14,7 +14,7 @@ namespace Tests.Store2
             OpenShop();
             Type("wait 3");
             Assert.Contains("Time Text: 08:00PM", Shown());
-            Assert.Contains("Entry Sign Text: entry-sign.closed", Shown());
+            Assert.Contains("Entry Sign Text: Closed", Shown());
             Assert.Contains("End Of Day Hint Text: Players in the office: <color=#00BB00>1</color>/1", Shown());
 
             SitAtDesk();

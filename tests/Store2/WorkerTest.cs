@@ -33,7 +33,7 @@ namespace Tests.Store2
             Assert.Single(WorkerInStore.All.Where(w => w));
 
             // A shelf of apples at 0.49 $ each, then the shop opens; the cashier takes the customers' money.
-            Type("click Shop App", "click realistic-supermarket.shop-item.apple.name", "click Buy", "wait 2");
+            Type("click Shop App", "click Apple", "click Buy", "wait 2");
             StandUp();
             Type("look Box Spawn Marker", "press InteractWithComputerPrimary", "press Interact", "look Shelf Compartment(Clone)",
                 "press Use", "press Use", "press Use", "press Use", "press Throw", "wait 1",

@@ -23,7 +23,7 @@ namespace Tests.Store3
                 saved.Unlock(advertising);
             });
             SitAtDesk();
-            Type("click Shop App", "click realistic-supermarket.shop-category.furniture.name", "click realistic-supermarket.shop-item.poster.name",
+            Type("click Shop App", "click Furniture", "click Poster",
                 "click Buy", "wait 2");
             StandUp();
             Type("look Furniture Box(Clone)", "press InteractWithComputerPrimary", "press Toggle_Cash_Register",

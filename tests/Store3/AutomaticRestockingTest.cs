@@ -14,7 +14,7 @@ namespace Tests.Store3
         {
             EnterStore();
             Type("look Desk Marker", "press InteractWithComputerPrimary", "wait 1", "click Shop App",
-                "click realistic-supermarket.shop-item.apple.name", "press List");
+                "click Apple", "press List");
             Assert.Contains("Automatic restocking: on", Shown());
             Type("click Buy", "wait 2", "press WorkExit", "wait 1", "look Box Spawn Marker", "press InteractWithComputerPrimary",
                 "press Interact", "look Shelf Compartment(Clone)", "press Use", "look Trash Bin(Clone)", "press DisposeArticleBox", "wait 1");

@@ -20,7 +20,7 @@ namespace Tests.Store3
         {
             EnterStore();
             Type("look Desk Marker", "press InteractWithComputerPrimary", "wait 1", "click Shop App",
-                "click realistic-supermarket.shop-category.furniture.name", "click realistic-supermarket.shop-item.plant.name", "click Buy",
+                "click Furniture", "click Plant", "click Buy",
                 "wait 2", "press WorkExit", "wait 1");
             Assert.Single(Object.FindObjectsOfType<FurnitureBoxInStore>());
 

@@ -22,7 +22,7 @@ namespace Tests.Store3
             Assert.Single(Object.FindObjectsOfType<Pointer>());
 
             Type("look Desk Marker", "press InteractWithComputerPrimary", "wait 2", "click Shop App",
-                "click realistic-supermarket.shop-item.apple.name", "click Increase Amount", "click Increase Amount", "click Buy");
+                "click Apple", "click Increase Amount", "click Increase Amount", "click Buy");
             int cents = Money.Instance.Cents;
             int xp = Statistics.Instance.GetCompleteStatisticsSnapshot().Xp;
             Type("wait 4");

@@ -42,8 +42,8 @@ namespace Tests.Store3
         {
             EnterStore();
             Type("look Desk Marker", "press InteractWithComputerPrimary", "wait 1", "click Store App", "type Store Name Input Field Jolly Grocer",
-                "click Loans App", "press SelectNext", "click Take Loan", "wait 2", "click Shop App", "click realistic-supermarket.shop-item.apple.name", "click Increase Amount", "click Buy",
-                "click realistic-supermarket.shop-category.furniture.name", "click realistic-supermarket.shop-item.plant.name", "click Buy",
+                "click Loans App", "press SelectNext", "click Take Loan", "wait 2", "click Shop App", "click Apple", "click Increase Amount", "click Buy",
+                "click Furniture", "click Plant", "click Buy",
                 "wait 2", "press WorkExit", "wait 1",
                 "look Furniture Box(Clone)", "press InteractWithComputerPrimary", "press Toggle_Cash_Register", "look Floor Spot A",
                 "press Start_Building_Mode_Confirm", "wait 1",

@@ -15,7 +15,7 @@ namespace Tests.Store3
         {
             EnterStore();
             Type("look Desk Marker", "press InteractWithComputerPrimary", "wait 1", "click Shop App",
-                "click realistic-supermarket.shop-item.apple.name", "click Buy", "wait 2", "press WorkExit", "wait 1",
+                "click Apple", "click Buy", "wait 2", "press WorkExit", "wait 1",
                 "look Box Spawn Marker", "press InteractWithComputerPrimary");
             Assert.Single(Object.FindObjectsOfType<ArticleBoxInStore>());
             Assert.NotEmpty(Object.FindObjectsOfType<ArticleInStore>());
