@@ -33,7 +33,7 @@ namespace Tests.Store2
 
             Type("click Loans App");
             Assert.Contains("Loan Name: Small loan", Shown());
-            Assert.Contains("loan.description.already-got-loan", Shown());
+            Assert.Contains("You already have a loan from <b>CORNER BANK</b>.", Shown());
         }
 
         [Fact]
@@ -43,14 +43,14 @@ namespace Tests.Store2
             SitAtDesk();
             Type("click Loans App", "press SelectNext", "click Take Loan", "wait 2");
             Assert.Contains("Money Text: 1050.00 $", Shown());
-            Assert.Contains("loan.description.already-got-loan", Shown());
-            Assert.Contains("loan.description.still-owe", Shown());
-            Assert.Contains("loan.description.your-next-payment", Shown());
+            Assert.Contains("You already have a loan from <b>CORNER BANK</b>.", Shown());
+            Assert.Contains("You still owe: <b>1050.00 $</b>", Shown());
+            Assert.Contains("Your next payment: <b>105.00 $</b> on day <b>2</b>", Shown());
             Assert.DoesNotContain("Take Loan", Shown());
 
             Type("press SelectNext");
             Assert.Contains("Loan Name: Medium loan", Shown());
-            Assert.Contains("loan.description.level-up-shop", Shown());
+            Assert.Contains("Reach shop level <b>3</b> to take this loan.", Shown());
             Assert.DoesNotContain("Take Loan", Shown());
         }
     }
