@@ -13,6 +13,7 @@ using Photon.Voice.Fusion;
 using Photon.Voice.Unity;
 using Produktivkeller.SimpleUiKit.Core.Simple_UI_Element;
 using TMPro;
+using UnityEditor.Events;
 using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.UI;
@@ -184,8 +185,11 @@ namespace Host
                 var row = Build.Add<PlayerListEntry>("Player List Entry", null);
                 var volume = Build.Add<Slider>("Volume", row.transform);
                 Build.Object("Handle Slide Area", volume.transform);
+                var kick = Build.Add<Button>("Kick", row.transform);
                 Build.Set(row, ("speakerImage", Build.Add<Image>("Speaker", row.transform)), ("playerNameText", Text("Player Name", row.transform, "")),
-                    ("volumeText", Text("Volume Value", row.transform, "100%")), ("volumeSlider", volume), ("kickButton", Build.Add<Button>("Kick", row.transform)));
+                    ("volumeText", Text("Volume Value", row.transform, "100%")), ("volumeSlider", volume), ("kickButton", kick));
+                UnityEventTools.AddPersistentListener(volume.onValueChanged, row.ChangeVolume);
+                UnityEventTools.AddPersistentListener(kick.onClick, row.Kick);
                 SpeakerLook(row);
                 return row.gameObject;
             });
