@@ -55,6 +55,7 @@ namespace Fusion
         public Task<StartGameResult> StartGame(StartGameArgs args)
         {
             if (IsRunning) return Task.FromResult(new StartGameResult(ShutdownReason.Error));
+            RpcInfo.Weave();
             UseOwnComponents();
             LeaveLobby();
             GameMode = args.GameMode;
