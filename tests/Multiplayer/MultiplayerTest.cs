@@ -44,13 +44,14 @@ namespace Tests.Multiplayer
 
         /// <summary>
         /// A second player in this process: a Fusion core of its own with its input (as the scene's), and a launcher that uses it (the scene binds one core, so the test gives it) and joins
-        /// the room by its code.
+        /// the room by its code. The client has no menu scenes here, so no disconnect handler (the host's would unload the host's store).
         /// </summary>
         protected Task<StartGameResult> JoinAsClient(string roomCode, out FusionCore clientCore)
         {
             var core = new GameObject("Client Fusion Core", typeof(FusionCore), typeof(InputManager));
             Fusion.Container.InjectGameObject(core);
             clientCore = core.GetComponent<FusionCore>();
+            typeof(FusionCore).GetField("_disconnectHandler", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(clientCore, null);
             var launcher = new Launcher();
             Fusion.Container.Inject(launcher);
             typeof(Launcher).GetField("_fusionCore", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(launcher, clientCore);

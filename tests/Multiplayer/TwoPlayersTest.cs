@@ -3,12 +3,13 @@ using System.Threading.Tasks;
 using _modules._simple_fusion._scripts._core;
 using _modules._simple_fusion._scripts._player;
 using _scripts._by_scene._photon_fusion._proximity_voice_chat;
+using _scripts._by_scene._store._computer;
+using _scripts._by_scene._store._desk;
 using _scripts._by_scene._store._employee;
 using _scripts._by_scene._store._player_list;
 using Fusion;
 using Host;
 using Photon.Voice.Unity;
-using Produktivkeller.SimpleInput;
 using UnityEngine;
 using Xunit;
 
@@ -44,7 +45,10 @@ namespace Tests.Multiplayer
             Assert.Equal(2, Object.FindObjectsOfType<PlayerListEntry>().Length);
 
             Type("click Confirm", "press PlayerList");
-            Assert.Contains("Players (2/4)", Shown());
+            string shown = Shown();
+            Assert.Contains("Players (2/4)", shown);
+            Assert.Contains("Player Name: <b>Player 3</b>", shown);
+            Assert.Contains("Player Name: Player 0", shown);
         }
 
         [Fact]
@@ -60,27 +64,64 @@ namespace Tests.Multiplayer
         }
 
         [Fact]
-        public void TheHostChangesTheClientsVolumeAndKicksItBackToTheMenu()
+        public void AClientsUseOfTheDeskComputerIsTheClients()
+        {
+            HostAndJoin();
+            var desk = Object.FindObjectOfType<DeskInStore>().GetComponent<MultiplayerInteractionTarget>();
+            var computer = Object.FindObjectOfType<Computer>();
+
+            ClientPlayer.GetComponent<PlayerInteractionRPC>().RPC_RequestInteraction(desk);
+            ClientPlayer.GetComponent<PlayerComputerRPC>().RPC_StartApplicationOnComputer(computer, ComputerApplicationId.Shop);
+            Type("wait 1");
+            Assert.Equal(_client.NetworkRunner.LocalPlayer, desk.PlayerRef);
+            Assert.Same(desk, ClientPlayer.MultiplayerInteractionTarget);
+            Assert.Equal(ComputerApplicationId.Shop, computer.ComputerApplicationId);
+        }
+
+        [Fact]
+        public void TheSliderOfAPlayersRowSetsThatPlayersVolume()
         {
             HostAndJoin();
             Player client = ClientPlayer;
             PlayerListEntry entry = EntryOf(client);
 
-            entry.ChangeVolume(0.25f);
-            Type("wait 1");
-            Assert.Equal("25%", entry.transform.Find("Volume Value").GetComponent<TMPro.TMP_Text>().text);
-            Assert.Equal(0.25f, client.GetComponent<PlayerProximityVoiceChat>().GetLocalVolumeModifier());
-            Assert.InRange(client.GetComponentInChildren<Speaker>().GetComponent<AudioSource>().volume, 0.24f, 0.27f);
-
             Type("click Confirm", "press PlayerList");
             Commands.Click(entry.gameObject);
-            InputService.Press("UiSubmit");
-            EngineHost.RunFrames(2);
-            Assert.False(_client.NetworkRunner.IsRunning);
+            Type("hold UiLeft 0.75", "wait 1");
+            float volume = client.GetComponent<PlayerProximityVoiceChat>().GetLocalVolumeModifier();
+            Assert.InRange(volume, 0.2f, 0.3f);
+            Assert.Equal((int)(volume * 100) + "%", entry.transform.Find("Volume Value").GetComponent<TMPro.TMP_Text>().text);
+            Assert.InRange(client.GetComponentInChildren<Speaker>().GetComponent<AudioSource>().volume, volume - 0.02f, volume + 0.02f);
+        }
+
+        [Fact]
+        public void KickRemovesThePlayerWhileTheHostStaysInTheStore()
+        {
+            HostAndJoin();
+
+            Type("click Confirm", "press PlayerList");
+            Commands.Click(EntryOf(ClientPlayer).gameObject);
+            Type("click Kick", "wait 3");
+            AssertTheHostIsAloneInTheStore();
+        }
+
+        [Fact]
+        public void WhenTheClientLeavesTheHostStaysInTheStore()
+        {
+            HostAndJoin();
+
+            _client.Shutdown(); // what the client's menu does on "Main menu"
+            Type("wait 3");
+            AssertTheHostIsAloneInTheStore();
+        }
+
+        private void AssertTheHostIsAloneInTheStore()
+        {
+            Assert.True(_client.NetworkRunner == null);
             Assert.Single(HostCore.NetworkRunner.ActivePlayers);
             Assert.Single(Players.GetAllPlayers());
-            Type("wait 3");
-            Assert.True(IsLoaded("Start Screen"));
+            Assert.True(IsLoaded("Store"));
+            Assert.False(IsLoaded("Start Screen"));
         }
 
         [Fact]
@@ -94,7 +135,7 @@ namespace Tests.Multiplayer
         }
 
         [Fact]
-        public void WhenTheHostLeavesTheClientIsBackAtTheMenu()
+        public void WhenTheHostLeavesBothRunnersStopAndTheHostIsBackAtTheMenu()
         {
             HostAndJoin();
 
