@@ -50,7 +50,7 @@ namespace Tests.Store
             }
 
             Type("look Change Submit Button", "press A_ChangeSubmit", "wait 3");
-            Assert.Contains($"Money Text: {(4400 + total) / 100.0:0.00} $", Shown());
+            Assert.Contains($"Money Text: {(4600 + total) / 100.0:0.00} $", Shown());
             Assert.Equal(before.Income + total, Statistics.Instance.GetDailyStatisticsSnapshot().Income);
             Assert.True(Statistics.Instance.GetDailyStatisticsSnapshot().Xp > before.Xp);
             Assert.DoesNotContain(served, Register().Customers);
@@ -73,7 +73,7 @@ namespace Tests.Store
             for (int i = 0; i < 4; i++) Type("press CashRegisterButtonBack");
             TypeOnCardReader((total / 100.0).ToString("0.00", CultureInfo.InvariantCulture));
             Type("press CashRegisterSubmit", "wait 3");
-            Assert.Contains($"Money Text: {(4400 + total) / 100.0:0.00} $", Shown());
+            Assert.Contains($"Money Text: {(4600 + total) / 100.0:0.00} $", Shown());
             Assert.DoesNotContain(served, Register().Customers);
         }
 

@@ -20,15 +20,18 @@ namespace Tests.Store
             OpenShop();
 
             Type("click realistic-supermarket.shop-item.apple.name", "click Increase Amount");
-            Assert.Contains("Sum: 12.00 $", Shown());
+            Assert.Contains("Sum: 8.00 $", Shown());
             Type("click Buy");
             // The boxes come one after the other.
             for (int i = 0; i < 20 && Boxes().Length < 2; i++) Type("wait 1");
 
-            Assert.Contains("Money Text: 38.00 $", Shown());
+            Assert.Contains("Money Text: 42.00 $", Shown());
             Vector3 delivery = Object.FindObjectOfType<BoxSpawnMarker>().transform.position;
             Assert.Equal(2, Boxes().Length);
             Assert.All(Boxes(), b => Assert.True(Vector3.Distance(delivery, b.transform.position) < 1f));
+            // Each box holds the 16 apples that its price (16 at 0.25 $) is for.
+            WaitFor(() => Boxes().All(b => b.ArticleInStoreList.Count == 16));
+            Assert.All(Boxes(), b => Assert.Equal(16, b.ArticleInStoreList.Count));
         }
 
         [Fact]
