@@ -146,10 +146,12 @@ namespace UnityEngine
             UnitySynchronizationContext.Install();
             Time.Advance();
             Input.NextFrame();
+            // Start runs before the frame's physics step only: a component made later in the frame starts in the
+            // next one, so one destroyed in the frame it was made gets no Start or Update.
             _phase = 1; RunStarts();
             _phase = 2;
             if (Time.timeScale > 0f) { Each("FixedUpdate"); Physics.StepTriggers(); StepCoroutines(2); }
-            _phase = 3; RunStarts(); Each("Update"); StepCoroutines(3); UnitySynchronizationContext.Instance.RunPosted(); AI.NavMeshAgent.StepAll();
+            _phase = 3; Each("Update"); StepCoroutines(3); UnitySynchronizationContext.Instance.RunPosted(); AI.NavMeshAgent.StepAll();
             _phase = 4; Each("LateUpdate");
             _phase = 5; StepCoroutines(5);
             foreach (Action a in EndOfFrameActions.ToArray()) { EndOfFrameActions.Remove(a); a(); }

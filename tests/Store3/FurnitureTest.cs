@@ -2,14 +2,14 @@ using System.Linq;
 using _scripts._by_scene._store._delivery;
 using _scripts._by_scene._store._delivery._furniture_box;
 using _scripts._by_scene._store._money;
-using Tests.Store;
+using Tests.Store2;
 using UnityEngine;
 using Xunit;
 
 namespace Tests.Store3
 {
     /// <summary>Furniture: placed from its box with the preview, moved in edit mode, put back into its box, binned for a refund.</summary>
-    public class FurnitureTest : StoreTest
+    public class FurnitureTest : OfficeTest
     {
         private static DecorationInStore Plant() => Object.FindObjectsOfType<DecorationInStore>().SingleOrDefault();
 
@@ -43,6 +43,23 @@ namespace Tests.Store3
             Type("look Trash Bin(Clone)", "press Throw_Away", "wait 1");
             Assert.Empty(Object.FindObjectsOfType<FurnitureBoxInStore>());
             Assert.InRange(Money.Instance.Cents - cents, 500, 1650);
+        }
+
+        [Fact]
+        public void ABoughtShelfIsPlacedAndMoved()
+        {
+            EnterSavedStore(saved => saved.SetMoneyInCents(100000));
+            Type("look Desk Marker", "press InteractWithComputerPrimary", "wait 1", "click Shop App",
+                "click realistic-supermarket.shop-category.furniture.name", "click realistic-supermarket.shop-item.shelf.name", "click Buy",
+                "wait 2", "press WorkExit", "wait 1",
+                "look Box Spawn Marker", "press InteractWithComputerPrimary", "press Toggle_Cash_Register", "look Floor Spot A",
+                "press Start_Building_Mode_Confirm", "wait 1");
+            Assert.Empty(Object.FindObjectsOfType<FurnitureBoxInStore>());
+            ShelfInStore shelf = Object.FindObjectsOfType<ShelfInStore>().Single(s => Distance(new Vector3(1.5f, 0f, -1.5f), s.transform.position) < 0.1f);
+
+            Type("look Shelf(Clone)/Furniture Editing", "hold UiInteract 1.5", "look Floor Spot B", "press UiConfirm", "wait 1");
+            Assert.True(Distance(new Vector3(-1f, 0f, -2f), shelf.transform.position) < 0.1f, "at " + shelf.transform.position);
+            Assert.Null(EngineHost.LastException);
         }
     }
 }
