@@ -127,7 +127,14 @@ namespace Fusion
         }
 
         private object[] ReadWatched() =>
-            Watched(GetType()).Select(w => w.Property.GetValue(this)).Select(v => v is INetworkCollection c ? c.Version : v).ToArray();
+            Watched(GetType()).Select(w => w.Property.GetValue(this)).Select(Watchable).ToArray();
+
+        /// <summary>A collection changes with its version; a struct with collections, with theirs too.</summary>
+        private static object Watchable(object value) =>
+            value is INetworkCollection c ? c.Version
+            : value is ValueType && Collections(value.GetType()).Length > 0
+                ? (value, string.Join(",", Collections(value.GetType()).Select(f => ((INetworkCollection)f.Field.GetValue(value)).Version)))
+                : value;
 
         private static (PropertyInfo Property, MethodInfo Method)[] Watched(Type type)
         {

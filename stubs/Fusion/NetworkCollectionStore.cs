@@ -1,5 +1,6 @@
 // Stand-in for Photon Fusion (outside library): the storage behind a networked collection. The runner
-// puts one into each [Networked] collection auto-property of a NetworkBehaviour; its Version lets the
+// puts one into each [Networked] collection auto-property of a NetworkBehaviour, the weaved getter
+// (Weaver/) into an INetworkStruct's that has none; its Version lets the
 // runner see that the content changed (for [OnChangedRender]).
 namespace Fusion
 {
@@ -23,6 +24,20 @@ namespace Fusion
                 warned = true;
                 UnityEngine.Debug.LogWarning($"{collection}: written without storage (a property returning default?); the write is lost.");
             }
+        }
+    }
+}
+
+namespace Fusion
+{
+    /// <summary>What a weaved getter of an INetworkStruct's [Networked] collection calls (Weaver/Program.cs).</summary>
+    public static class NetworkStructCollections
+    {
+        /// <summary>Gives the struct's collection new empty storage of that capacity when it has none.</summary>
+        public static void EnsureStorage<T>(ref T collection, int capacity) where T : struct
+        {
+            if (!((INetworkCollection)collection).HasStorage)
+                collection = (T)System.Activator.CreateInstance(typeof(T), capacity);
         }
     }
 }
