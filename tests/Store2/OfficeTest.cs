@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using _modules._simple_fusion._scripts._core;
+using _scripts._by_scene._store._cash_register;
 using _scripts._by_scene._store._tutorial;
 using _scripts._save_system;
 using Produktivkeller.SimpleUiKit.Core.Loading_Screen;
@@ -50,6 +52,22 @@ namespace Tests.Store2
             for (int i = 0; i < 50 && !Shown().Contains("Money Text: "); i++) Type("wait 0.1");
             string line = Shown().Split('\n').First(l => l.StartsWith("Money Text: "));
             return (int)Math.Round(decimal.Parse(line.Substring(12).TrimEnd('$', ' '), System.Globalization.CultureInfo.InvariantCulture) * 100);
+        }
+
+        /// <summary>At the desk, the first worker is hired as cashier (once the shop's register is placed).</summary>
+        protected void Hire()
+        {
+            // The shop's first register is placed by an asynchronous task that waits on real time.
+            for (int i = 0; i < 100 && !CashRegisterInStore.All.Any(register => register); i++)
+            {
+                Thread.Sleep(20);
+                Type("wait 0.1");
+            }
+
+            SitAtDesk();
+            Type("click Workers App");
+            WaitFor(() => Shown().Contains("Worker Item Name: "));
+            Type("press SelectNext", "click Hire As Cashier", "wait 1");
         }
 
         protected void OpenShop()

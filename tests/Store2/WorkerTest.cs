@@ -1,6 +1,4 @@
 using System.Linq;
-using System.Threading;
-using _scripts._by_scene._store._cash_register;
 using _scripts._by_scene._store._worker;
 using Xunit;
 
@@ -8,21 +6,6 @@ namespace Tests.Store2
 {
     public class WorkerTest : OfficeTest
     {
-        private void Hire()
-        {
-            // The shop's first register is placed by an asynchronous task that waits on real time.
-            for (int i = 0; i < 100 && !CashRegisterInStore.All.Any(register => register); i++)
-            {
-                Thread.Sleep(20);
-                Type("wait 0.1");
-            }
-
-            SitAtDesk();
-            Type("click Workers App");
-            WaitFor(() => Shown().Contains("Worker Item Name: "));
-            Type("press SelectNext", "click Hire As Cashier", "wait 1");
-        }
-
         [Fact]
         public void AHiredCashierServesTheCustomersAtTheRegister()
         {

@@ -49,6 +49,7 @@ namespace Tests.Store3
                 "press Start_Building_Mode_Confirm", "wait 1",
                 "look Article Box(Clone)", "press InteractWithComputerPrimary", "press Interact", "look Shelf Compartment(Clone)", "press Use",
                 "press Consignment_Customers", "wait 10");
+            Assert.Contains("Order article boxes: <color=red>2</color>/3", Shown());
             Type("press Menu", "click Menu Button - Main Menu", "wait 3");
             Assert.Contains("scenes: Start Screen", Shown());
             string saved = SavedData();
@@ -59,6 +60,8 @@ namespace Tests.Store3
             Restart("Start Screen");
             Type("press Jump", "wait 1", "click Single Player", "wait 1", "click Save Slot 1", "wait 5", "click Confirm", "wait 1");
             Assert.Contains("Shop Name: Jolly Grocer", Shown());
+            WaitFor(() => Shown().Contains("Order article boxes: "));
+            Assert.Contains("Order article boxes: <color=red>2</color>/3", Shown());
             Assert.Single(Object.FindObjectsOfType<DecorationInStore>());
             Assert.Equal(2, Object.FindObjectsOfType<ArticleBoxInStore>().Length);
             Assert.Equal(1, Object.FindObjectOfType<ShelfCompartmentInStore>().ArticleInStoreList.Count);
