@@ -33,7 +33,7 @@ namespace Tests.Store2
         {
             EnterSavedStore(saved => saved.SetMoneyInCents(200000));
             Hire();
-            Type("click Shop App", "click realistic-supermarket.shop-item.apple.name", "click Buy", "wait 2");
+            Type("click Shop App", "click Apple", "click Buy", "wait 2");
             StandUp();
             Type("look Box Spawn Marker", "press InteractWithComputerPrimary", "press Interact", "look Shelf Compartment(Clone)",
                 "press Use", "press Use", "press Use", "press Use", "press Throw", "wait 1");
@@ -44,7 +44,7 @@ namespace Tests.Store2
             // The drinks licence asks for 20 apples sold; the cashier's sales count towards it.
             SitAtDesk();
             Type("click Licenses App", "press SelectNext");
-            Assert.Matches(@"apple\.name \(<b><color=red>[1-4]</color></b>/<b>20</b>\)", Shown());
+            Assert.Matches(@"Apple \(<b><color=red>[1-4]</color></b>/<b>20</b>\)", Shown());
         }
 
         [Fact]

@@ -234,9 +234,9 @@ namespace _scripts._by_scene._store._computer._shop_application._shop_item_detai
             if (!ShopItem || !((SimulationBehaviour)ShopItem).Object || ShopItem.GetShopItem() == null)
                 return;
 
-            // Only consumables get a missing-sales count. Other types keep the value they had
+            // Only articles get a missing-sales count. Other types keep the value they had
             // before.
-            if (ShopItem.GetShopItem().GetShopItemType() != ShopItemType.Consumable)
+            if (ShopItem.GetShopItem().GetShopItemType() != ShopItemType.Article)
                 return;
             
             CountMissingForAutomaticRestocking =
