@@ -13,8 +13,10 @@ namespace Tests.Store3
         public void ASwitchedOnArticleRefillsItsCompartmentAtThePurchasePrice()
         {
             EnterStore();
-            Type("look Desk Marker", "press InteractWithComputerPrimary", "wait 1", "click Shop App",
-                "click Apple", "press List");
+            Type("look Desk Marker", "press InteractWithComputerPrimary", "wait 1", "click Shop App", "click Cereal", "press List");
+            Assert.Contains("Sell <b>12</b> more of this article to unlock automatic restocking.", Shown());
+            Assert.Contains("Automatic restocking: off", Shown());
+            Type("click Apple", "press List");
             Assert.Contains("Automatic restocking: on", Shown());
             Type("click Buy", "wait 2", "press WorkExit", "wait 1", "look Box Spawn Marker", "press InteractWithComputerPrimary",
                 "press Interact", "look Shelf Compartment(Clone)", "press Use", "look Trash Bin(Clone)", "press DisposeArticleBox", "wait 1");
