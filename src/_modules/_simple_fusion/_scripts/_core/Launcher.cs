@@ -149,8 +149,13 @@ namespace _modules._simple_fusion._scripts._core
 
             _startGameResult = await _fusionCore.NetworkRunner.StartGame(args);
 
-            // The flags and server spawn follow the awaited start regardless of whether the result
-            // reports success.
+            if (!_startGameResult.Ok)
+            {
+                return _startGameResult;
+            }
+
+            // The flags and server spawn follow the awaited start only when the result reports
+            // success.
             if (gameMode == GameMode.Single)
             {
                 SinglePlayerHasStarted = true;
