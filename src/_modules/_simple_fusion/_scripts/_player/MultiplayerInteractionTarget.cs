@@ -216,12 +216,13 @@ namespace _modules._simple_fusion._scripts._player
         {
             if (!IsInitialized()) return;
 
-            // When one worker replaces another directly, StopForWorker is not called for the old
-            // worker.
+            // The previous worker is stopped before the new one starts, so the activity never
+            // runs for two workers.
+            if (_previousWorkerInStore)
+                GetComponent<IWorkerActivity>().StopForWorker(_previousWorkerInStore);
+
             if (WorkerInStore)
                 GetComponent<IWorkerActivity>().StartForWorker(WorkerInStore);
-            else if (_previousWorkerInStore)
-                GetComponent<IWorkerActivity>().StopForWorker(_previousWorkerInStore);
 
             _previousWorkerInStore = WorkerInStore;
         }
