@@ -149,7 +149,7 @@ namespace _modules._simple_fusion._scripts._player
 		{
 			yield return new WaitForSeconds(.5F);
 
-			if (!player) yield break;
+			if (!player || (_player == player && !_moveBackwards)) yield break;
 
 			player.GetComponent<SimpleKCC>().SetColliderLayer(LayerMask.NameToLayer("Player"));
 			player.GetComponent<SimpleKCC>()
