@@ -200,7 +200,7 @@ namespace _scripts._by_scene._connect_screen._lobby
 
             else if (_inputService.GetButtonDown(SimpleInputButtonKey.ConnectScreenDisasterBandDown))
             {
-                if (_pageCount > 1 && GetActiveIndex() >= _sessionInfos.Count - 1)
+                if (_pageCount > 1 && GetActiveIndex() >= Mathf.Min(5, _sessionInfos.Count - _currentPage * 5) - 1)
                 {
                     NextPage();
                     return;
