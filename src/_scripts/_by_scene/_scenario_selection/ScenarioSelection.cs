@@ -125,11 +125,20 @@ namespace _scripts._by_scene._scenario_selection
             
                 if (directoryInfo == null) continue;
             
-                // Reading and deserializing run synchronously, and a malformed file throws here.
-                using var reader = new StreamReader(scenarioJsonPath);
-                string sceneJsonText = reader.ReadToEnd();
-                
-                ScenarioJson scenarioJson = JsonConvert.DeserializeObject<ScenarioJson>(sceneJsonText);
+                // Reading and deserializing run synchronously, and a malformed or unreadable file is skipped.
+                ScenarioJson scenarioJson;
+                try
+                {
+                    using var reader = new StreamReader(scenarioJsonPath);
+                    string sceneJsonText = reader.ReadToEnd();
+                    
+                    scenarioJson = JsonConvert.DeserializeObject<ScenarioJson>(sceneJsonText);
+                }
+                catch (System.Exception e)
+                {
+                    Log("Could not read scenario at path: [" + scenarioJsonPath + "] " + e.Message);
+                    continue;
+                }
             
                 if (scenarioJson == null) continue;
 
