@@ -64,6 +64,12 @@ namespace _scripts._by_scene._store._article
             _wasCreatedByAutomaticRestocking = IsCreatedByAutomaticRestocking;
         }
 
+        public override void Despawned(NetworkRunner runner, bool hasState)
+        {
+            base.Despawned(runner, hasState);
+            _signalBus?.TryUnsubscribe<DayChangedSignal>(OnDayChangedSignal);
+        }
+
         /// <returns>True if the rule should be changed.</returns>
         public bool AlterAnimationForAutomaticRestocking() {
             var temp = _wasCreatedByAutomaticRestocking;
