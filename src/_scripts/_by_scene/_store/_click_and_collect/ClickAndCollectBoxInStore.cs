@@ -151,6 +151,8 @@ namespace _scripts._by_scene._store._click_and_collect
 
         protected override void OnDespawned()
         {
+            _signalBus.TryUnsubscribe<DayChangedSignal>(OnDayChangedSignal);
+
             if (!HasStateAuthority)
             {
                 return;
