@@ -88,7 +88,7 @@ namespace _scripts._by_scene._store._computer._click_and_collect_application
             ClearEntries(clickAndCollectContainers);
             // An order gets a new item only when no live item carries its hash, so an order is
             // never listed twice.
-            clickAndCollectOrderList.Where(clickAndCollectOrder => clickAndCollectItems.All(c => c.Object && c.ClickAndCollectHash != clickAndCollectOrder.Hash)).ToList().ForEach(a =>
+            clickAndCollectOrderList.Where(clickAndCollectOrder => clickAndCollectItems.All(c => !(c && c.Object) || c.ClickAndCollectHash != clickAndCollectOrder.Hash)).ToList().ForEach(a =>
             {
                 var networkObject = Runner.Spawn(itemPrefab, null, null, null, (runner, o) =>
                 {
