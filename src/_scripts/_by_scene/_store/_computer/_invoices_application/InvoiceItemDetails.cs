@@ -79,8 +79,15 @@ namespace _scripts._by_scene._store._computer._invoices_application
             noInvoiceSelected.HideImmediate();
             invoiceSelectedCase.ShowImmediate();
             UpdateNameText();
-            var descriptionFormatter = new InvoiceDescriptionFactory().GetFormatter(InvoiceItem.InvoiceData.InvoiceType);
-            descriptionText.text = descriptionFormatter.BuildFromInvoiceItem(contentProvider, InvoiceItem.InvoiceData);
+            if (InvoiceItem.InvoiceData.InvoiceType == InvoiceType.Default)
+            {
+                descriptionText.text = "";
+            }
+            else
+            {
+                var descriptionFormatter = new InvoiceDescriptionFactory().GetFormatter(InvoiceItem.InvoiceData.InvoiceType);
+                descriptionText.text = descriptionFormatter.BuildFromInvoiceItem(contentProvider, InvoiceItem.InvoiceData);
+            }
             Select(InvoiceItem);
         }
 
