@@ -105,14 +105,14 @@ namespace _scripts._by_scene._store._computer._shop_application._shop_category_s
         }
 
         public void ScrollLeft() {
-            // Each click moves by the content width divided by 400, at least 1, so after clamping
-            // a single click always reaches an end.
-            _scrollRectHorizontalPercentage -= Mathf.Max(400, content.sizeDelta.x) / 400;
+            // Each click moves by 400 divided by the content width, at most 1, so wider content
+            // takes several clicks to reach an end.
+            _scrollRectHorizontalPercentage -= 400 / Mathf.Max(400, content.sizeDelta.x);
             _scrollRectHorizontalPercentage = Mathf.Clamp01(_scrollRectHorizontalPercentage);
         }
 
         public void ScrollRight() {
-            _scrollRectHorizontalPercentage += Mathf.Max(400, content.sizeDelta.x) / 400;
+            _scrollRectHorizontalPercentage += 400 / Mathf.Max(400, content.sizeDelta.x);
             _scrollRectHorizontalPercentage = Mathf.Clamp01(_scrollRectHorizontalPercentage);
         }
 
