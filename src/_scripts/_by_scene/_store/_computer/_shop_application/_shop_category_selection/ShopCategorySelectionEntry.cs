@@ -154,6 +154,8 @@ namespace _scripts._by_scene._store._computer._shop_application._shop_category_s
         {
             if (!HasStateAuthority)
                 return;
+            if (!_shopCategory)
+                return;
 
             IsActive = _shopCategory.ShopItems
                 .Any(s => s.IsAvailableAtStart() || IsUnlocked(s) || DebugCommands.unlockAllInShop);
