@@ -74,10 +74,10 @@ namespace _scripts._by_scene._store._computer._worker_application
             if (!WorkerItem)
                 return;
 
-            if (_inputService.GetButtonDown(104) && WorkerItem.Role == Role.None)
+            if (_inputService.GetButtonDown(104) && WorkerItem.Role == Role.None && WorkerItem.GetWorker() != null && WorkerItem.GetWorker().GetRoles().Contains(Role.Cashier))
                 HireAsCashier();
 
-            if (_inputService.GetButtonDown(106) && WorkerItem.Role == Role.None)
+            if (_inputService.GetButtonDown(106) && WorkerItem.Role == Role.None && WorkerItem.GetWorker() != null && WorkerItem.GetWorker().GetRoles().Contains(Role.Restocker))
                 HireAsRestocker();
 
             if (_inputService.GetButtonDown(82) && WorkerItem.Role != Role.None)
