@@ -84,6 +84,8 @@ namespace _scripts._by_scene._store._customer
         public override void Despawned(NetworkRunner runner, bool hasState)
         {
             _signalBus?.TryUnsubscribe<CurrencyChangedSignal>(OnCurrencyChangedSignal);
+            _signalBus?.TryUnsubscribe<EndOfDaySignal>(OnEndOfDaySignal);
+            _signalBus?.TryUnsubscribe<DayChangedSignal>(OnDayChangedSignal);
         }
         
         // --- Basket Initialization ---
@@ -806,7 +808,6 @@ namespace _scripts._by_scene._store._customer
                 if (PaymentType == PaymentType.None)
                 {
                     _simpleCardPayment.GetElement().SetActive(false);
-                    return;
                 }
             }
 
