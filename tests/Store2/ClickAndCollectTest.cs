@@ -34,7 +34,7 @@ namespace Tests.Store2
                 TutorialTracker.MarkAsSeen(TutorialId.ClickAndCollect);
             });
             // The hours' draws made repeatable: with this seed an order of one article comes in the morning.
-            UnityEngine.Random.InitState(1);
+            UnityEngine.Random.InitState(3);
             OpenShop();
             WaitUntil(() => ClickAndCollectOrders.Instance.GetCurrentOrders().Count > 0);
             ClickAndCollectOrder order = ClickAndCollectOrders.Instance.GetCurrentOrders()[0];

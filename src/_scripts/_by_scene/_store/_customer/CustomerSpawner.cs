@@ -170,13 +170,18 @@ namespace _scripts._by_scene._store._customer
                 var currentMinutes = Time.Instance.MinutesSinceMidnight;
                 var timeElapsed = (currentMinutes - hourStartMinutes) / 60f;
 
-                // At most one spawn per tick. SpawnCustomer's cooldown can refuse the spawn while
-                // the shopper is still marked as done, so that arrival is lost for this hour.
+                // At most one spawn per tick. A spawn refused by SpawnCustomer's cooldown stays
+                // scheduled and is retried on a later tick.
                 foreach (var (customer, spawnTime) in scheduledSpawns.ToList())
                 {
                     if (timeElapsed >= spawnTime && !spawnedCustomerIDs.Contains(customer.GetId()))
                     {
+                        var countBeforeSpawn = _customerInStoreList.Count;
                         SpawnCustomer(customer.GetId());
+                        if (_customerInStoreList.Count == countBeforeSpawn)
+                        {
+                            break;
+                        }
                         spawnedCustomerIDs.Add(customer.GetId());
                         SLog.Debug($"Spawned customer {customer.GetId()} at time {spawnTime}.");
                         scheduledSpawns.Remove((customer, spawnTime));
