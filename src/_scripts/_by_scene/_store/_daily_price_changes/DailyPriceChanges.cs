@@ -112,6 +112,7 @@ namespace _scripts._by_scene._store._daily_price_changes
         private void SavePriceChangeData()
         {
             // The live duration dictionaries are stored by reference, not copied.
+            _priceChangeData ??= new DailyPriceChangeData();
             _priceChangeData.MarketPriceDurations = _marketPriceDurations;
             _priceChangeData.PurchasePriceDurations = _purchasePriceDurations;
             _priceChangeData.previousMarketPriceCount = previousMarketPriceCount;
