@@ -169,8 +169,9 @@ namespace _scripts._by_scene._store._daily_price_changes
             if (Math.Abs(multiplierChange) == 0)
             {
                 string resetKey = $"notification.price-fluctuation.reset";
+                int resetPrice = isMarketPrice ? article.GetMarketPrice() : article.GetPrice();
                 return string.Format(LocalizationService.Instance.ResolveLocalizationKey(resetKey),
-                    priceTypeText, articleHighlighted);
+                    priceTypeText, articleHighlighted, resetPrice, resetPrice);
             }
 
             // For non reset cases
