@@ -157,7 +157,7 @@ namespace _scripts._by_scene._store._delivery
             var otherBoxCollider = gameObject.AddComponent<BoxCollider>();
             otherBoxCollider.center = boxCollider.center;
             otherBoxCollider.size = boxCollider.size;
-            gameObject.transform.SetParent(furnitureEditingActivity.transform);
+            gameObject.transform.SetParent(furnitureEditingActivity.transform, false);
         }
         
         private void CreateConstructibleSurfaceCollider(FurnitureEditingActivity furnitureEditingActivity,
