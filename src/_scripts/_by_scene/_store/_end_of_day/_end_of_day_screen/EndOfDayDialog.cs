@@ -149,6 +149,8 @@ namespace _scripts._by_scene._store._end_of_day._end_of_day_screen
             }
             else
             {
+                _dialog.CloseIfOpen();
+
                 // Controls are restored when the screen ends, so the next opening starts from a
                 // clean state.
                 AllowClientToCloseThis();
