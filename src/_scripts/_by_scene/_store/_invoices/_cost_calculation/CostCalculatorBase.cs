@@ -65,12 +65,12 @@ namespace _scripts._by_scene._store._invoices._cost_calculation
         }
 
         /// <summary>
-        /// Inclusive at both ends, so an event on dayOfPreviousInvoice counts in this period and
-        /// may also have counted in the previous one.
+        /// Excludes dayOfPreviousInvoice and includes dayOfInvoice, so an event on an issue day
+        /// counts only in the period that ends on that day.
         /// </summary>
         protected int CalculateGarbageCost(Dictionary<string, List<DisposalCost>> garbageEvents, InvoiceSchedule schedule)
         {
-            return garbageEvents.Values.SelectMany(list => list).Where(e => e.DayDisposed >= schedule.dayOfPreviousInvoice && e.DayDisposed <= schedule.dayOfInvoice).Sum(e => e.Cost);
+            return garbageEvents.Values.SelectMany(list => list).Where(e => e.DayDisposed > schedule.dayOfPreviousInvoice && e.DayDisposed <= schedule.dayOfInvoice).Sum(e => e.Cost);
         }
         
         /// <summary>
