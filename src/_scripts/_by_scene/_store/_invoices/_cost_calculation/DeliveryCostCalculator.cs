@@ -24,13 +24,13 @@ namespace _scripts._by_scene._store._invoices._cost_calculation
 
         private int CalculateFurnitureDeliveryCost(InvoiceSchedule schedule, Dictionary<string, List<DeliveryCost>> deliveryEvents)
         {
-            return deliveryEvents.Values.SelectMany(list => list).Where(e => e.DayDelivered >= schedule.dayOfPreviousInvoice && e.DayDelivered <= schedule.dayOfInvoice).Sum(e => e.Cost);
+            return deliveryEvents.Values.SelectMany(list => list).Where(e => e.DayDelivered > schedule.dayOfPreviousInvoice && e.DayDelivered <= schedule.dayOfInvoice).Sum(e => e.Cost);
         }
 
         /// <summary>
         /// Article deliveries cost nothing on a day with up to 10 of them. With 11 or more, every
-        /// shipment that day is charged, not just the extra ones. Both ends of the period are
-        /// inclusive.
+        /// shipment that day is charged, not just the extra ones. The period excludes the previous
+        /// issue day and includes the issue day.
         /// </summary>
         private int CalculateArticleDeliveryCost(InvoiceSchedule schedule, Dictionary<string, List<DeliveryCost>> deliveryEvents)
         {
@@ -40,7 +40,7 @@ namespace _scripts._by_scene._store._invoices._cost_calculation
             {
                 foreach (var deliveryCost in eventList)
                 {
-                    if (deliveryCost.DayDelivered >= schedule.dayOfPreviousInvoice && deliveryCost.DayDelivered <= schedule.dayOfInvoice)
+                    if (deliveryCost.DayDelivered > schedule.dayOfPreviousInvoice && deliveryCost.DayDelivered <= schedule.dayOfInvoice)
                     {
                         if (!groupedDeliveryEvents.ContainsKey(deliveryCost.DayDelivered))
                         {
