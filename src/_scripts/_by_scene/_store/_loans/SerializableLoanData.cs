@@ -18,6 +18,10 @@ namespace _scripts._by_scene._store._loans
         public int remainingPayments;
         public int startDay;
 
+        public SerializableLoanData()
+        {
+        }
+
         public SerializableLoanData(LoanData loanData)
         {
             loanHasBeenTaken = loanData.LoanHasBeenTaken;
