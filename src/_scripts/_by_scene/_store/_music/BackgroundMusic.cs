@@ -22,6 +22,7 @@ namespace _scripts._by_scene._store._music
     {
         private enum BackgroundMusicState
         {
+            None,
             Morning,
             Working,
             Evening,
@@ -93,7 +94,7 @@ namespace _scripts._by_scene._store._music
 
         private bool IsEvening()
         {
-            return Time.Instance.HasReachedEndOfDay();
+            return Time.Instance.HasReachedEndOfDay() && (!_endOfDayDialog || _endOfDayDialog.IsHidden());
         }
 
         private bool IsEndOfDay()
