@@ -128,9 +128,9 @@ namespace _scripts._by_scene._store._player_list
                 _playerListEntriesByPlayers.Add(player, playerListEntry);
             }
 
-            // Registration follows dictionary order, which is not guaranteed to match the child
-            // order used below to restore the selection.
-            foreach ((Player _, PlayerListEntry viewModel) in _playerListEntriesByPlayers)
+            // Registration follows child order, which matches the child order used below to
+            // restore the selection.
+            foreach (PlayerListEntry viewModel in _playerListEntriesByPlayers.Values.OrderBy(entry => entry.transform.GetSiblingIndex()))
             {
                 RegisterSelectable(viewModel);
             }
