@@ -49,6 +49,7 @@ namespace _scripts._by_scene._store._quest
         private bool _shouldBeVisible;
         private QuestId _lastSeenQuestId = QuestId.None;
         private bool _completed;
+        private Coroutine _completeQuestCoroutine;
 
         protected override void OnInitializeInStore()
         {
@@ -169,6 +170,11 @@ namespace _scripts._by_scene._store._quest
             if (!requirementsAreFulfilled)
             {
                 _completed = false;
+                if (_completeQuestCoroutine != null)
+                {
+                    StopCoroutine(_completeQuestCoroutine);
+                    _completeQuestCoroutine = null;
+                }
             }
 
             // _completed latches so that repeated statistics signals during the 3-second delay
@@ -176,7 +182,7 @@ namespace _scripts._by_scene._store._quest
             if (requirementsAreFulfilled && !_completed && _fusionCore.IsServer)
             {
                 _completed = true;
-                StartCoroutine(Produktivkeller.SimpleCoroutines.Coroutines.InvokeAction(CompleteQuest, 3f));
+                _completeQuestCoroutine = StartCoroutine(Produktivkeller.SimpleCoroutines.Coroutines.InvokeAction(CompleteQuest, 3f));
             }
         }
 
