@@ -148,7 +148,7 @@ namespace _scripts._by_scene._store._quest._pointers._pointer
             bool rightSideWhenLeft = Mathf.Abs(canvasWidth - newPosition.x) > canvasWidth / 2;
 
             bool transitionToBehindCameraX = newState == CameraState.BehindCamera && newPosition.x > lastPosition.x;
-            bool transitionToInFrontOutOfSightX = newState == CameraState.BehindCamera && newPosition.x <= lastPosition.x;
+            bool transitionToInFrontOutOfSightX = newState == CameraState.InFrontButOutOfSight && newPosition.x <= lastPosition.x;
             
             return (transitionToBehindCameraX && rightSideWhenLeft) || (transitionToInFrontOutOfSightX && leftSideWhenRight);
         }
