@@ -128,6 +128,7 @@ namespace _scripts._by_scene._store._quest._quest_guidance
 
             _lastSeenQuestId = questId;
             _activeGuidance = CreateGuidance(questId);
+            StopPointing(_currentPointerContext);
             _currentPointerContext = PointerContext.None;
             // Replaced on every quest change so a pause rule from an earlier quest never applies
             // to a later one.
