@@ -74,11 +74,14 @@ namespace _scripts._by_scene._store._shelf
 
         private void UpdateVisuals()
         {
-            // With no article, or before store initialization, only the price shows "-"; the
-            // count, name and icon keep whatever they last showed.
+            // With no article, or before store initialization, the price shows "-" and the
+            // count, name and icon are cleared.
             if (_article == null || !IsInitialized())
             {
                 price.text = "-";
+                count.text = "";
+                countAndArticleName.text = "";
+                iconImage.gameObject.SetActive(false);
                 return;
             }
 
