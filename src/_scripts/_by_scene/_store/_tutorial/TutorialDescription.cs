@@ -22,6 +22,9 @@ public class TutorialDescription : SimpleUiElement, ITutorialStep
     public void Stop()
     {
         _soundEmitter.Stop();
+        // A description closed while typing gets its full text back, so the next FadeIn captures
+        // it whole.
+        if (_isInAnimation) _description.text = _fullText;
     }
 
     private void Awake()
