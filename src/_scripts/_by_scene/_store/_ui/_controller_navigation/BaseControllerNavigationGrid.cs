@@ -150,7 +150,10 @@ namespace _scripts._by_scene._store._ui._controller_navigation
 
         public void OnInputTypeChanged(InputType inputType)
         {
-            InitializeSelection();
+            if (_allNodes != null && _allNodes.All(node => node.IsReady()))
+            {
+                InitializeSelection();
+            }
         }
 
         protected bool WeAreUsingAController()
