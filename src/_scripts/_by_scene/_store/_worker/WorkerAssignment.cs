@@ -91,9 +91,9 @@ namespace _scripts._by_scene._store._worker
                 yield break;
             }
 
-            // Hire picks any free till, not necessarily the saved one, so it still succeeds if
-            // another till became free first.
-            Hire(worker);
+            // Hire takes the saved till that was found, so other saved tills stay free for their
+            // own workers.
+            Hire(worker, furnitureUniqueId);
         }
 
         private void OnEndOfDay()
@@ -178,13 +178,13 @@ namespace _scripts._by_scene._store._worker
             _workerInStoreByWorker.Remove(worker);
         }
 
-        public void Hire(Worker worker)
+        public void Hire(Worker worker, string furnitureUniqueId = "")
         {
             // Clears any earlier save entry first, so the worker is not stored twice when assigned
             // a new till.
             _persistence.Fire(worker);
 
-            var cashRegisterInStore = FindFreeCashRegister();
+            var cashRegisterInStore = FindFreeCashRegister(furnitureUniqueId);
             if (cashRegisterInStore == null)
             {
                 FireAndLogAfterHiringIssue(worker);
