@@ -22,10 +22,11 @@ namespace _scripts._pages
             // Old indicators are cleared first so repeated calls never stack entries.
             ChildDeleter.DeleteAllChildren(transform);
 
-            // With zero or one page the old list is kept, so Select may still index entries whose
-            // objects are being destroyed.
+            // With zero or one page the old list is dropped, so Select does nothing until the next
+            // Create with more than one page.
             if (pageCount <= 1)
             {
+                _pageEntries = null;
                 return;
             }
 
