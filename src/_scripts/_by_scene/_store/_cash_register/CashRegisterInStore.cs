@@ -398,6 +398,7 @@ namespace _scripts._by_scene._store._cash_register
 
 		public override void Despawned(NetworkRunner runner, bool hasState)
 		{
+			base.Despawned(runner, hasState);
 			_signalBus.TryUnsubscribe<DayChangedSignal>(OnDayChangedSignal);
 			_signalBus.TryUnsubscribe<CurrencyChangedSignal>(OnCurrencyChangedSignal);
 			All.Remove(this);

@@ -252,6 +252,12 @@ namespace _scripts._by_scene._store._delivery
             _affectedCustomers.Clear();
         }
 
+        public override void Despawned(NetworkRunner runner, bool hasState)
+        {
+            base.Despawned(runner, hasState);
+            _signalBus?.TryUnsubscribe<DayChangedSignal>(OnEndOfDay);
+        }
+
         private void OnDrawGizmosSelected()
         {
             if (_furniturePivot == null)

@@ -75,6 +75,11 @@ namespace _scripts._by_scene._store._delivery
             }
         }
 
+        public override void Despawned(NetworkRunner runner, bool hasState)
+        {
+            _signalBus?.TryUnsubscribe<DayChangedSignal>(OnDayChangedSignal);
+        }
+
         protected void OnFurnitureIdChanged()
         {
             if (!IsInitialized())
