@@ -13,6 +13,9 @@ namespace Tests.Store3
         {
             EnterStore();
             AudioSource music = Object.FindObjectOfType<BackgroundMusic>().GetComponent<AudioSource>();
+            // The morning's clips play from the start, before the shop first opens.
+            Type("wait 4");
+            Assert.Equal(0.8f * 0.6f, music.volume, 3);
 
             Type("look Entry Sign Marker", "press InteractWithComputerPrimary", "wait 4");
             Assert.Equal(0.7f * 0.6f, music.volume, 3);
