@@ -31,7 +31,7 @@ using UnityEngine.UI;
 namespace Host
 {
     /// <summary>
-    /// Issue 17: the store's parts for its other jobs: the first-person pointer, the trash bin's aim, the
+    /// The store's parts for its other jobs: the first-person pointer, the trash bin's aim, the
     /// tutorial quests and their panel, the to-do list, the furniture previews and the advertisement
     /// furniture, the staff chair's seat, music, the ad service's surface, the tutorials, the store
     /// application that rebrands the shop; in the environment the brand, ambient sound, an ad space and the
