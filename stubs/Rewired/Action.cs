@@ -1,7 +1,7 @@
 // Stand-in for Rewired's generated RewiredConsts (outside library): the input configuration's action
 // ids, one constant per action that the game names. Where the game also reads an action by its bare
 // number (and names that number in a local constant or comment), the name carries that number.
-// Produktivkeller.SimpleInput.Action is this same class; the game's other names for it are aliases.
+// Produktivkeller.SimpleInput.Action is this same class.
 namespace RewiredConsts
 {
     public class Action

@@ -4,7 +4,6 @@ using Produktivkeller.SimpleUiKit.Core.Simple_UI_Element;
 using TMPro;
 using UnityEngine;
 using Zenject;
-using InputAction = RewiredConsts.Action;
 
 namespace _scripts._scene_transitions
 {
@@ -32,7 +31,7 @@ namespace _scripts._scene_transitions
             // Menus, the loading screen and the console take Cancel for themselves, but dialogs do
             // not block it.
             if (_interactionBlocker.IsAnyCommonSceneElementVisible()) return;
-            if (_inputService.GetButtonDown((int)InputAction.Cancel))
+            if (_inputService.GetButtonDown((int)RewiredConsts.Action.Cancel))
             {
                 _backButton.Back();
             }

@@ -4,7 +4,6 @@ using Produktivkeller.SimpleUiKit.Core.Select;
 using Produktivkeller.SimpleUiKit.Core.Simple_UI_Element;
 using UnityEngine;
 using Zenject;
-using InputAction = RewiredConsts.Action;
 
 namespace _scripts._selection
 {
@@ -36,15 +35,15 @@ namespace _scripts._selection
             
             // When several buttons are pressed in the same frame, down takes priority, then up,
             // then select.
-            if (_inputService.GetButtonDown((int)InputAction.MenuDown))
+            if (_inputService.GetButtonDown((int)RewiredConsts.Action.MenuDown))
             {
                 SelectNext();
             }
-            else if (_inputService.GetButtonDown((int)InputAction.MenuUp))
+            else if (_inputService.GetButtonDown((int)RewiredConsts.Action.MenuUp))
             {
                 SelectPrevious();
             }
-            else if (_inputService.GetButtonDown((int)InputAction.MenuSelect))
+            else if (_inputService.GetButtonDown((int)RewiredConsts.Action.MenuSelect))
             {
                 InvokeSelectable();
             }

@@ -2,7 +2,6 @@ using Produktivkeller.SimpleInput;
 using Produktivkeller.SimpleUiKit.Core.Simple_UI_Element;
 using UnityEngine;
 using Zenject;
-using RewiredActions = RewiredConsts.Action;
 
 namespace _scripts._by_scene._connect_screen
 {
@@ -28,7 +27,7 @@ namespace _scripts._by_scene._connect_screen
                 return;
             }
 
-            if (connectAsClient && _inputService.GetButtonDown(RewiredActions.SetRoomAction))
+            if (connectAsClient && _inputService.GetButtonDown(RewiredConsts.Action.SetRoomAction))
             {
                 _connectionAttempt.TryToConnectAsClient("");
             }

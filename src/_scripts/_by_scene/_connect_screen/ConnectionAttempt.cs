@@ -12,7 +12,6 @@ using Produktivkeller.SimpleUiKit.Core.Simple_UI_Element;
 using TMPro;
 using UnityEngine;
 using Zenject;
-using ButtonAction = RewiredConsts.Action;
 
 namespace _scripts._by_scene._connect_screen
 {
@@ -50,7 +49,7 @@ namespace _scripts._by_scene._connect_screen
             // Cancel input is ignored until an attempt has failed.
             if (!_canGoBack) return;
 
-            if (_inputService.GetButtonDown(ButtonAction.Cancel))
+            if (_inputService.GetButtonDown(RewiredConsts.Action.Cancel))
                 Back();
         }
 

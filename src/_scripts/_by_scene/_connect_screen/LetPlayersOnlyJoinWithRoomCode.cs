@@ -3,7 +3,6 @@ using Produktivkeller.SimpleUiKit.Core.Menu;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
-using ButtonAction = RewiredConsts.Action;
 
 namespace _scripts._by_scene._connect_screen
 {
@@ -31,7 +30,7 @@ namespace _scripts._by_scene._connect_screen
             // when that menu is open.
             if (!_menuCanvas.IsHidden()) return;
 
-            if (_inputService.GetButtonDown(ButtonAction.Submit))
+            if (_inputService.GetButtonDown(RewiredConsts.Action.Submit))
                 Toggle();
         }
 

@@ -5,7 +5,6 @@ using Produktivkeller.SimpleUiKit.Core.Select;
 using Produktivkeller.SimpleUiKit.Core.Simple_UI_Element;
 using UnityEngine;
 using Zenject;
-using ButtonAction = RewiredConsts.Action;
 
 namespace _scripts._by_scene._connect_screen
 {
@@ -39,13 +38,13 @@ namespace _scripts._by_scene._connect_screen
             if (!_simpleUiElement.IsCompletelyVisible()) return;
             if (!_menuCanvas.IsHidden()) return;
 
-            if (_inputService.GetButtonDown(ButtonAction.UiDown))
+            if (_inputService.GetButtonDown(RewiredConsts.Action.UiDown))
             {
                 SelectNext();
                 return;
             }
 
-            if (_inputService.GetButtonDown(ButtonAction.UiUp))
+            if (_inputService.GetButtonDown(RewiredConsts.Action.UiUp))
             {
                 SelectPrevious();
                 return;
@@ -75,7 +74,7 @@ namespace _scripts._by_scene._connect_screen
                 }
             }
 
-            if (_inputService.GetButtonDown(ButtonAction.PointLeft))
+            if (_inputService.GetButtonDown(RewiredConsts.Action.PointLeft))
             {
                 selectedDigit.OnPurchaseLessButtonDown();
             }
@@ -87,7 +86,7 @@ namespace _scripts._by_scene._connect_screen
                 selectedDigit.UpdateAmountDuringHold(selectedDigit.DecreaseAmount, 0);
             }
 
-            if (_inputService.GetButtonUp(ButtonAction.PointLeft))
+            if (_inputService.GetButtonUp(RewiredConsts.Action.PointLeft))
             {
                 selectedDigit.OnPurchaseLessButtonUp();
                 // Returns after a left release, so a right input in the same frame waits until the
@@ -95,7 +94,7 @@ namespace _scripts._by_scene._connect_screen
                 return;
             }
 
-            if (_inputService.GetButtonDown(ButtonAction.PointRight))
+            if (_inputService.GetButtonDown(RewiredConsts.Action.PointRight))
             {
                 selectedDigit.OnPurchaseMoreButtonDown();
             }
@@ -105,7 +104,7 @@ namespace _scripts._by_scene._connect_screen
                 selectedDigit.UpdateAmountDuringHold(selectedDigit.IncreaseAmount, 9);
             }
 
-            if (_inputService.GetButtonUp(ButtonAction.PointRight))
+            if (_inputService.GetButtonUp(RewiredConsts.Action.PointRight))
             {
                 selectedDigit.OnPurchaseMoreButtonUp();
             }

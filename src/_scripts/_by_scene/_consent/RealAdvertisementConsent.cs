@@ -8,7 +8,6 @@ using Produktivkeller.SimpleInput;
 using Produktivkeller.SimpleUiKit.Core.Loading_Screen;
 using UnityEngine;
 using Zenject;
-using RewiredActions = RewiredConsts.Action;
 
 namespace _scripts._by_scene._consent
 {
@@ -37,11 +36,11 @@ namespace _scripts._by_scene._consent
                 return;
             }
 
-            if (_inputService.GetButtonDown(RewiredActions.SetRoomAction))
+            if (_inputService.GetButtonDown(RewiredConsts.Action.SetRoomAction))
             {
                 Confirm();
             }
-            else if (_inputService.GetButtonDown(RewiredActions.Back))
+            else if (_inputService.GetButtonDown(RewiredConsts.Action.Back))
             {
                 Deny();
             }

@@ -3,7 +3,6 @@ using Produktivkeller.SimpleInput;
 using Produktivkeller.SimpleUiKit.Core.Menu;
 using UnityEngine;
 using Zenject;
-using RewiredActions = RewiredConsts.Action;
 
 namespace _scripts._by_scene._host_screen
 {
@@ -35,7 +34,7 @@ namespace _scripts._by_scene._host_screen
                 return;
             }
 
-            if (_inputService.GetButtonDown(RewiredActions.SetRoomAction))
+            if (_inputService.GetButtonDown(RewiredConsts.Action.SetRoomAction))
             {
                 HostGame();
             }

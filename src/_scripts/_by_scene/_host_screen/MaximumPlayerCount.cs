@@ -8,7 +8,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Zenject;
 using BeforeConnectionAttempt = _scripts._by_scene._connect_screen.BeforeConnectionAttempt;
-using RewiredActions = RewiredConsts.Action;
 
 namespace _scripts._by_scene._host_screen
 {
@@ -92,7 +91,7 @@ namespace _scripts._by_scene._host_screen
                 return;
             }
             
-            if (_inputService.GetButtonDown(RewiredActions.AmountDecrease))
+            if (_inputService.GetButtonDown(RewiredConsts.Action.AmountDecrease))
             {
                 OnDecreaseButtonDown();
             }
@@ -104,14 +103,14 @@ namespace _scripts._by_scene._host_screen
                 UpdateAmountDuringHold(DecreaseAmount, 1);
             }
 
-            if (_inputService.GetButtonUp(RewiredActions.AmountDecrease))
+            if (_inputService.GetButtonUp(RewiredConsts.Action.AmountDecrease))
             {
                 OnDecreaseButtonUp();
                 // When decrease is released, increase handling waits until the next frame.
                 return;
             }
 
-            if (_inputService.GetButtonDown(RewiredActions.AmountIncrease))
+            if (_inputService.GetButtonDown(RewiredConsts.Action.AmountIncrease))
             {
                 OnIncreaseButtonDown();
             }
@@ -122,7 +121,7 @@ namespace _scripts._by_scene._host_screen
                 UpdateAmountDuringHold(IncreaseAmount, 4);
             }
 
-            if (_inputService.GetButtonUp(RewiredActions.AmountIncrease))
+            if (_inputService.GetButtonUp(RewiredConsts.Action.AmountIncrease))
             {
                 OnIncreaseButtonUp();
             }

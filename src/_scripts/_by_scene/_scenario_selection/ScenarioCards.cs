@@ -7,7 +7,6 @@ using Produktivkeller.SimpleTools.Transform_Handling;
 using Produktivkeller.SimpleUiKit.Core.Select;
 using UnityEngine;
 using Zenject;
-using Buttons = RewiredConsts.Action;
 
 namespace _scripts._by_scene._scenario_selection
 {
@@ -40,31 +39,31 @@ namespace _scripts._by_scene._scenario_selection
             if (_interactionBlocker.IsAnyCommonSceneElementVisible()) return;
             if (!_scenarioSelectionAfterLoading.IsCompletelyVisible()) return;
             
-            if (_inputService.GetButtonDown(Buttons.NavigateDown))
+            if (_inputService.GetButtonDown(RewiredConsts.Action.NavigateDown))
             {
                 SelectNextWithPotentialPageChange();
                 return;
             }
 
-            if (_inputService.GetButtonDown(Buttons.NavigateUp))
+            if (_inputService.GetButtonDown(RewiredConsts.Action.NavigateUp))
             {
                 SelectPreviousWithPotentialPageChange();
                 return;
             }
 
-            if (_inputService.GetButtonDown(Buttons.NavigateRight))
+            if (_inputService.GetButtonDown(RewiredConsts.Action.NavigateRight))
             {
                 NextPage();
                 return;
             }
             
-            if (_inputService.GetButtonDown(Buttons.NavigateLeft))
+            if (_inputService.GetButtonDown(RewiredConsts.Action.NavigateLeft))
             {
                 PreviousPage();
                 return;
             }
             
-            if (_inputService.GetButtonDown(Buttons.Submit))
+            if (_inputService.GetButtonDown(RewiredConsts.Action.Submit))
             {
                 GetCurrent()?.Invoke();
                 return;

@@ -16,7 +16,6 @@ using Produktivkeller.SimpleUiKit.Core.Notifications;
 using Produktivkeller.SimpleUiKit.Core.Select;
 using UnityEngine;
 using Zenject;
-using RewiredActions = RewiredConsts.Action;
 
 namespace _scripts._by_scene._shop_configuration
 {
@@ -96,17 +95,17 @@ namespace _scripts._by_scene._shop_configuration
 
             // The three checks are not exclusive, so several buttons pressed in the same frame all
             // take effect, in this order.
-            if (_inputService.GetButtonDown(RewiredActions.UiSubmit))
+            if (_inputService.GetButtonDown(RewiredConsts.Action.UiSubmit))
             {
                 Continue();
             }
 
-            if (_inputService.GetButtonDown(RewiredActions.UiPreviousTab))
+            if (_inputService.GetButtonDown(RewiredConsts.Action.UiPreviousTab))
             {
                 Previous();
             }
 
-            if (_inputService.GetButtonDown(RewiredActions.UiNextTab))
+            if (_inputService.GetButtonDown(RewiredConsts.Action.UiNextTab))
             {
                 Next();
             }

@@ -9,7 +9,6 @@ using Produktivkeller.SimpleInput;
 using Produktivkeller.SimpleUiKit.Core.Loading_Screen;
 using UnityEngine;
 using Zenject;
-using Button = RewiredConsts.Action;
 
 namespace _scripts._by_scene._start_screen
 {
@@ -85,7 +84,7 @@ namespace _scripts._by_scene._start_screen
         private bool AnyKeyIsPressed()
         {
             // Pressing the mute switch never counts as "any key".
-            if (_inputService.GetButtonDown((int)Button.WasMuteSwitchPressedThisFrame))
+            if (_inputService.GetButtonDown((int)RewiredConsts.Action.WasMuteSwitchPressedThisFrame))
             {
                 return false;
             }
@@ -94,7 +93,7 @@ namespace _scripts._by_scene._start_screen
             // controller.
             if (Application.isEditor)
             {
-                return _inputService.GetButtonDown((int)Button.Interact);
+                return _inputService.GetButtonDown((int)RewiredConsts.Action.Interact);
             }
 
             return _inputService.Player.controllers.Controllers.Any(c => c.GetAnyButtonDown());

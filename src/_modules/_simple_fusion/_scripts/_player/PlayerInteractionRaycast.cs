@@ -16,7 +16,6 @@ using _scripts._by_scene._store._article;
 using _scripts._by_scene._store._cash_register;
 using Steamworks;
 using Zenject;
-using Button = RewiredConsts.Action;
 
 namespace _modules._simple_fusion._scripts._player
 {
@@ -211,7 +210,7 @@ namespace _modules._simple_fusion._scripts._player
 
             // Removing the price label has priority and ends the frame, so the same press never
             // also starts the normal interaction.
-            if (PriceLabelCanBeRemoved() && _inputService.GetButtonDown(Button.LookAtComputer))
+            if (PriceLabelCanBeRemoved() && _inputService.GetButtonDown(RewiredConsts.Action.LookAtComputer))
             {
                 ShelfCompartmentInStore shelfCompartmentInStore = _priceArticleActivity.GetComponentInParent<ShelfCompartmentInStore>();
                 if (!shelfCompartmentInStore) return;
@@ -223,7 +222,7 @@ namespace _modules._simple_fusion._scripts._player
 
             // A tap counts only if released within 0.3 s of the press, e.g. down at 10.0 and up at
             // 10.25 interacts, up at 10.4 does not.
-            if (_inputService.GetButtonUp(Button.InteractWithComputerPrimary) && Time.time < _timeOfInteractButtonDown + 0.3f && _multiplayerInteractionTarget)
+            if (_inputService.GetButtonUp(RewiredConsts.Action.InteractWithComputerPrimary) && Time.time < _timeOfInteractButtonDown + 0.3f && _multiplayerInteractionTarget)
             {
                 // Targets without a RegisterActivity always accept; registers may refuse.
                 if (!_multiplayerInteractionTarget.TryGetComponent(out RegisterActivity registerActivity) || registerActivity.AllowInteraction())
@@ -234,7 +233,7 @@ namespace _modules._simple_fusion._scripts._player
 
             // Checked after release so that a press and release in the same frame compare against
             // the earlier press time.
-            if (_inputService.GetButtonDown(Button.InteractWithComputerPrimary) && _multiplayerInteractionTarget)
+            if (_inputService.GetButtonDown(RewiredConsts.Action.InteractWithComputerPrimary) && _multiplayerInteractionTarget)
             {
                 _timeOfInteractButtonDown = Time.time;
             }

@@ -6,7 +6,6 @@ using Produktivkeller.SimpleUiKit.Core.Menu;
 using Produktivkeller.SimpleUiKit.Core.Simple_UI_Element;
 using UnityEngine;
 using Zenject;
-using SimpleInputButtonKey = RewiredConsts.Action;
 
 namespace _scripts._by_scene._connect_screen._connect_type
 {
@@ -28,7 +27,7 @@ namespace _scripts._by_scene._connect_screen._connect_type
             }
 
             // The back key here works only while the last input came from a controller.
-            if(_inputService.LastUsedInputType == InputType.Controller && _inputService.GetButtonDown(SimpleInputButtonKey.MenuCanvasBack))
+            if(_inputService.LastUsedInputType == InputType.Controller && _inputService.GetButtonDown(RewiredConsts.Action.MenuCanvasBack))
             {
                 Back();
                 return;

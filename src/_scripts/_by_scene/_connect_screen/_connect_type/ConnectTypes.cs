@@ -4,7 +4,6 @@ using Produktivkeller.SimpleUiKit.Core.Select;
 using Produktivkeller.SimpleUiKit.Core.Simple_UI_Element;
 using UnityEngine;
 using Zenject;
-using SimpleInputButtonKey = RewiredConsts.Action;
 
 namespace _scripts._by_scene._connect_screen._connect_type
 {
@@ -35,19 +34,19 @@ namespace _scripts._by_scene._connect_screen._connect_type
             // Every selectable in this group must be a ConnectTypeSelectable, or this cast throws.
             var connectTypeSelectable = (ConnectTypeSelectable)GetCurrent();
             // Handles at most one key per frame, because each branch returns.
-            if (_inputService.GetButtonDown(SimpleInputButtonKey.ConnectScreenDisasterBandRight))
+            if (_inputService.GetButtonDown(RewiredConsts.Action.ConnectScreenDisasterBandRight))
             {
                 Select(connectTypeSelectable.indexToSelectToRight, true);
                 return;
             }
 
-            if (_inputService.GetButtonDown(SimpleInputButtonKey.ConnectScreenDisasterBandLeft))
+            if (_inputService.GetButtonDown(RewiredConsts.Action.ConnectScreenDisasterBandLeft))
             {
                 Select(connectTypeSelectable.indexToSelectToLeft, true);
                 return;
             }
 
-            if (_inputService.GetButtonDown(SimpleInputButtonKey.ConnectScreenDisasterBandUp))
+            if (_inputService.GetButtonDown(RewiredConsts.Action.ConnectScreenDisasterBandUp))
             {
                 // A value of -1 means there is no neighbour, so the key does nothing.
                 if (connectTypeSelectable.indexToSelectToUp != -1)
@@ -59,7 +58,7 @@ namespace _scripts._by_scene._connect_screen._connect_type
             }
 
             // Uses the same -1 rule as up.
-            if (_inputService.GetButtonDown(SimpleInputButtonKey.ConnectScreenDisasterBandDown))
+            if (_inputService.GetButtonDown(RewiredConsts.Action.ConnectScreenDisasterBandDown))
             {
                 if (connectTypeSelectable.indexToSelectToDown != -1)
                 {
@@ -69,7 +68,7 @@ namespace _scripts._by_scene._connect_screen._connect_type
                 return;
             }
 
-            if (_inputService.GetButtonDown(SimpleInputButtonKey.ConnectScreenDisasterBandInvoke))
+            if (_inputService.GetButtonDown(RewiredConsts.Action.ConnectScreenDisasterBandInvoke))
             {
                 InvokeSelectable();
             }

@@ -1,7 +1,6 @@
 using Produktivkeller.SimpleInput;
 using UnityEngine;
 using Zenject;
-using ButtonAction = RewiredConsts.Action;
 
 namespace _scripts._by_scene._connect_screen._lobby
 {
@@ -31,7 +30,7 @@ namespace _scripts._by_scene._connect_screen._lobby
         {
             if (!_sessionTableRow) return;
             
-            if (_inputService.GetButtonDown(ButtonAction.Submit))
+            if (_inputService.GetButtonDown(RewiredConsts.Action.Submit))
             {
                 _sessionTableRow.Invoke();
                 // Clears the row so that holding Submit or pressing it again does not join twice.

@@ -17,7 +17,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
-using SimpleInputButtonKey = RewiredConsts.Action;
 
 namespace _scripts._by_scene._connect_screen._lobby
 {
@@ -193,12 +192,12 @@ namespace _scripts._by_scene._connect_screen._lobby
                 return;
             }
 
-            if (_inputService.GetButtonDown(SimpleInputButtonKey.ConnectScreenLobbyRefresh))
+            if (_inputService.GetButtonDown(RewiredConsts.Action.ConnectScreenLobbyRefresh))
             {
                 Refresh();
             }
 
-            else if (_inputService.GetButtonDown(SimpleInputButtonKey.ConnectScreenDisasterBandDown))
+            else if (_inputService.GetButtonDown(RewiredConsts.Action.ConnectScreenDisasterBandDown))
             {
                 if (_pageCount > 1 && GetActiveIndex() >= Mathf.Min(5, _sessionInfos.Count - _currentPage * 5) - 1)
                 {
@@ -208,7 +207,7 @@ namespace _scripts._by_scene._connect_screen._lobby
 
                 SelectNext();
             }
-            else if (_inputService.GetButtonDown(SimpleInputButtonKey.ConnectScreenDisasterBandUp))
+            else if (_inputService.GetButtonDown(RewiredConsts.Action.ConnectScreenDisasterBandUp))
             {
                 // With more than one page, pressing up on the first row turns to the previous
                 // page.
@@ -220,11 +219,11 @@ namespace _scripts._by_scene._connect_screen._lobby
 
                 SelectPrevious();
             }
-            else if (_inputService.GetButtonDown(SimpleInputButtonKey.PagesNext) && _pageCount > 1)
+            else if (_inputService.GetButtonDown(RewiredConsts.Action.PagesNext) && _pageCount > 1)
             {
                 NextPage();
             }
-            else if (_inputService.GetButtonDown(SimpleInputButtonKey.PagesPrevious) && _pageCount > 1)
+            else if (_inputService.GetButtonDown(RewiredConsts.Action.PagesPrevious) && _pageCount > 1)
             {
                 PreviousPage();
             }

@@ -18,7 +18,6 @@ using _scripts._tools;
 using TMPro;
 using UnityEngine;
 using Zenject;
-using RewiredActions = RewiredConsts.Action;
 
 namespace _scripts._by_scene._photon_fusion._proximity_voice_chat
 {
@@ -109,7 +108,7 @@ namespace _scripts._by_scene._photon_fusion._proximity_voice_chat
                 return;
             }
 
-            if (_inputService.GetButtonDown(RewiredActions.PlayerList))
+            if (_inputService.GetButtonDown(RewiredConsts.Action.PlayerList))
             {
                 _playerListDialog.Show();
             }

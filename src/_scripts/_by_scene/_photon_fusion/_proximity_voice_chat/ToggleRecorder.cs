@@ -3,7 +3,6 @@ using Photon.Voice.Unity;
 using Produktivkeller.SimpleInput;
 using UnityEngine;
 using Zenject;
-using RewiredActions = RewiredConsts.Action;
 
 namespace _scripts._by_scene._photon_fusion._proximity_voice_chat
 {
@@ -34,7 +33,7 @@ namespace _scripts._by_scene._photon_fusion._proximity_voice_chat
                 return;
             }
 
-            if (_inputService.GetButtonDown(RewiredActions.ToggleVoiceChat))
+            if (_inputService.GetButtonDown(RewiredConsts.Action.ToggleVoiceChat))
             {
                 // Flips the current state, so one press mutes and the next press unmutes.
                 _recorder.RecordingEnabled = !_recorder.RecordingEnabled;

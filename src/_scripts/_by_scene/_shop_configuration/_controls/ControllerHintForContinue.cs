@@ -1,7 +1,6 @@
 using UnityEngine;
 using Produktivkeller.SimpleInput;
 using Zenject;
-using RewiredActions = RewiredConsts.Action;
 
 namespace _scripts._by_scene._shop_configuration._controls
 {
@@ -18,7 +17,7 @@ namespace _scripts._by_scene._shop_configuration._controls
         /// </summary>
         private void Update()
         {
-            if (_inputService.GetButtonDown(RewiredActions.UiContinue))
+            if (_inputService.GetButtonDown(RewiredConsts.Action.UiContinue))
             {
                 _configurationSteps.Continue();
 

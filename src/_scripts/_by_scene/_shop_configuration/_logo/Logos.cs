@@ -6,7 +6,6 @@ using Produktivkeller.SimpleUiKit.Core.Select;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
-using RewiredActions = RewiredConsts.Action;
 
 namespace _scripts._by_scene._shop_configuration._logo
 {
@@ -74,14 +73,14 @@ namespace _scripts._by_scene._shop_configuration._logo
                 return;
             }
 
-            if (_inputService.GetButtonDown(RewiredActions.UiNext))
+            if (_inputService.GetButtonDown(RewiredConsts.Action.UiNext))
             {
                 SelectNext();
 
                 return;
             }
 
-            if (_inputService.GetButtonDown(RewiredActions.UiPrevious))
+            if (_inputService.GetButtonDown(RewiredConsts.Action.UiPrevious))
             {
                 SelectPrevious();
 

@@ -6,7 +6,6 @@ using _scripts._tools;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
-using RewiredActions = RewiredConsts.Action;
 
 namespace _scripts._by_scene._shop_configuration._shop_name
 {
@@ -75,14 +74,14 @@ namespace _scripts._by_scene._shop_configuration._shop_name
                 return;
             }
 
-            if (_inputService.GetButtonDown(RewiredActions.UiNext))
+            if (_inputService.GetButtonDown(RewiredConsts.Action.UiNext))
             {
                 SelectNext();
 
                 return;
             }
 
-            if (_inputService.GetButtonDown(RewiredActions.UiPrevious))
+            if (_inputService.GetButtonDown(RewiredConsts.Action.UiPrevious))
             {
                 SelectPrevious();
 

@@ -16,7 +16,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
-using InputAction = RewiredConsts.Action;
 
 namespace _scripts._by_scene._store._cash_register
 {
@@ -77,55 +76,55 @@ namespace _scripts._by_scene._store._cash_register
             {
                 return;
             }
-            if (_inputService.GetButtonDown(InputAction.CashRegisterButton0))
+            if (_inputService.GetButtonDown(RewiredConsts.Action.CashRegisterButton0))
             {
                 OnPressButton_Zero();
             }
-            else if (_inputService.GetButtonDown(InputAction.CashRegisterButton1))
+            else if (_inputService.GetButtonDown(RewiredConsts.Action.CashRegisterButton1))
             {
                 OnPressButton_One();
             }
-            else if (_inputService.GetButtonDown(InputAction.CashRegisterButton2))
+            else if (_inputService.GetButtonDown(RewiredConsts.Action.CashRegisterButton2))
             {
                 OnPressButton_Two();
             }
-            else if (_inputService.GetButtonDown(InputAction.CashRegisterButton3))
+            else if (_inputService.GetButtonDown(RewiredConsts.Action.CashRegisterButton3))
             {
                 OnPressButton_Three();
             }
-            else if (_inputService.GetButtonDown(InputAction.CashRegisterButton4))
+            else if (_inputService.GetButtonDown(RewiredConsts.Action.CashRegisterButton4))
             {
                 OnPressButton_Four();
             }
-            else if (_inputService.GetButtonDown(InputAction.CashRegisterButton5))
+            else if (_inputService.GetButtonDown(RewiredConsts.Action.CashRegisterButton5))
             {
                 OnPressButton_Five();
             }
-            else if (_inputService.GetButtonDown(InputAction.CashRegisterButton6))
+            else if (_inputService.GetButtonDown(RewiredConsts.Action.CashRegisterButton6))
             {
                 OnPressButton_Six();
             }
-            else if (_inputService.GetButtonDown(InputAction.CashRegisterButton7))
+            else if (_inputService.GetButtonDown(RewiredConsts.Action.CashRegisterButton7))
             {
                 OnPressButton_Seven();
             }
-            else if (_inputService.GetButtonDown(InputAction.CashRegisterButton8))
+            else if (_inputService.GetButtonDown(RewiredConsts.Action.CashRegisterButton8))
             {
                 OnPressButton_Eight();
             }
-            else if (_inputService.GetButtonDown(InputAction.CashRegisterButton9))
+            else if (_inputService.GetButtonDown(RewiredConsts.Action.CashRegisterButton9))
             {
                 OnPressButton_Nine();
             }
-            else if (_inputService.GetButtonDown(InputAction.CashRegisterButtonDot))
+            else if (_inputService.GetButtonDown(RewiredConsts.Action.CashRegisterButtonDot))
             {
                 OnPressButton_Dot();
             }
-            else if (_inputService.GetButtonDown(InputAction.CashRegisterButtonBack))
+            else if (_inputService.GetButtonDown(RewiredConsts.Action.CashRegisterButtonBack))
             {
                 OnPressButton_Back();
             }
-            else if (_inputService.GetButtonDown(InputAction.CashRegisterSubmit))
+            else if (_inputService.GetButtonDown(RewiredConsts.Action.CashRegisterSubmit))
             {
                 OnPressSubmit();
             }

@@ -17,7 +17,6 @@ using Produktivkeller.SimpleTools.Raycaster;
 using JaldaLor.ShopSimulatorModding.Cash_Register;
 using UnityEngine;
 using Zenject;
-using RInput = RewiredConsts.Action;
 
 namespace _scripts._by_scene._store._cash_register
 {
@@ -126,7 +125,7 @@ namespace _scripts._by_scene._store._cash_register
                 return;
             }
             
-            if (_inputService.GetButtonDown(RInput.A_StopActivity))
+            if (_inputService.GetButtonDown(RewiredConsts.Action.A_StopActivity))
             {
                 _player.GetComponent<PlayerRegisterRPC>().RPC_Exit(GetComponent<MultiplayerInteractionTarget>());
             }
@@ -141,7 +140,7 @@ namespace _scripts._by_scene._store._cash_register
                     {
                         ArticleInStore articleInStore = hit.collider.GetComponentInParent<ArticleInStore>();
                         articleInStore.ActivateOutlineForThisFrame();
-                        if (_inputService.GetButtonDown(RInput.A_InteractPrimary))
+                        if (_inputService.GetButtonDown(RewiredConsts.Action.A_InteractPrimary))
                         {
                             _player.GetComponent<PlayerRegisterRPC>().RPC_Scan(articleInStore, cashRegisterInStore);
                         }
@@ -155,7 +154,7 @@ namespace _scripts._by_scene._store._cash_register
                     {
                         var paymentCardOrMoney = hit.collider.GetComponentInParent<PaymentCardOrMoney>();
                         paymentCardOrMoney.ActivateOutlineForThisFrame();
-                        if (_inputService.GetButtonDown(RInput.A_InteractSecondary))
+                        if (_inputService.GetButtonDown(RewiredConsts.Action.A_InteractSecondary))
                         {
                             _player.GetComponent<PlayerRegisterRPC>().RPC_TakePaymentCardOrMoney(paymentCardOrMoney.paymentType, cashRegisterInStore);
                         }
@@ -173,7 +172,7 @@ namespace _scripts._by_scene._store._cash_register
                         if (cardReader == hitCardReader)
                         {
                             cardReader.ActivateOutlineForThisFrame();
-                            if (_inputService.GetButtonDown(RInput.A_InteractAuxiliary))
+                            if (_inputService.GetButtonDown(RewiredConsts.Action.A_InteractAuxiliary))
                             {
                                 _player.GetComponent<PlayerRegisterRPC>().RPC_PutCardIntoCardReader(cashRegisterInStore);
                             }
@@ -202,12 +201,12 @@ namespace _scripts._by_scene._store._cash_register
                         var changeInStore = hit.collider.GetComponentInParent<ChangeInStore>();
                         changeInStore.ActivateOutlineForThisFrame();
                         
-                        if (_inputService.GetButtonDown(RInput.A_ChangeAdd))
+                        if (_inputService.GetButtonDown(RewiredConsts.Action.A_ChangeAdd))
                         {
                             PlayGiveChangeSound(changeInStore);
                             _player.GetComponent<PlayerRegisterRPC>().RPC_ModifyChange(changeScreen, changeInStore.GetCents());
                         }
-                        else if (_inputService.GetButtonDown(RInput.A_ChangeSubtract))
+                        else if (_inputService.GetButtonDown(RewiredConsts.Action.A_ChangeSubtract))
                         {
                             PlayGiveChangeSound(changeInStore);
                             _player.GetComponent<PlayerRegisterRPC>().RPC_ModifyChange(changeScreen, -changeInStore.GetCents());
@@ -218,7 +217,7 @@ namespace _scripts._by_scene._store._cash_register
                         hit.collider.GetComponentInParent<ChangeSubmitButtonInStore>().ActivateOutlineForThisFrame();
                         // Submitting is allowed only when the amount matches exactly. Achievements
                         // are checked locally before the RPC moves the register on.
-                        if (_inputService.GetButtonDown(RInput.A_ChangeSubmit) && changeScreen.HasCorrectChange())
+                        if (_inputService.GetButtonDown(RewiredConsts.Action.A_ChangeSubmit) && changeScreen.HasCorrectChange())
                         {
                             cashRegisterInStore.CheckForAchievements();
                             _player.GetComponent<PlayerRegisterRPC>().RPC_SubmitChange(cashRegisterInStore, changeScreen);
@@ -227,7 +226,7 @@ namespace _scripts._by_scene._store._cash_register
 
                     // Fallback
                     {
-                        if (_inputService.GetButtonDown(RInput.A_ChangeSubmitFallback) && changeScreen.HasCorrectChange())
+                        if (_inputService.GetButtonDown(RewiredConsts.Action.A_ChangeSubmitFallback) && changeScreen.HasCorrectChange())
                         {
                             cashRegisterInStore.CheckForAchievements();
                             _player.GetComponent<PlayerRegisterRPC>().RPC_SubmitChange(cashRegisterInStore, changeScreen);

@@ -8,7 +8,6 @@ using Produktivkeller.SimpleInput;
 using JaldaLor.ShopSimulatorModding.Cash_Register;
 using UnityEngine;
 using Zenject;
-using RInput = RewiredConsts.Action;
 
 namespace _scripts._by_scene._store._cash_register
 {
@@ -89,14 +88,14 @@ namespace _scripts._by_scene._store._cash_register
                 // With a joystick the stick axes and the first-person axes add together.
                 // Horizontal is negated for both the stick and the mouse.
                 input = new Vector2(
-                    -_inputService.GetAxis(RInput.A_Joystick_CameraX_Minus) - _inputService.GetAxis(RInput.A_FirstPerson_CameraHorizontal),
-                    _inputService.GetAxis(RInput.A_Joystick_CameraY_Plus) + _inputService.GetAxis(RInput.A_FirstPerson_CameraVertical));
+                    -_inputService.GetAxis(RewiredConsts.Action.A_Joystick_CameraX_Minus) - _inputService.GetAxis(RewiredConsts.Action.A_FirstPerson_CameraHorizontal),
+                    _inputService.GetAxis(RewiredConsts.Action.A_Joystick_CameraY_Plus) + _inputService.GetAxis(RewiredConsts.Action.A_FirstPerson_CameraVertical));
             }
             else
             {
                 input = new Vector2(
-                    -_inputService.GetAxis(RInput.A_FirstPerson_CameraHorizontal),
-                    _inputService.GetAxis(RInput.A_FirstPerson_CameraVertical));
+                    -_inputService.GetAxis(RewiredConsts.Action.A_FirstPerson_CameraHorizontal),
+                    _inputService.GetAxis(RewiredConsts.Action.A_FirstPerson_CameraVertical));
             }
             
             input *= 0.75f;

@@ -13,7 +13,6 @@ using Produktivkeller.SimpleTools.Raycaster;
 using RewiredConsts;
 using UnityEngine;
 using Zenject;
-using Actions = RewiredConsts.Action;
 
 namespace _scripts._by_scene._store._click_and_collect
 {
@@ -54,7 +53,7 @@ namespace _scripts._by_scene._store._click_and_collect
             
             if (_interactionBlocker.AreFirstPersonControlsBlocked()) return;
 
-            if (_inputService.GetButtonDown(Actions.CarryBox_ThrowBox))
+            if (_inputService.GetButtonDown(RewiredConsts.Action.CarryBox_ThrowBox))
             {
                 SoundAccess.GetInstance().PlayOneShot("/SFX/Shop/Box/Throw",  transform.position);
                 
@@ -75,7 +74,7 @@ namespace _scripts._by_scene._store._click_and_collect
             {
                 clickAndCollectTable.ActivateOutlineForThisFrame();
 
-                if (_inputService.GetButtonDown(Actions.CarryBox_Deliver))
+                if (_inputService.GetButtonDown(RewiredConsts.Action.CarryBox_Deliver))
                 {
                     GetPlayer().GetComponent<PlayerBoxRPC>()
                         .RPC_Deliver(clickAndCollectTable,GetBox<ClickAndCollectBoxInStore>());
@@ -115,12 +114,12 @@ namespace _scripts._by_scene._store._click_and_collect
                 
                 // Take has priority when both buttons are held; the else branch clears the target
                 // so releasing both buttons stops any repeat.
-                if (canTakeSomethingFromClickAndCollectBox && _inputService.GetButton(Actions.ClickAndCollectBox_TakeFromShelf))
+                if (canTakeSomethingFromClickAndCollectBox && _inputService.GetButton(RewiredConsts.Action.ClickAndCollectBox_TakeFromShelf))
                 {
                     _currentInteractIsToRemoveFromClickAndCollectBox = false;
                     _shelfCompartmentInStore = shelfCompartmentInStore;
                 }
-                else if (canPutSomethingOntoShelf && _inputService.GetButton(Actions.ClickAndCollectBox_PlaceOnShelf))
+                else if (canPutSomethingOntoShelf && _inputService.GetButton(RewiredConsts.Action.ClickAndCollectBox_PlaceOnShelf))
                 {
                     _currentInteractIsToRemoveFromClickAndCollectBox = true;
                     _shelfCompartmentInStore = shelfCompartmentInStore;

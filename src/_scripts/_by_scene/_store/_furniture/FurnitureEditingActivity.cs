@@ -11,7 +11,6 @@ using Produktivkeller.SimpleInput;
 using Produktivkeller.SimpleTools.Raycaster;
 using UnityEngine;
 using Zenject;
-using Actions = RewiredConsts.Action;
 
 namespace _scripts._by_scene._store._furniture
 {
@@ -114,7 +113,7 @@ namespace _scripts._by_scene._store._furniture
                 }
             }
 
-            if (_inputService.GetButtonDown(Actions.UiConfirm))
+            if (_inputService.GetButtonDown(RewiredConsts.Action.UiConfirm))
             {
                 SoundAccess.GetInstance()
                     .PlayOneShot("/SFX/Shop/Placement/Place", transform.position);
@@ -127,11 +126,11 @@ namespace _scripts._by_scene._store._furniture
                     _furnitureEditingPreview.GetPositionToPlace(),
                     _furnitureEditingPreview.GetRotationToPlace());
             }
-            else if (_inputService.GetButtonDown(Actions.UiCancel))
+            else if (_inputService.GetButtonDown(RewiredConsts.Action.UiCancel))
             {
                 _playerManager.GetLocalPlayer().GetComponent<PlayerBoxRPC>().RPC_CancelEditPlacement(this);
             }
-            else if (_inputService.GetButtonDown(Actions.FurnitureSeize))
+            else if (_inputService.GetButtonDown(RewiredConsts.Action.FurnitureSeize))
             {
                 _playerManager.GetLocalPlayer().GetComponent<PlayerBoxRPC>()
                     .RPC_PutFurnitureBackIntoBox(this);

@@ -5,7 +5,6 @@ using JaldaLor.ShopSimulatorModding.Brand;
 using UnityEngine;
 using UnityEngine.AI;
 using Zenject;
-using Actions = RewiredConsts.Action;
 
 namespace _scripts._by_scene._store._furniture
 {
@@ -131,7 +130,7 @@ namespace _scripts._by_scene._store._furniture
                 return;
             }
 
-            var rotateAxis = _inputService.GetAxis(Actions.Rotate);
+            var rotateAxis = _inputService.GetAxis(RewiredConsts.Action.Rotate);
 
             // We must not use axis if mouse is used as input service as it would be everytime too > threshold
             if (_inputService.LastUsedInputType == InputType.Mouse)
@@ -139,8 +138,8 @@ namespace _scripts._by_scene._store._furniture
                 rotateAxis = 0f;
             }
 
-            bool rotateCounterClockwiseButton = _inputService.GetButtonDown(Actions.RotateCounterClockwise);
-            bool rotateClockwiseButton = _inputService.GetButtonDown(Actions.RotateClockwise);
+            bool rotateCounterClockwiseButton = _inputService.GetButtonDown(RewiredConsts.Action.RotateCounterClockwise);
+            bool rotateClockwiseButton = _inputService.GetButtonDown(RewiredConsts.Action.RotateClockwise);
 
             // A positive axis or the counter-clockwise button steps +45 degrees. Rounding to the
             // nearest multiple also snaps an off-grid angle: 30 becomes round(75 / 45) * 45 = 90.

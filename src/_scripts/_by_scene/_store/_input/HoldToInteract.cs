@@ -5,7 +5,6 @@ using Produktivkeller.SimpleInput;
 using UnityEngine;
 using UnityEngine.UI.ProceduralImage;
 using Zenject;
-using Actions = RewiredConsts.Action;
 using Action = System.Action;
 
 namespace _scripts._by_scene._store._input
@@ -32,7 +31,7 @@ namespace _scripts._by_scene._store._input
         {
             // Releasing the button, or having no callback registered, cancels any fill in progress
             // and resets the ring, so a partial hold never carries over.
-            if (_inputService.GetButtonUp(Actions.UiInteract) || _callbackOnSuccess == null)
+            if (_inputService.GetButtonUp(RewiredConsts.Action.UiInteract) || _callbackOnSuccess == null)
             {
                 StopAllCoroutines();
                 _proceduralImage.fillAmount = 0f;
@@ -41,7 +40,7 @@ namespace _scripts._by_scene._store._input
 
             // A new fill only starts from an empty ring on a fresh press, which stops a second
             // coroutine from starting while one is already running.
-            if (_proceduralImage.fillAmount == 0f && _inputService.GetButtonDown(Actions.UiInteract))
+            if (_proceduralImage.fillAmount == 0f && _inputService.GetButtonDown(RewiredConsts.Action.UiInteract))
             {
                 StartCoroutine(FillCircle());
             }

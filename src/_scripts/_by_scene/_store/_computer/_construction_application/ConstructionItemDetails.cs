@@ -13,7 +13,6 @@ using JaldaLor.ShopSimulatorModding.Progression;
 using TMPro;
 using UnityEngine;
 using Zenject;
-using ButtonType = RewiredConsts.Action;
 
 namespace _scripts._by_scene._store._computer._construction_application
 {
@@ -43,7 +42,7 @@ namespace _scripts._by_scene._store._computer._construction_application
         {
             if (!ConstructionItem) return;
 
-            if (_inputService.GetButtonDown(ButtonType.Unlock)) Unlock();
+            if (_inputService.GetButtonDown(RewiredConsts.Action.Unlock)) Unlock();
         }
 
         private void OnConstructionItemChanged()

@@ -13,7 +13,6 @@ using Produktivkeller.SimpleInput;
 using JaldaLor.ShopSimulatorModding.Progression;
 using UnityEngine;
 using Zenject;
-using ButtonType = RewiredConsts.Action;
 
 namespace _scripts._by_scene._store._computer._construction_application
 {
@@ -68,8 +67,8 @@ namespace _scripts._by_scene._store._computer._construction_application
 
         protected override void EvaluateInput()
         {
-            if (InputService.GetButtonDown(ButtonType.SelectPrevious)) FusionCore.LocalPlayer.GetComponent<PlayerShopRPC>().RPC_SelectPrevious(this, constructionItemDetails);
-            if (InputService.GetButtonDown(ButtonType.SelectNext)) FusionCore.LocalPlayer.GetComponent<PlayerShopRPC>().RPC_SelectNext(this, constructionItemDetails);
+            if (InputService.GetButtonDown(RewiredConsts.Action.SelectPrevious)) FusionCore.LocalPlayer.GetComponent<PlayerShopRPC>().RPC_SelectPrevious(this, constructionItemDetails);
+            if (InputService.GetButtonDown(RewiredConsts.Action.SelectNext)) FusionCore.LocalPlayer.GetComponent<PlayerShopRPC>().RPC_SelectNext(this, constructionItemDetails);
         }
     }
 }

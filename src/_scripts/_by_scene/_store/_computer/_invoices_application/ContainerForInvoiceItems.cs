@@ -10,7 +10,6 @@ using Produktivkeller.SimpleLogging;
 using TMPro;
 using Zenject;
 using UnityEngine;
-using InputActions = RewiredConsts.Action;
 
 namespace _scripts._by_scene._store._computer._invoices_application
 {
@@ -109,12 +108,12 @@ namespace _scripts._by_scene._store._computer._invoices_application
 
         protected override void EvaluateInput()
         {
-            if (InputService.GetButtonDown(InputActions.GoToPrevious))
+            if (InputService.GetButtonDown(RewiredConsts.Action.GoToPrevious))
             {
                 FusionCore.LocalPlayer.GetComponent<PlayerShopRPC>().RPC_SelectPrevious(this, invoiceItemDetails);
             }
 
-            if (InputService.GetButtonDown(InputActions.GoToNext))
+            if (InputService.GetButtonDown(RewiredConsts.Action.GoToNext))
             {
                 FusionCore.LocalPlayer.GetComponent<PlayerShopRPC>().RPC_SelectNext(this, invoiceItemDetails);
             }

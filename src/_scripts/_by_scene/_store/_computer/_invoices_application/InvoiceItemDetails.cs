@@ -13,7 +13,6 @@ using Produktivkeller.SimpleLocalization.Unity.Core;
 using TMPro;
 using Zenject;
 using UnityEngine;
-using InputActions = RewiredConsts.Action;
 
 namespace _scripts._by_scene._store._computer._invoices_application
 {
@@ -53,7 +52,7 @@ namespace _scripts._by_scene._store._computer._invoices_application
                 return;
             }
 
-            if (_inputService.GetButtonDown(InputActions.PayInvoice))
+            if (_inputService.GetButtonDown(RewiredConsts.Action.PayInvoice))
             {
                 Pay();
             }

@@ -9,7 +9,6 @@ using Produktivkeller.SimpleLogging;
 using JaldaLor.ShopSimulatorModding.License;
 using UnityEngine;
 using Zenject;
-using RewiredActions = RewiredConsts.Action;
 
 namespace _scripts._by_scene._store._computer._licenses_application
 {
@@ -52,13 +51,13 @@ namespace _scripts._by_scene._store._computer._licenses_application
         protected override void EvaluateInput()
         {
             // Selection moves through the player RPC so the authority applies it for all players.
-            if (InputService.GetButtonDown(RewiredActions.SelectPrevious))
+            if (InputService.GetButtonDown(RewiredConsts.Action.SelectPrevious))
             {
                 var playerInteraction = FusionCore.LocalPlayer.GetComponent<PlayerShopRPC>();
                 playerInteraction.RPC_SelectPrevious(this, licenseItemDetails);
             }
 
-            if (InputService.GetButtonDown(RewiredActions.SelectNext))
+            if (InputService.GetButtonDown(RewiredConsts.Action.SelectNext))
             {
                 var playerInteraction = FusionCore.LocalPlayer.GetComponent<PlayerShopRPC>();
                 playerInteraction.RPC_SelectNext(this, licenseItemDetails);

@@ -19,7 +19,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
-using RewiredActions = RewiredConsts.Action;
 
 namespace _scripts._by_scene._store._computer._loan_application
 {
@@ -80,7 +79,7 @@ namespace _scripts._by_scene._store._computer._loan_application
                 return;
             }
 
-            if (_inputService.GetButtonDown(RewiredActions.UseActionOnLicense))
+            if (_inputService.GetButtonDown(RewiredConsts.Action.UseActionOnLicense))
             {
                 TakeLoan();
             }

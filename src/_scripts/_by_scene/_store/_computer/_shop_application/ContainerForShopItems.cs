@@ -8,7 +8,6 @@ using _modules._simple_fusion._scripts._player;
 using _scripts._by_scene._store._computer._common;
 using _scripts._by_scene._store._computer._shop_application._shop_item_details;
 using _scripts._save_system;
-using R = RewiredConsts.Action;
 
 namespace _scripts._by_scene._store._computer._shop_application
 {
@@ -78,7 +77,7 @@ namespace _scripts._by_scene._store._computer._shop_application
         /// </summary>
         protected override void EvaluateInput()
         {
-            if (InputService.GetButtonDown(R.Player.Previous))
+            if (InputService.GetButtonDown(RewiredConsts.Action.Player.Previous))
             {
                 FusionCore
                     .LocalPlayer
@@ -86,7 +85,7 @@ namespace _scripts._by_scene._store._computer._shop_application
                     .RPC_SelectPrevious(this, shopItemDetails);
             }
 
-            if (InputService.GetButtonDown(R.Player.Next))
+            if (InputService.GetButtonDown(RewiredConsts.Action.Player.Next))
             {
                 FusionCore
                     .LocalPlayer

@@ -18,7 +18,6 @@ using JaldaLor.ShopSimulatorModding.Box;
 using TMPro;
 using UnityEngine;
 using Zenject;
-using InputAction = RewiredConsts.Action;
 
 namespace _scripts._by_scene._store._delivery._article_box
 {
@@ -68,7 +67,7 @@ namespace _scripts._by_scene._store._delivery._article_box
 			
 			ArticleBoxInStore box = GetBox<ArticleBoxInStore>();
 
-			if (!box.IsOpen && _inputService.GetButtonDown(InputAction.Interact))
+			if (!box.IsOpen && _inputService.GetButtonDown(RewiredConsts.Action.Interact))
 			{
 				SoundAccess.GetInstance().PlayOneShot("/SFX/Shop/Box/Open", PlayerManager.GetLocalPlayer().transform.position);
 				PlayerManager.GetLocalPlayer().GetComponent<PlayerBoxRPC>().RPC_Open(box);
@@ -78,7 +77,7 @@ namespace _scripts._by_scene._store._delivery._article_box
 				
 				_onScreenControls.ShowForOpenBoxWithoutOptionToPutArticleIntoShelf();
 			}
-			else if (_inputService.GetButtonUp(InputAction.Interact))
+			else if (_inputService.GetButtonUp(RewiredConsts.Action.Interact))
 				_currentInteractIsToOpenBox = false;
 
 			RaycastHit rayHit = default;
@@ -89,7 +88,7 @@ namespace _scripts._by_scene._store._delivery._article_box
 			{
 				trashBinInStore.ActivateOutlineForThisFrame();
 
-				if (_inputService.GetButtonDown(InputAction.DisposeArticleBox))
+				if (_inputService.GetButtonDown(RewiredConsts.Action.DisposeArticleBox))
 				{
 					var articleBox = box.GetBox() as ArticleBox;
 					// Only article boxes can be disposed here; other boxes skip the rest of the
@@ -141,12 +140,12 @@ namespace _scripts._by_scene._store._delivery._article_box
 					
 					// Use means put into the shelf; Special means take from it; Use wins when both
 					// are held.
-					if (!_currentInteractIsToOpenBox && _inputService.GetButton(InputAction.Use))
+					if (!_currentInteractIsToOpenBox && _inputService.GetButton(RewiredConsts.Action.Use))
 					{
 						_currentInteractIsToTakeFromShelfCompartment = false;
 						_shelfCompartmentInStore = shelfCompartmentInStore;
 					}
-					else if (showTakeArticleFromShelfCompartmentControls && !_currentInteractIsToOpenBox && _inputService.GetButton(InputAction.Special))
+					else if (showTakeArticleFromShelfCompartmentControls && !_currentInteractIsToOpenBox && _inputService.GetButton(RewiredConsts.Action.Special))
 					{
 						_currentInteractIsToTakeFromShelfCompartment = true;
 						_shelfCompartmentInStore = shelfCompartmentInStore;
@@ -216,7 +215,7 @@ namespace _scripts._by_scene._store._delivery._article_box
 			}
 
 			// Throw is sent every frame the button is held, not only when it is pressed.
-			if (_inputService.GetButton(InputAction.Throw))
+			if (_inputService.GetButton(RewiredConsts.Action.Throw))
 			{
 				SoundAccess.GetInstance().PlayOneShot("/SFX/Shop/Box/Throw", PlayerManager.GetLocalPlayer().transform.position);
 				PlayerManager.GetLocalPlayer().GetComponent<PlayerBoxRPC>().RPC_ThrowBox(box);

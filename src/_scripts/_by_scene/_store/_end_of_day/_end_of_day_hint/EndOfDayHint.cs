@@ -15,7 +15,6 @@ using Zenject;
 using _modules._simple_fusion._scripts._player;
 using _scripts._by_scene._store._common;
 using Time = _scripts._by_scene._store._time.Time;
-using InputActionId = RewiredConsts.Action;
 
 namespace _scripts._by_scene._store._end_of_day._end_of_day_hint
 {
@@ -68,7 +67,7 @@ namespace _scripts._by_scene._store._end_of_day._end_of_day_hint
                 return;
             }
 
-            if (_inputService.GetButtonDown(InputActionId.EndDay))
+            if (_inputService.GetButtonDown(RewiredConsts.Action.EndDay))
             {
                 EndDay();
             }

@@ -18,7 +18,6 @@ using UnityEngine;
 using Zenject;
 using Mathf = UnityEngine.Mathf;
 using Time = _scripts._by_scene._store._time.Time;
-using InputActionId = RewiredConsts.Action;
 
 namespace _scripts._by_scene._store._end_of_day._end_of_day_screen
 {
@@ -78,7 +77,7 @@ namespace _scripts._by_scene._store._end_of_day._end_of_day_screen
                 return;
             }
             
-            if (_inputService.GetButtonDown(InputActionId.EndOfDayContinue))
+            if (_inputService.GetButtonDown(RewiredConsts.Action.EndOfDayContinue))
             {
                 Continue();
             }

@@ -12,7 +12,6 @@ using _modules._simple_fusion._scripts._player;
 using _scripts._by_scene._store._article;
 using _scripts._by_scene._store._common;
 using _scripts._tools;
-using Action = RewiredConsts.Action;
 
 namespace _scripts._by_scene._store._computer._shop_application._shop_category_selection
 {
@@ -85,9 +84,9 @@ namespace _scripts._by_scene._store._computer._shop_application._shop_category_s
             if (_inputService.LastUsedInputType != InputType.Gamepad)
                 return;
             
-            if(_inputService.GetButtonDown(Action.ShopShelfSelection___LB))
+            if(_inputService.GetButtonDown(RewiredConsts.Action.ShopShelfSelection___LB))
                 _fusionCore.LocalPlayer.GetComponent<PlayerShopRPC>().RPC_SelectPreviousCategory(this, shopApplication);
-            if(_inputService.GetButtonDown(Action.ShopShelfSelection___RB))
+            if(_inputService.GetButtonDown(RewiredConsts.Action.ShopShelfSelection___RB))
                 _fusionCore.LocalPlayer.GetComponent<PlayerShopRPC>().RPC_SelectNextCategory(this, shopApplication);
         }
 

@@ -21,7 +21,6 @@ using _scripts._by_scene._store._price_fluctuation;
 using _scripts._by_scene._store._statistics;
 using _scripts._save_system;
 using _scripts._tools;
-using Action = RewiredConsts.Action;
 
 namespace _scripts._by_scene._store._computer._shop_application._shop_item_details
 {
@@ -83,13 +82,13 @@ namespace _scripts._by_scene._store._computer._shop_application._shop_item_detai
             if (!ShopItem)
                 return;
 
-            if (_inputService.GetButtonDown(Action.Menu_Element___Minus))
+            if (_inputService.GetButtonDown(RewiredConsts.Action.Menu_Element___Minus))
                 DecreaseAmount();
-            else if (_inputService.GetButtonDown(Action.Menu_Element___Plus))
+            else if (_inputService.GetButtonDown(RewiredConsts.Action.Menu_Element___Plus))
                 IncreaseAmount();
-            else if (_inputService.GetButtonDown(Action.Create))
+            else if (_inputService.GetButtonDown(RewiredConsts.Action.Create))
                 Buy();
-            else if (_inputService.GetButtonDown(Action.List))
+            else if (_inputService.GetButtonDown(RewiredConsts.Action.List))
                 ToggleAutomaticRestocking();
         }
 
