@@ -219,8 +219,7 @@ namespace _modules._simple_fusion._scripts._player
             var shelfCompartments = shelfInStore.GetComponentsInChildren<ShelfCompartmentInStore>(true);
             foreach (var shelfCompartment in shelfCompartments)
             {
-                var q = shelfCompartment.ArticleInStoreList;
-                foreach (var articleInStore in q)
+                foreach (var articleInStore in shelfCompartment.ArticleInStoreList)
                 {
                     totalMoney += DailyPriceChanges.Instance.GetPricePerUnit(_contentProvider.GetArticle(articleInStore.ArticleByteId.ToArticleStringId()));
                     Runner.Despawn(articleInStore.Object);
