@@ -82,13 +82,13 @@ namespace _scripts._by_scene._connect_screen
             yield return new WaitForSeconds(0.5f);
             yield return AppearAsync();
 
-            Task<StartGameResult> foundRoomInTime = _launcher.QuickJoin();
+            Task<StartGameResult> joinTask = _launcher.QuickJoin();
 
             // The launcher task is polled each frame because a coroutine cannot await a Task.
-            while (!foundRoomInTime.IsCompleted)
+            while (!joinTask.IsCompleted)
                 yield return null;
 
-            if (foundRoomInTime.Result.Ok)
+            if (joinTask.Result.Ok)
             {
                 LoadingScreen.Instance.FadeInAndUnloadAndLoad(scenesToUnload, scenesToLoad);
             }
@@ -99,7 +99,7 @@ namespace _scripts._by_scene._connect_screen
                 feedbackText.text = "";
                 yield return new WaitForSeconds(0.5f);
 
-                if (foundRoomInTime.Result.ShutdownReason == ShutdownReason.GameNotFound)
+                if (joinTask.Result.ShutdownReason == ShutdownReason.GameNotFound)
                 {
                     feedbackText.text =
                         string.Format(
@@ -111,7 +111,7 @@ namespace _scripts._by_scene._connect_screen
                     feedbackText.text =
                         string.Format(
                             LocalizationService.Instance.ResolveLocalizationKey("connection-attempt.quick.generic-error"),
-                            foundRoomInTime.Result.ShutdownReason);
+                            joinTask.Result.ShutdownReason);
                 }
 
                 // Showing the error footer together with setting the flag is the only way back out
@@ -146,15 +146,15 @@ namespace _scripts._by_scene._connect_screen
             yield return new WaitForSeconds(0.5f);
             yield return AppearAsync();
 
-            Task<StartGameResult> foundRoomInTime = _launcher.JoinAsClient(roomNumber);
+            Task<StartGameResult> joinTask = _launcher.JoinAsClient(roomNumber);
             float startTime = Time.time;
 
             // Waits for the task and also for at least two seconds, so a fast failure still leaves
             // the "trying to connect" text readable.
-            while (!foundRoomInTime.IsCompleted || Time.time - startTime < 2)
+            while (!joinTask.IsCompleted || Time.time - startTime < 2)
                 yield return null;
 
-            if (foundRoomInTime.Result.Ok)
+            if (joinTask.Result.Ok)
             {
                 LoadingScreen.Instance.FadeInAndUnloadAndLoad(scenesToUnload, scenesToLoad);
             }
@@ -163,21 +163,21 @@ namespace _scripts._by_scene._connect_screen
                 feedbackText.text = "";
                 yield return new WaitForSeconds(0.5f);
 
-                if (foundRoomInTime.Result.ShutdownReason == ShutdownReason.GameNotFound)
+                if (joinTask.Result.ShutdownReason == ShutdownReason.GameNotFound)
                 {
                     feedbackText.text =
                         string.Format(
                             LocalizationService.Instance.ResolveLocalizationKey("connection-attempt.client.no-room-found"),
                             roomNumber);
                 }
-                else if (foundRoomInTime.Result.ShutdownReason == ShutdownReason.GameIsFull)
+                else if (joinTask.Result.ShutdownReason == ShutdownReason.GameIsFull)
                 {
                     feedbackText.text =
                         string.Format(
                             LocalizationService.Instance.ResolveLocalizationKey("connection-attempt.client.room-is-full"),
                             roomNumber);
                 }
-                else if (foundRoomInTime.Result.ShutdownReason == ShutdownReason.GameClosed)
+                else if (joinTask.Result.ShutdownReason == ShutdownReason.GameClosed)
                 {
                     // A closed game is reported with the room-in-concert message.
                     feedbackText.text =
@@ -190,7 +190,7 @@ namespace _scripts._by_scene._connect_screen
                     feedbackText.text =
                         string.Format(
                             LocalizationService.Instance.ResolveLocalizationKey(
-                                "connection-attempt.client.generic-error"), foundRoomInTime.Result.ShutdownReason);
+                                "connection-attempt.client.generic-error"), joinTask.Result.ShutdownReason);
                 }
 
                 _connectionAttemptControlsFooter.ShowForError();

@@ -207,7 +207,7 @@ namespace _scripts._by_scene._common._achievements
 
             // Reads the stat total after the caller's update and submits it as the leaderboard
             // score.
-            var profitInSteam = PlatformProvider<IAchievementProvider>.PlatformInstance.GetStatFloat(statId);
+            var statTotal = PlatformProvider<IAchievementProvider>.PlatformInstance.GetStatFloat(statId);
             // We just want to use steam. When used with epic and ea, we do nothing.
             if (!SteamClient.IsValid)
             {
@@ -223,7 +223,7 @@ namespace _scripts._by_scene._common._achievements
             }
 
             // The float total is truncated to int, e.g. 123.45 becomes 123.
-            await leaderboard.Value.SubmitScoreAsync((int)profitInSteam);
+            await leaderboard.Value.SubmitScoreAsync((int)statTotal);
         }
         
         /// <summary>
