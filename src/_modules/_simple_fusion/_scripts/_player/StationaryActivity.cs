@@ -93,9 +93,9 @@ namespace _modules._simple_fusion._scripts._player
 
 		private void UpdateCloseOptions()
 		{
-			// Application id 0 gets the plain desk controls and the shortcut exit key; any other
-			// id shows the application close option and uses the normal exit key.
-			if ((int)computer.ComputerApplicationId == 0)
+			// No open application gets the plain desk controls and the shortcut exit key; any other
+			// application shows the close option and uses the normal exit key.
+			if (computer.ComputerApplicationId == ComputerApplicationId.None)
 			{
 				_onScreenControls.ShowForDesk();
 

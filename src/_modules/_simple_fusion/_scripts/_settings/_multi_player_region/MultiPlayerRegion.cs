@@ -16,8 +16,7 @@ namespace _modules._simple_fusion._scripts._settings._multi_player_region
 
         public int GetCount()
         {
-            // Both arguments are the same list count, so the result is just regionIds.Count.
-            return Mathf.Min(regionIds.Count, regionIds.Count);
+            return regionIds.Count;
         }
 
         public void Change(int index)
