@@ -365,25 +365,21 @@ namespace _scripts._by_scene._store._customer
                 return totalAmount;
             if (probability < 0.2f)
             {
-                var variable10 = totalAmount / 10f;
-                return 10 * Mathf.CeilToInt(variable10);
+                return 10 * Mathf.CeilToInt(totalAmount / 10f);
             }
             if (probability < 0.6f)
             {
-                var variable100 = totalAmount / 100f;
-                return 100 * Mathf.CeilToInt(variable100);
+                return 100 * Mathf.CeilToInt(totalAmount / 100f);
             }
             if (probability < 0.95f)
             {
-                var variable1000 = totalAmount / 1000f;
-                return 1000 * Mathf.CeilToInt(variable1000);
+                return 1000 * Mathf.CeilToInt(totalAmount / 1000f);
             }
             // Random.Range(0f, 1f) can return exactly 1, so this branch uses <= to cover it; the
             // trailing return 0 is reached only if the probability falls outside that range.
             if (probability <= 1f) // To ensure all cases are covered
             {
-                var variable10000 = totalAmount / 10000f;
-                return 10000 * Mathf.CeilToInt(variable10000);
+                return 10000 * Mathf.CeilToInt(totalAmount / 10000f);
             }
             return 0;
         }
@@ -522,9 +518,9 @@ namespace _scripts._by_scene._store._customer
             if (!basketInStore.IsActive)
                 basketInStore.IsActive = true;
             
-            ArticleInStore navi = shelfCompartmentInStore.PickUp();
-            navi.AssignCustomer(this);
-            _articlesInShoppingBag.Add(navi);
+            ArticleInStore pickedUpArticle = shelfCompartmentInStore.PickUp();
+            pickedUpArticle.AssignCustomer(this);
+            _articlesInShoppingBag.Add(pickedUpArticle);
             return true;
 
         }

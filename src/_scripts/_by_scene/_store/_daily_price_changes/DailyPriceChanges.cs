@@ -319,8 +319,7 @@ namespace _scripts._by_scene._store._daily_price_changes
         {
             var articleId = article.GetId();
             float priceMultiplier;
-            // This local value is used instead of PRICE_CHANGE_DURATION, although both are 3.
-            var duration = 3;
+            var duration = PRICE_CHANGE_DURATION;
 
             if (isMarketPrice)
             {

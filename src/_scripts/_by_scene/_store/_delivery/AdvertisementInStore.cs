@@ -68,7 +68,7 @@ namespace _scripts._by_scene._store._delivery
             _advertisementStreakTexts = GetComponentsInChildren<AdvertisementStreak>(true).ToList();
             DisableAdvertisementStreakTexts();
             // Subscribed on every peer, though the handler only acts with state authority.
-            _signalBus.Subscribe<DayChangedSignal>(OnEndOfDay);
+            _signalBus.Subscribe<DayChangedSignal>(OnDayChanged);
             if (!HasStateAuthority)
                 return;
             // The saved streak is loaded only by the authority; other peers get it through the
@@ -237,7 +237,7 @@ namespace _scripts._by_scene._store._delivery
             }
         }
 
-        private void OnEndOfDay()
+        private void OnDayChanged()
         {
             if (!HasStateAuthority)
                 return;
@@ -255,7 +255,7 @@ namespace _scripts._by_scene._store._delivery
         public override void Despawned(NetworkRunner runner, bool hasState)
         {
             base.Despawned(runner, hasState);
-            _signalBus?.TryUnsubscribe<DayChangedSignal>(OnEndOfDay);
+            _signalBus?.TryUnsubscribe<DayChangedSignal>(OnDayChanged);
         }
 
         private void OnDrawGizmosSelected()

@@ -114,13 +114,13 @@ namespace _scripts._by_scene._store._delivery
             }
             var networkArticleBoxObject = Runner.Spawn(articleBoxPrefab, position, rotation, null, (_, obj) =>
             {
-                var spawnedArticle = obj.GetComponent<ArticleBoxInStore>();
-                spawnedArticle.ArticleByteId = articleId.ToArticleByteId();
-                spawnedArticle.articleBoxId = articleBoxId;
+                var spawnedArticleBox = obj.GetComponent<ArticleBoxInStore>();
+                spawnedArticleBox.ArticleByteId = articleId.ToArticleByteId();
+                spawnedArticleBox.articleBoxId = articleBoxId;
                 // A box that the player need not open always spawns open, whatever the saved flag
                 // says.
-                spawnedArticle.IsOpen = isOpen || !articleBox.GetPlayerMustOpenBeforeUse();
-                SpawnArticlesWithDelay(spawnedArticle, articleId, articleCount);
+                spawnedArticleBox.IsOpen = isOpen || !articleBox.GetPlayerMustOpenBeforeUse();
+                SpawnArticlesWithDelay(spawnedArticleBox, articleId, articleCount);
             });
             networkArticleBoxObject.transform.SetParent(transform);
         }
@@ -142,14 +142,14 @@ namespace _scripts._by_scene._store._delivery
             }
             var networkArticleBoxObject = Runner.Spawn(articleBoxPrefab, position, Quaternion.identity, null, (_, obj) =>
             {
-                var spawnedArticle = obj.GetComponent<ArticleBoxInStore>();
-                spawnedArticle.ArticleByteId = articleId.ToArticleByteId();
-                spawnedArticle.articleBoxId = articleBoxId;
-                spawnedArticle.IsOpen = !articleBox.GetPlayerMustOpenBeforeUse();
+                var spawnedArticleBox = obj.GetComponent<ArticleBoxInStore>();
+                spawnedArticleBox.ArticleByteId = articleId.ToArticleByteId();
+                spawnedArticleBox.articleBoxId = articleBoxId;
+                spawnedArticleBox.IsOpen = !articleBox.GetPlayerMustOpenBeforeUse();
                 // A fresh order fills the box to the article's amount per box, which is then
                 // capped at 16 below.
                 var amountInBox = contentProvider.GetArticle(articleId).GetAmountInBox();
-                SpawnArticlesWithDelay(spawnedArticle, articleId, amountInBox);
+                SpawnArticlesWithDelay(spawnedArticleBox, articleId, amountInBox);
             });
             networkArticleBoxObject.transform.SetParent(transform);
         }

@@ -83,24 +83,24 @@ namespace _scripts._by_scene._store._delivery
                 var compartment = shelfCompartment.transform;
                 Runner.Spawn(shelfCompartmentInStorePrefab, onBeforeSpawned: (_,s) =>
                 {
-                    var shelfInStoreLogic = s.GetComponent<ShelfCompartmentInStore>();
-                    shelfInStoreLogic.ShelfInStore = this;
+                    var shelfCompartmentInStore = s.GetComponent<ShelfCompartmentInStore>();
+                    shelfCompartmentInStore.ShelfInStore = this;
                     
                     // set properties relative to furniture pivot because that's what we need to reposition the items when the shelf is moved
-                    shelfInStoreLogic.PositionRelativeToFurniturePivot = pivot.InverseTransformPoint(compartment.position);
-                    shelfInStoreLogic.RotationRelativeToFurniturePivot = Quaternion.Inverse(pivot.rotation) * compartment.rotation;
+                    shelfCompartmentInStore.PositionRelativeToFurniturePivot = pivot.InverseTransformPoint(compartment.position);
+                    shelfCompartmentInStore.RotationRelativeToFurniturePivot = Quaternion.Inverse(pivot.rotation) * compartment.rotation;
                     
                     // Index follows GetComponentsInChildren order, and saved data is looked up by
                     // it, so the child order in the prefab must stay stable.
-                    shelfInStoreLogic.IndexInShelf = index;
+                    shelfCompartmentInStore.IndexInShelf = index;
                     
                     if (savedData != null && savedData.TryGetValue(index, out var data))
                     {
                         if (data.articleId != null)
                         {
-                            shelfInStoreLogic.ArticleByteId = data.articleId.ToArticleByteId();
+                            shelfCompartmentInStore.ArticleByteId = data.articleId.ToArticleByteId();
                         }
-                        SpawnArticlesWithDelay(shelfInStoreLogic, data.articleId, data.articleCount);
+                        SpawnArticlesWithDelay(shelfCompartmentInStore, data.articleId, data.articleCount);
                     }
                 });
                 i++;

@@ -147,12 +147,12 @@ namespace _scripts._by_scene._store._invoices
         /// </summary>
         private bool TodayIsTheDay(InvoiceSchedule schedule, int currentDay)
         {
-            bool tooEarly = currentDay == schedule.dayOfInvoice;
-            if (!tooEarly)
+            bool isIssueDay = currentDay == schedule.dayOfInvoice;
+            if (!isIssueDay)
             {
                 LogDebug("Today is not the issue day.", $"currentDay: [{currentDay}]", $"scheduledDay: [{schedule.dayOfInvoice}]");
             }
-            return tooEarly;
+            return isIssueDay;
         }
 
         /// <summary>

@@ -125,7 +125,7 @@ namespace _scripts._by_scene._store._loans
                 // Moves forward by only one day, so a loan that is several days behind gets only
                 // one invoice per 9 o'clock run.
                 activeLoan.dayOfNextInvoice += 1;
-                activeLoan.UpdateLoanData(ReduceRemainingDays(activeLoan.GetLoanData()));
+                activeLoan.UpdateLoanData(ReduceRemainingPayments(activeLoan.GetLoanData()));
                 
                 // The stored record is always removed and, if payments remain, added again, so the
                 // saved copy holds the new day and payment count.
@@ -161,7 +161,7 @@ namespace _scripts._by_scene._store._loans
         /// LoanData is rebuilt field by field with one payment fewer, keeping LoanHasBeenTaken so
         /// the saved loan still counts as taken.
         /// </summary>
-        private LoanData ReduceRemainingDays(LoanData oldLoanData)
+        private LoanData ReduceRemainingPayments(LoanData oldLoanData)
         {
             var updatedLoanData = new LoanData
             {

@@ -122,11 +122,11 @@ namespace _scripts._by_scene._store._pricing
         /// </summary>
         private void UpdateProfit()
         {
-            var marketPrice = _currentPriceInCents;
+            var enteredPrice = _currentPriceInCents;
 
             var purchasePrice = DailyPriceChanges.Instance.GetPurchasePrice(_article);
 
-            var profit = marketPrice - purchasePrice;
+            var profit = enteredPrice - purchasePrice;
 
             profitText.text = ColorText.Color(Money.Instance.Format(profit), profit > 0);
         }

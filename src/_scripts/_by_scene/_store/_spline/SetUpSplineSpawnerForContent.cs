@@ -14,9 +14,9 @@ namespace _scripts._by_scene._store._spline
         public static void ApplyOnFindObjectOfType()
         {
             var splineSpawnersInScene = Object.FindObjectsOfType<SplineSpawner>();
-            foreach (var interactionRoot in splineSpawnersInScene)
+            foreach (var splineSpawner in splineSpawnersInScene)
             {
-                interactionRoot.AddComponent<SplineSpawnerInStore>();
+                splineSpawner.AddComponent<SplineSpawnerInStore>();
             }
         }
     }

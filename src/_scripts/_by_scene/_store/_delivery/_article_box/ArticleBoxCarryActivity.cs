@@ -96,10 +96,10 @@ namespace _scripts._by_scene._store._delivery._article_box
 					if (!articleBox)
 						return;
 					var articleSize = articleBox.GetArticleSize();
-					var arts = articleSize.id;
+					var articleSizeId = articleSize.id;
 					int disposalCost = articleBox.GetDisposalCost();
 					// The disposal cost is recorded locally before the throw request goes out.
-					InvoiceStatistics.Instance.TrackArticleDisposal(arts, disposalCost);
+					InvoiceStatistics.Instance.TrackArticleDisposal(articleSizeId, disposalCost);
 					
 					GetPlayer().GetComponent<PlayerBoxRPC>().RPC_ThrowIntoTrash(box);
 					SoundAccess.GetInstance().PlayOneShot("/SFX/Shop/Box/Throw", PlayerManager.GetLocalPlayer().transform.position);

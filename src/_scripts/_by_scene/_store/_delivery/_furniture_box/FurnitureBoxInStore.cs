@@ -65,12 +65,12 @@ namespace _scripts._by_scene._store._delivery._furniture_box
             // colliders, so only the network object is hit.
             targetCollider.enabled = false;
             
-            foreach (var articleBoxCollider in colliders)
+            foreach (var interactionCollider in colliders)
             {
                 // The local offset is added because the visual collider sits on a child, not on
                 // the box root.
-                articleBoxCollider.center = targetCollider.center + targetCollider.transform.localPosition;
-                articleBoxCollider.size = targetCollider.size;
+                interactionCollider.center = targetCollider.center + targetCollider.transform.localPosition;
+                interactionCollider.size = targetCollider.size;
             }
             
             gameObject.AddOutlineForMultiplayerInteractionTarget(Outline.Mode.OutlineVisible);

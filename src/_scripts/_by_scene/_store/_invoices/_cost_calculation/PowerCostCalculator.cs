@@ -29,9 +29,9 @@ namespace _scripts._by_scene._store._invoices._cost_calculation
                 var furniturePower = entry.Value;
 
                 // Count how many days in the period the furniture was plugged in
-                var daysInBillingPeriod = furniturePower.ActiveDays.Where(day => day >= schedule.dayOfPreviousInvoice + 1 && day <= schedule.dayOfInvoice).Sum(_ => furniturePower.DailyPowerCost);
+                var costInBillingPeriod = furniturePower.ActiveDays.Where(day => day >= schedule.dayOfPreviousInvoice + 1 && day <= schedule.dayOfInvoice).Sum(_ => furniturePower.DailyPowerCost);
 
-                totalFurniturePowerCost += daysInBillingPeriod;
+                totalFurniturePowerCost += costInBillingPeriod;
             }
             return totalFurniturePowerCost;
         }
