@@ -146,15 +146,15 @@ namespace _scripts._by_scene._store._progression
 
             // Searches inactive objects too, because the target may currently be disabled by this
             // component.
-            var allStationary = FindObjectsOfType<ExtensionProgression>(true);
-            var find = allStationary.FirstOrDefault(e => e.GetId() == ExtensionProgressionId.Value);
+            var allExtensionProgressions = FindObjectsOfType<ExtensionProgression>(true);
+            var found = allExtensionProgressions.FirstOrDefault(e => e.GetId() == ExtensionProgressionId.Value);
 
-            if (!find)
+            if (!found)
             {
                 return;
             }
 
-            _extensionProgression = find;
+            _extensionProgression = found;
             name = "Extension Progression in Store - " + _extensionProgression.GetId();
         }
 

@@ -154,9 +154,9 @@ namespace _scripts._by_scene._store._quest
             var questId = Quests.Instance.QuestId;
             headerText.text = SingletonMonoBehaviour<LocalizationService>.Instance
                 .ResolveLocalizationKey($"quest.name.{questId}");
-            var (descriptionText, requirementsAreFulfilled) =
+            var (description, requirementsAreFulfilled) =
                 BuildDescriptionTextAndCheckIfRequirementsAreFulfilled(questId);
-            this.descriptionText.text = descriptionText;
+            descriptionText.text = description;
             completedHint.SetActive(requirementsAreFulfilled);
 
             // Guidance and completion are host-only. Clients just display the text.
@@ -261,9 +261,9 @@ namespace _scripts._by_scene._store._quest
 
         private (string, bool) BuildDescriptionTextAndCheckIfRequirementsAreFulfilled_BuyLicense()
         {
-            var customersRequired = 1;
+            var licensesRequired = 1;
             return BuildDescriptionTextAndCheckIfRequirementsAreFulfilled_Generic(QuestId.BuyLicense,
-                Statistics.Instance.GetCompleteStatisticsSnapshot().UnlockedLicenses, customersRequired);
+                Statistics.Instance.GetCompleteStatisticsSnapshot().UnlockedLicenses, licensesRequired);
         }
 
         private (string, bool) BuildDescriptionTextAndCheckIfRequirementsAreFulfilled_PlaceFurniture()

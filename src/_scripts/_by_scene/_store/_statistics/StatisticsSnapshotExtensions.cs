@@ -105,15 +105,15 @@ namespace _scripts._by_scene._store._statistics
             }
 
             foreach (
-                var articleIdValuePair in serializableStatisticsSnapshot.FurnitureInShop
+                var furnitureIdValuePair in serializableStatisticsSnapshot.FurnitureInShop
             )
             {
-                var articleByteId = articleIdValuePair.Key.ToFurnitureByteId();
-                if (articleByteId != 0)
+                var furnitureByteId = furnitureIdValuePair.Key.ToFurnitureByteId();
+                if (furnitureByteId != 0)
                 {
                     // Add is used rather than Set, so two saved string ids that resolve to the
                     // same byte id would collide on the second Add.
-                    ss.FurnitureInShop.Add(articleByteId, articleIdValuePair.Value);
+                    ss.FurnitureInShop.Add(furnitureByteId, furnitureIdValuePair.Value);
                 }
             }
 

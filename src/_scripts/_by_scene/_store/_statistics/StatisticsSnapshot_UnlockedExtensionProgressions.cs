@@ -20,24 +20,24 @@ namespace _scripts._by_scene._store._statistics
             StatisticsSnapshot_UnlockedExtensionProgressions b)
         {
             var result = new StatisticsSnapshot_UnlockedExtensionProgressions();
-            foreach (var licenseId in b.UnlockedExtensionProgressionIds)
+            foreach (var extensionProgressionId in b.UnlockedExtensionProgressionIds)
             {
-                if (result.UnlockedExtensionProgressionIds.Contains(licenseId))
+                if (result.UnlockedExtensionProgressionIds.Contains(extensionProgressionId))
                     continue;
 
                 // Once 8 ids are stored, further ids are dropped without error, so b's ids win
                 // when the union exceeds capacity.
                 if (result.UnlockedExtensionProgressionIds.Count < 8)
-                    result.UnlockedExtensionProgressionIds.Add(licenseId);
+                    result.UnlockedExtensionProgressionIds.Add(extensionProgressionId);
             }
 
-            foreach (var licenseId in a.UnlockedExtensionProgressionIds)
+            foreach (var extensionProgressionId in a.UnlockedExtensionProgressionIds)
             {
-                if (result.UnlockedExtensionProgressionIds.Contains(licenseId))
+                if (result.UnlockedExtensionProgressionIds.Contains(extensionProgressionId))
                     continue;
 
                 if (result.UnlockedExtensionProgressionIds.Count < 8)
-                    result.UnlockedExtensionProgressionIds.Add(licenseId);
+                    result.UnlockedExtensionProgressionIds.Add(extensionProgressionId);
             }
 
             return result;
