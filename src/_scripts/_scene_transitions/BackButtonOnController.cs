@@ -31,7 +31,7 @@ namespace _scripts._scene_transitions
             // Menus, the loading screen and the console take Cancel for themselves, but dialogs do
             // not block it.
             if (_interactionBlocker.IsAnyCommonSceneElementVisible()) return;
-            if (_inputService.GetButtonDown((int)RewiredConsts.Action.Cancel))
+            if (_inputService.GetButtonDown(RewiredConsts.Action.Cancel))
             {
                 _backButton.Back();
             }

@@ -35,15 +35,15 @@ namespace _scripts._selection
             
             // When several buttons are pressed in the same frame, down takes priority, then up,
             // then select.
-            if (_inputService.GetButtonDown((int)RewiredConsts.Action.MenuDown))
+            if (_inputService.GetButtonDown(RewiredConsts.Action.MenuDown))
             {
                 SelectNext();
             }
-            else if (_inputService.GetButtonDown((int)RewiredConsts.Action.MenuUp))
+            else if (_inputService.GetButtonDown(RewiredConsts.Action.MenuUp))
             {
                 SelectPrevious();
             }
-            else if (_inputService.GetButtonDown((int)RewiredConsts.Action.MenuSelect))
+            else if (_inputService.GetButtonDown(RewiredConsts.Action.MenuSelect))
             {
                 InvokeSelectable();
             }

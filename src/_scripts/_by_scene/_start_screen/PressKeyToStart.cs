@@ -84,7 +84,7 @@ namespace _scripts._by_scene._start_screen
         private bool AnyKeyIsPressed()
         {
             // Pressing the mute switch never counts as "any key".
-            if (_inputService.GetButtonDown((int)RewiredConsts.Action.WasMuteSwitchPressedThisFrame))
+            if (_inputService.GetButtonDown(RewiredConsts.Action.WasMuteSwitchPressedThisFrame))
             {
                 return false;
             }
@@ -93,7 +93,7 @@ namespace _scripts._by_scene._start_screen
             // controller.
             if (Application.isEditor)
             {
-                return _inputService.GetButtonDown((int)RewiredConsts.Action.Interact);
+                return _inputService.GetButtonDown(RewiredConsts.Action.Interact);
             }
 
             return _inputService.Player.controllers.Controllers.Any(c => c.GetAnyButtonDown());

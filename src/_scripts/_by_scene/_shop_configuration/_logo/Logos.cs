@@ -37,9 +37,9 @@ namespace _scripts._by_scene._shop_configuration._logo
             // taking an index.
             CreateSpacing();
 
-            foreach (var shopTypeConfiguration in ScriptableObjectProvider.GetAll<ShopLogo>())
+            foreach (var shopLogo in ScriptableObjectProvider.GetAll<ShopLogo>())
             {
-                CreateLogo(shopTypeConfiguration);
+                CreateLogo(shopLogo);
             }
 
             CreateSpacing();

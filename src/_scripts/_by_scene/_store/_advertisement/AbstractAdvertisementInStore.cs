@@ -148,13 +148,13 @@ namespace _scripts._by_scene._store._advertisement
         /// </summary>
         private AnzuChannel GetOrCreateAnzuChannel(AbstractAdvertisement abstractAdvertisement)
         {
-            System.Collections.Generic.Dictionary<AdvertisementAspectRatio, AnzuChannel> anzuAdsByAspectRatio =
+            System.Collections.Generic.Dictionary<AdvertisementAspectRatio, AnzuChannel> anzuChannelsByAspectRatio =
                 GetAnzuChannelsByAdvertisementAspectRatio();
             AdvertisementAspectRatio advertisementAspectRatio = abstractAdvertisement.GetAdvertisementAspectRatio();
 
-            if (!anzuAdsByAspectRatio.ContainsKey(advertisementAspectRatio))
+            if (!anzuChannelsByAspectRatio.ContainsKey(advertisementAspectRatio))
             {
-                anzuAdsByAspectRatio[advertisementAspectRatio] = new AnzuChannel
+                anzuChannelsByAspectRatio[advertisementAspectRatio] = new AnzuChannel
                 {
                     ChannelName = "Anzu Channel - Store_" +
                                   advertisementAspectRatio +
@@ -171,13 +171,13 @@ namespace _scripts._by_scene._store._advertisement
                 if (advertisementAspectRatio !=
                     AdvertisementAspectRatio.ScreenInExtendedFoldingPetshopLogo)
                 {
-                    anzuAdsByAspectRatio[advertisementAspectRatio]
+                    anzuChannelsByAspectRatio[advertisementAspectRatio]
                             .AspectRatio =
                         ToAnzuAspectRatio(advertisementAspectRatio);
                 }
             }
 
-            return anzuAdsByAspectRatio[advertisementAspectRatio];
+            return anzuChannelsByAspectRatio[advertisementAspectRatio];
         }
 
         /// <summary>

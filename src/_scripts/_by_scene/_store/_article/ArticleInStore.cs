@@ -97,9 +97,9 @@ namespace _scripts._by_scene._store._article
             
             Article article = _contentProvider.GetArticle(ArticleByteId.ToArticleStringId());
             _article = _diContainer.InstantiatePrefabForComponent<Article>(article, transform);
-            Transform parent = _article.transform;
-            parent.localPosition = Vector3.zero;
-            parent.localRotation = Quaternion.identity;
+            Transform articleTransform = _article.transform;
+            articleTransform.localPosition = Vector3.zero;
+            articleTransform.localRotation = Quaternion.identity;
         
             Collider[] colliders = _article.GetComponentsInChildren<Collider>();
             foreach (Collider coll in colliders)
@@ -429,15 +429,15 @@ namespace _scripts._by_scene._store._article
         {
             // Duration grows with distance: 1.5 units gives 0.5 s, clamped to the range 0.2 to 1
             // s.
-            float distance = Vector3.Distance(transform.position, BagInStore.transform.position) / 3;
-            distance = Mathf.Clamp(distance, 0.2f, 1f);
+            float duration = Vector3.Distance(transform.position, BagInStore.transform.position) / 3;
+            duration = Mathf.Clamp(duration, 0.2f, 1f);
             
-            AnimateMovementToNewParent(BagInStore.transform, 0, duration: distance);
+            AnimateMovementToNewParent(BagInStore.transform, 0, duration: duration);
             SoundAccess.GetInstance().PlayOneShot("/SFX/Shop/Cash Register/Scan Article", transform.position);
             
             // The article shrinks near the end of the flight, starting at 70 percent of the
             // duration.
-            Scale(0, 0.7f * distance, 0.3f * distance);
+            Scale(0, 0.7f * duration, 0.3f * duration);
             GetComponentInChildren<Collider>().enabled = false;
         }
 
@@ -538,8 +538,7 @@ namespace _scripts._by_scene._store._article
         {
             if (!HasStateAuthority) return;
             // The price is fixed at pickup, so later price changes do not affect this article.
-            int priceAtPickUp = Pricing.Instance.GetPriceFor(ArticleByteId);
-            PriceAtPickUp = priceAtPickUp;
+            PriceAtPickUp = Pricing.Instance.GetPriceFor(ArticleByteId);
             
             ArticleBoxInStore = null;
             ClickAndCollectBoxInStore = null;

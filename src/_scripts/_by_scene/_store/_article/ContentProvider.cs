@@ -395,21 +395,21 @@ namespace _scripts._by_scene._store._article
 
             // Only the top level of the folder is searched. Every file matching catalog*.json is
             // loaded, and _resourceLocator keeps only the last one registered.
-            foreach (string enumurateCatalogFile in Directory.EnumerateFiles(path, "catalog*.json"))
+            foreach (string catalogFilePath in Directory.EnumerateFiles(path, "catalog*.json"))
             {
-                DirectoryInfo directoryInfo = new FileInfo(enumurateCatalogFile).Directory;
+                DirectoryInfo directoryInfo = new FileInfo(catalogFilePath).Directory;
                 if (directoryInfo == null)
                 {
                     continue;
                 }
 
-                string actualCatalogPath = enumurateCatalogFile;
+                string actualCatalogPath = catalogFilePath;
 
                 // Outside consoles the catalog is rewritten so that asset paths point to the
                 // folder the pack was found in. On consoles the file is loaded unchanged.
                 if (!Application.isConsolePlatform)
                 {
-                    StreamReader catalogReader = new StreamReader(enumurateCatalogFile);
+                    StreamReader catalogReader = new StreamReader(catalogFilePath);
                     string textContent = catalogReader.ReadToEnd();
                     catalogReader.Close();
                     // The placeholder sits inside JSON strings, so backslashes are doubled. For

@@ -25,7 +25,7 @@ namespace _scripts._by_scene._store._article
         {
             // IDs run from 1 to 254 because 0 is reserved. 255 would still fit in a byte, but the
             // cap matches Limits.ARTICLES_IN_SCENARIO.
-            if (articles.Count > 254)
+            if (articles.Count > Limits.ARTICLES_IN_SCENARIO)
             {
                 throw new ArgumentException("The number of articles exceeds the allowed limit.");
             }
@@ -52,7 +52,7 @@ namespace _scripts._by_scene._store._article
         /// </summary>
         public static void FillFurniture(List<Furniture> furniture)
         {
-            if (furniture.Count > 127)
+            if (furniture.Count > Limits.FURNITURE_IN_SCENARIO)
             {
                 throw new ArgumentException("The number of furniture items exceeds the allowed limit.");
             }

@@ -25,11 +25,11 @@ namespace _scripts._by_scene._store._brand
         {
             foreach (ApplyBrandDecal applyBrandDecal in gameObject.GetComponentsInChildren<ApplyBrandDecal>())
             {
-                ApplyBrandDecalInStore applyAccentColorInStore = applyBrandDecal.AddComponent<ApplyBrandDecalInStore>();
+                ApplyBrandDecalInStore applyBrandDecalInStore = applyBrandDecal.AddComponent<ApplyBrandDecalInStore>();
                 
                 if (triggerInstant)
                 {
-                    applyAccentColorInStore.TriggerInstant();
+                    applyBrandDecalInStore.TriggerInstant();
                 }
             }
         }

@@ -34,7 +34,7 @@ namespace _scripts._by_scene._store._click_and_collect
 
         private ShelfCompartmentInStore _shelfCompartmentInStore;
 
-        private float _lastCallToPutArticleIntoShelfCompartment;
+        private float _timeOfLastArticleTransfer;
         private bool _currentInteractIsToRemoveFromClickAndCollectBox;
 
         protected override void OnStartForLocalPlayer()
@@ -97,7 +97,7 @@ namespace _scripts._by_scene._store._click_and_collect
                 LayerMask.GetMask("Shelf Compartment"));
 
             var canPutSomethingOntoShelf = false;
-            var canTakeSomethingFromClickAndCollectBox = false;
+            var canTakeSomethingFromShelf = false;
             
             if (hit2.collider && hit2.collider.TryGetComponent(out ShelfCompartmentInStore shelfCompartmentInStore))
             {
@@ -108,13 +108,13 @@ namespace _scripts._by_scene._store._click_and_collect
                 
                 if (CanTakeArticleFromShelfCompartment(shelfCompartmentInStore))
                 {
-                    canTakeSomethingFromClickAndCollectBox = true;
+                    canTakeSomethingFromShelf = true;
                 }
 
                 
                 // Take has priority when both buttons are held; the else branch clears the target
                 // so releasing both buttons stops any repeat.
-                if (canTakeSomethingFromClickAndCollectBox && _inputService.GetButton(RewiredConsts.Action.ClickAndCollectBox_TakeFromShelf))
+                if (canTakeSomethingFromShelf && _inputService.GetButton(RewiredConsts.Action.ClickAndCollectBox_TakeFromShelf))
                 {
                     _currentInteractIsToRemoveFromClickAndCollectBox = false;
                     _shelfCompartmentInStore = shelfCompartmentInStore;
@@ -136,18 +136,16 @@ namespace _scripts._by_scene._store._click_and_collect
                 _shelfCompartmentInStore = null;
             }
 
-            _onScreenControls.ShowForClickAndCollectBox(canTakeSomethingFromClickAndCollectBox,
+            _onScreenControls.ShowForClickAndCollectBox(canTakeSomethingFromShelf,
                 canPutSomethingOntoShelf, false);
 
             // Both transfers share one timestamp, so holding a button repeats at most once every
             // 0.3 seconds, whichever direction is used.
             if (_shelfCompartmentInStore 
-                && Time.time >= _lastCallToPutArticleIntoShelfCompartment + 0.3f
+                && Time.time >= _timeOfLastArticleTransfer + 0.3f
                 && !_currentInteractIsToRemoveFromClickAndCollectBox)
             {
-                // Despite the field name, this branch moves an article from the shelf into the
-                // box.
-                _lastCallToPutArticleIntoShelfCompartment = Time.time;
+                _timeOfLastArticleTransfer = Time.time;
                 
                 SoundAccess.GetInstance().PlayOneShot("/SFX/Shop/Article/Take From Shelf",  transform.position);
                 
@@ -158,10 +156,10 @@ namespace _scripts._by_scene._store._click_and_collect
             // Only one of the two branches can run per frame, because the flag selects exactly one
             // and both share the cooldown.
             if (_shelfCompartmentInStore 
-                && Time.time >= _lastCallToPutArticleIntoShelfCompartment + 0.3f
+                && Time.time >= _timeOfLastArticleTransfer + 0.3f
                 && _currentInteractIsToRemoveFromClickAndCollectBox)
             {
-                _lastCallToPutArticleIntoShelfCompartment = Time.time;
+                _timeOfLastArticleTransfer = Time.time;
                 
                 SoundAccess.GetInstance().PlayOneShot("/SFX/Shop/Article/Place On Shelf",  transform.position);
                 

@@ -95,8 +95,7 @@ namespace _scripts._by_scene._store._click_and_collect
                 _diContainer.InstantiatePrefabForComponent<ClickAndCollectTable>(contentProvider
                                                                                      .GetClickAndCollectTable(),
                                                                                  transform);
-            var openingState = _clickAndCollectTable.gameObject;
-            _outline = OutlineAdder.AddOutline(openingState, Outline.Mode.OutlineAll);
+            _outline = OutlineAdder.AddOutline(_clickAndCollectTable.gameObject, Outline.Mode.OutlineAll);
             _outline.OutlineColor = Color.green;
 
             InteractionColliderPlacer.Place<ClickAndCollectTableInteractionCollider>(_clickAndCollectTable, boxCollider, true);
@@ -129,7 +128,7 @@ namespace _scripts._by_scene._store._click_and_collect
             // summed as a penalty base.
             var tooManyArticles = new Dictionary<Article, int>();
             var missingArticles = new Dictionary<Article, int>();
-            var clickAndCollectPricePerArticles = 0;
+            var priceOfMissingArticles = 0;
 
             var clickAndCollectItem = clickAndCollectBoxInStore.ClickAndCollectItem;
             var articlesInBoxCountByArticle = clickAndCollectBoxInStore.GetUniqueArticlesWithCount();
@@ -141,7 +140,7 @@ namespace _scripts._by_scene._store._click_and_collect
                 if (!articlesInBoxCountByArticle.ContainsKey(article))
                 {
                     missingArticles[article] = clickAndCollectArticle.Amount;
-                    clickAndCollectPricePerArticles += missingArticles[article] * clickAndCollectArticle.PricePerArticle;
+                    priceOfMissingArticles += missingArticles[article] * clickAndCollectArticle.PricePerArticle;
                     continue;
                 }
 
@@ -149,7 +148,7 @@ namespace _scripts._by_scene._store._click_and_collect
                 {
                     missingArticles[article] = clickAndCollectArticle.Amount -
                                                articlesInBoxCountByArticle[article];
-                    clickAndCollectPricePerArticles += missingArticles[article] * clickAndCollectArticle.PricePerArticle;
+                    priceOfMissingArticles += missingArticles[article] * clickAndCollectArticle.PricePerArticle;
                     continue;
                 }
 
@@ -187,7 +186,7 @@ namespace _scripts._by_scene._store._click_and_collect
             // The missing-unit penalty is also scaled by 1.5. For example, a sum of 100 with 2
             // missing units at 10 each gives 100 - 30 = 70. The clamp keeps the payout from going
             // below 0.
-            moneyToEarn -= (int)(clickAndCollectPricePerArticles * 1.5f);
+            moneyToEarn -= (int)(priceOfMissingArticles * 1.5f);
             moneyToEarn = Mathf.Clamp(moneyToEarn, 0, int.MaxValue);
 
             if (moneyToEarn > 0)

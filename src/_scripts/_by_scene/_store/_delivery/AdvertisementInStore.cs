@@ -212,10 +212,9 @@ namespace _scripts._by_scene._store._delivery
             var streakText = $"{CurrentStreak}";
             foreach (var advertisementStreak in _advertisementStreakTexts)
             {
-                var streakTextComponent = advertisementStreak;
                 // Streak texts stay hidden while the streak is zero.
-                streakTextComponent.gameObject.SetActive(CurrentStreak > 0);
-                streakTextComponent.GetComponentInChildren<TMP_Text>().text = streakText;
+                advertisementStreak.gameObject.SetActive(CurrentStreak > 0);
+                advertisementStreak.GetComponentInChildren<TMP_Text>().text = streakText;
             }
         }
 

@@ -26,17 +26,17 @@ namespace _scripts._by_scene._store._desk
         protected override void OnInitializeInStore()
         {
             // Instantiated through Zenject so the spawned desk receives its injected dependencies.
-            var instantiatePrefabForComponent =
+            var desk =
                 _diContainer.InstantiatePrefabForComponent<Desk>(contentProvider.GetDesk(), transform);
 
             InteractionColliderPlacer.Place<DeskInteractionCollider>(
-                instantiatePrefabForComponent, interactionBoxCollider);
+                desk, interactionBoxCollider);
             OutlineAdder.AddOutlineForMultiplayerInteractionTarget<DeskInStore>(gameObject);
-            ScreenPlacer.Place<ComputerScreen>(instantiatePrefabForComponent, canvas);
-            CinemachineVirtualCameraPlacer.Place<ComputerVirtualCamera>(instantiatePrefabForComponent, cinemachineVirtualCamera);
+            ScreenPlacer.Place<ComputerScreen>(desk, canvas);
+            CinemachineVirtualCameraPlacer.Place<ComputerVirtualCamera>(desk, cinemachineVirtualCamera);
 
             // Fails if the desk prefab has no DeskSitPosition.
-            GetComponent<StationaryActivity>().SetPlayerPositionTransform(instantiatePrefabForComponent
+            GetComponent<StationaryActivity>().SetPlayerPositionTransform(desk
                 .GetComponentInChildren<DeskSitPosition>());
 
             // The texts are refreshed by hand here, so text added by the spawned desk is localized

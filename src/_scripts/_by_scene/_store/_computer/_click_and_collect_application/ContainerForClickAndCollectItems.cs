@@ -83,9 +83,9 @@ namespace _scripts._by_scene._store._computer._click_and_collect_application
             var clickAndCollectItems = GetComponentsInChildren<ClickAndCollectItem>().ToList();
             var clickAndCollectOrderList = clickAndCollectOrders.GetCurrentOrders();
             // Items whose hash no longer matches a current order are removed.
-            var clickAndCollectContainers = clickAndCollectItems
+            var itemsWithoutOrder = clickAndCollectItems
                 .Where(c => clickAndCollectOrderList.All(c2 => c2.Hash != c.ClickAndCollectHash.Value)).Select<ClickAndCollectItem, IItem>(c => c).ToList();
-            ClearEntries(clickAndCollectContainers);
+            ClearEntries(itemsWithoutOrder);
             // An order gets a new item only when no live item carries its hash, so an order is
             // never listed twice.
             clickAndCollectOrderList.Where(clickAndCollectOrder => clickAndCollectItems.All(c => !(c && c.Object) || c.ClickAndCollectHash != clickAndCollectOrder.Hash)).ToList().ForEach(a =>

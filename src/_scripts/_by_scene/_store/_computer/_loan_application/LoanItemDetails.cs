@@ -137,24 +137,21 @@ namespace _scripts._by_scene._store._computer._loan_application
 
             // Checked in order: an active loan wins over an insufficient shop level, and only
             // otherwise is the normal offer shown.
-            var descriptionText = "";
+            var description = "";
             if (LoanItem.LoanData.LoanIsAlreadyActive())
             {
-                var loanAlreadyActiveDescription = new LoanAlreadyActiveDescription();
-                descriptionText = loanAlreadyActiveDescription.BuildFromLoanItem(contentProvider, LoanItem.LoanData);
+                description = new LoanAlreadyActiveDescription().BuildFromLoanItem(contentProvider, LoanItem.LoanData);
             }
             else if (!LoanItem.LoanData.ShopLevelIsSufficient())
             {
-                var loanUnavailableDescription = new LoanUnavailableDescription();
-                descriptionText = loanUnavailableDescription.BuildFromLoanItem(contentProvider, LoanItem.LoanData);
+                description = new LoanUnavailableDescription().BuildFromLoanItem(contentProvider, LoanItem.LoanData);
             }
             else
             {
-                var loanDescription = new LoanDescription();
-                descriptionText = loanDescription.BuildFromLoanItem(contentProvider, LoanItem.LoanData);
+                description = new LoanDescription().BuildFromLoanItem(contentProvider, LoanItem.LoanData);
             }
 
-            this.descriptionText.text = descriptionText;
+            descriptionText.text = description;
 
             Select(LoanItem);
         }

@@ -54,11 +54,11 @@ namespace _scripts._by_scene._store._computer._price_fluctuation_application
             // empty. If any one of them has data, the full text is built below.
             var dailyPriceChanges = DailyPriceChanges.Instance;
 
-            var marketPriceDict = dailyPriceChanges.MarketPricePerArticleId;
-            if (marketPriceDict.Count == 0)
+            var priceChanges = dailyPriceChanges.MarketPricePerArticleId;
+            if (priceChanges.Count == 0)
             {
-                marketPriceDict = dailyPriceChanges.PurchasePricePerArticleId;
-                if (marketPriceDict.Count == 0)
+                priceChanges = dailyPriceChanges.PurchasePricePerArticleId;
+                if (priceChanges.Count == 0)
                 {
                     if (dailyPriceChanges.GetResetMarketPrices().Count == 0 && dailyPriceChanges.GetResetPurchasePrices().Count == 0)
                     {
@@ -71,9 +71,9 @@ namespace _scripts._by_scene._store._computer._price_fluctuation_application
             var sb = new StringBuilder();
         
             // The dictionaries are read again here because the check above may have replaced
-            // marketPriceDict with the purchase dictionary.
-            marketPriceDict = DailyPriceChanges.Instance.MarketPricePerArticleId;
-            if (marketPriceDict.Count > 0)
+            // priceChanges with the purchase dictionary.
+            priceChanges = DailyPriceChanges.Instance.MarketPricePerArticleId;
+            if (priceChanges.Count > 0)
             {
                 string marketHeader = Produktivkeller.SimpleCodePatterns.Singleton.SingletonMonoBehaviour<Produktivkeller.SimpleLocalization.Unity.Core.LocalizationService>.Instance.ResolveLocalizationKey("computer.news-application.header.market");
                 sb.Append($"{FormatHeader(marketHeader)}\n");
@@ -81,8 +81,8 @@ namespace _scripts._by_scene._store._computer._price_fluctuation_application
                 AppendPriceChanges(sb, DailyPriceChanges.Instance.MarketPricePerArticleId, "Market");
             }
 
-            marketPriceDict = DailyPriceChanges.Instance.PurchasePricePerArticleId;
-            if (marketPriceDict.Count > 0)
+            priceChanges = DailyPriceChanges.Instance.PurchasePricePerArticleId;
+            if (priceChanges.Count > 0)
             {
                 string purchaseHeader = Produktivkeller.SimpleCodePatterns.Singleton.SingletonMonoBehaviour<Produktivkeller.SimpleLocalization.Unity.Core.LocalizationService>.Instance.ResolveLocalizationKey("computer.news-application.header.purchase");
                 sb.Append($"\n{FormatHeader(purchaseHeader)}\n");

@@ -86,9 +86,9 @@ namespace _scripts._by_scene._store._computer._worker_application
             UpdateUi();
 
             // Update the details. In case the item that is currently being shown is the same.
-            var workerApplication = GetComponentInParent<WorkerApplication>()?.GetComponentInChildren<WorkerItemDetails>();
-            if (workerApplication && workerApplication.WorkerItem == this)
-                workerApplication.WorkerRoleHasChanged();
+            var workerItemDetails = GetComponentInParent<WorkerApplication>()?.GetComponentInChildren<WorkerItemDetails>();
+            if (workerItemDetails && workerItemDetails.WorkerItem == this)
+                workerItemDetails.WorkerRoleHasChanged();
         }
 
         private void OnContainerForWorkerItemsChanged()

@@ -36,12 +36,12 @@ namespace _scripts._by_scene._store._delivery._article_box
             // Articles whose size the box does not support are left where they are.
             if(!_articleBox.SupportsArticleSize(article.GetArticleSize())) return;
             
-            var transform = articleInStore.transform;
+            var articleTransform = articleInStore.transform;
             // positionInBox must be below GetSize, otherwise the list indexer throws.
-            transform.SetParent(_articleSocketList[positionInBox].transform);
-            transform.localPosition = Vector3.zero;
-            transform.localScale = Vector3.one;
-            transform.localRotation = Quaternion.identity;
+            articleTransform.SetParent(_articleSocketList[positionInBox].transform);
+            articleTransform.localPosition = Vector3.zero;
+            articleTransform.localScale = Vector3.one;
+            articleTransform.localRotation = Quaternion.identity;
         }
 
         public Transform? GetSocket(int positionInBox) => _articleSocketList?[positionInBox].transform;

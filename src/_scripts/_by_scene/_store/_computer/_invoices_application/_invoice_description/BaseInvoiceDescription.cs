@@ -58,9 +58,9 @@ namespace _scripts._by_scene._store._computer._invoices_application._invoice_des
 
                 // Warns about 20% of the amount due, truncated toward zero: 1999 cents gives a
                 // penalty of 399.
-                var penaltyAsPercentage = (int)(invoiceData.AmountDue * 0.2);
+                var penalty = (int)(invoiceData.AmountDue * 0.2);
                 var penaltyWarningLocalizationKey = "invoice.rent.description.penalty-warning";
-                var penaltyValue = BoldText.ApplyTo(ColorText.Color(Money.Instance.Format(penaltyAsPercentage), false));
+                var penaltyValue = BoldText.ApplyTo(ColorText.Color(Money.Instance.Format(penalty), false));
                 var penaltyWarning = string.Format(
                     LocalizationService.Instance.ResolveLocalizationKey(penaltyWarningLocalizationKey),
                     noteKeyword,

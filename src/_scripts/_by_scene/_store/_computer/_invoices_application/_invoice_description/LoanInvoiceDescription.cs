@@ -56,16 +56,16 @@ namespace _scripts._by_scene._store._computer._invoices_application._invoice_des
 
             string provider = ContentLocalization.Instance.ResolveLoanProviderName(loan).ToUpper();
 
-            string lookLikeKey = LocalizationService.Instance.ResolveLocalizationKey("invoice.rent.description.looks-like");
-            string paidKey = LocalizationService.Instance.ResolveLocalizationKey("invoice.rent.description.youve-borrowed");
-            string paidSoFarKey = LocalizationService.Instance.ResolveLocalizationKey("invoice.rent.description.so-far-paid");
+            string looksLikeTemplate = LocalizationService.Instance.ResolveLocalizationKey("invoice.rent.description.looks-like");
+            string borrowedTemplate = LocalizationService.Instance.ResolveLocalizationKey("invoice.rent.description.youve-borrowed");
+            string paidSoFarTemplate = LocalizationService.Instance.ResolveLocalizationKey("invoice.rent.description.so-far-paid");
 
 
-            string line1 = string.Format(lookLikeKey, BoldText.ApplyTo(provider));
+            string line1 = string.Format(looksLikeTemplate, BoldText.ApplyTo(provider));
             // The interest rate is shown as the raw stored number with a percent sign, so a value
             // of 5 displays as "5%".
-            string line2 = string.Format(paidKey, BoldText.ApplyTo(Money.Instance.Format(_invoiceData.LoanData.AmountInCents)), BoldText.ApplyTo(_invoiceData.LoanData.InterestRateInPercent.ToString() + "%"));
-            string line3 = string.Format(paidSoFarKey, BoldText.ApplyTo(Money.Instance.Format(_loanCalculator.AmountPaid)), BoldText.ApplyTo(Money.Instance.Format(_loanCalculator.AmountLeftToPay)));
+            string line2 = string.Format(borrowedTemplate, BoldText.ApplyTo(Money.Instance.Format(_invoiceData.LoanData.AmountInCents)), BoldText.ApplyTo(_invoiceData.LoanData.InterestRateInPercent.ToString() + "%"));
+            string line3 = string.Format(paidSoFarTemplate, BoldText.ApplyTo(Money.Instance.Format(_loanCalculator.AmountPaid)), BoldText.ApplyTo(Money.Instance.Format(_loanCalculator.AmountLeftToPay)));
 
             _loanInvoiceDescription.AppendLine();
             _loanInvoiceDescription.AppendLine(line1);
@@ -79,13 +79,13 @@ namespace _scripts._by_scene._store._computer._invoices_application._invoice_des
         {
             int totalDue = _invoiceData.AmountDue;
 
-            string totalDueLineKey = LocalizationService.Instance.ResolveLocalizationKey("invoice.rent.description.heres-what-you-owe");
-            string footerLineKey = LocalizationService.Instance.ResolveLocalizationKey("invoice.rent.description.total-due");
+            string owedTemplate = LocalizationService.Instance.ResolveLocalizationKey("invoice.rent.description.heres-what-you-owe");
+            string totalDueTemplate = LocalizationService.Instance.ResolveLocalizationKey("invoice.rent.description.total-due");
 
             // This key is formatted with no arguments, so its localized text must not contain
             // placeholders.
-            string totalDueLine = string.Format(totalDueLineKey);
-            string footerLine = string.Format(footerLineKey, BoldText.ApplyTo(Money.Instance.Format(totalDue)));
+            string totalDueLine = string.Format(owedTemplate);
+            string footerLine = string.Format(totalDueTemplate, BoldText.ApplyTo(Money.Instance.Format(totalDue)));
 
             _loanInvoiceDescription.AppendLine(totalDueLine);
             _loanInvoiceDescription.AppendLine();

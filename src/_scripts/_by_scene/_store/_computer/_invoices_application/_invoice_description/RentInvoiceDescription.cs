@@ -86,8 +86,8 @@ namespace _scripts._by_scene._store._computer._invoices_application._invoice_des
                 int daysBorrowed = invoiceData.DayOfInvoice - borrowStartDay + 1;
                 int extensionRentCost = value.DailyRentCost * daysBorrowed;
 
-                string localizationKey = ContentLocalization.Instance.ResolveExtensionProgressionNameById(extensionDetail.Key.Value);
-                string formattedLine = FormatRentDescription(localizationKey, daysBorrowed, value.DailyRentCost, extensionRentCost);
+                string extensionName = ContentLocalization.Instance.ResolveExtensionProgressionNameById(extensionDetail.Key.Value);
+                string formattedLine = FormatRentDescription(extensionName, daysBorrowed, value.DailyRentCost, extensionRentCost);
 
                 details.AppendLine(formattedLine);
 

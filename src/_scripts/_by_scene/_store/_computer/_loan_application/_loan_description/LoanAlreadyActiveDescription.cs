@@ -41,10 +41,10 @@ namespace _scripts._by_scene._store._computer._loan_application._loan_descriptio
         private void AppendActiveLoanMessage()
         {
             var hasContentLocalization = ContentLocalization.Instance != null;
-            var hasLanguage = _contentProvider != null;
+            var hasContentProvider = _contentProvider != null;
             // Without the localization singleton or a content provider the description stays empty
             // rather than failing.
-            var hasAdditionalInformationAboutLoan = hasContentLocalization && hasLanguage;
+            var hasAdditionalInformationAboutLoan = hasContentLocalization && hasContentProvider;
             if (!hasAdditionalInformationAboutLoan)
             {
                 return;

@@ -47,8 +47,8 @@ namespace _scripts._by_scene._store._computer._loan_application._loan_descriptio
         private void AppendIntroduction()
         {
             var hasContentLocalization = ContentLocalization.Instance != null;
-            var hasLanguage = _contentProvider != null;
-            var hasAdditionalInformationAboutLoan = hasContentLocalization && hasLanguage;
+            var hasContentProvider = _contentProvider != null;
+            var hasAdditionalInformationAboutLoan = hasContentLocalization && hasContentProvider;
             if (!hasAdditionalInformationAboutLoan)
             {
                 return;
@@ -57,22 +57,22 @@ namespace _scripts._by_scene._store._computer._loan_application._loan_descriptio
             var loan = _contentProvider.GetLoanById(_loanData.LoanId.Value);
             var companyName = ContentLocalization.Instance.ResolveLoanProviderName(loan).ToUpper();
             var intro = LocalizationService.Instance.ResolveLocalizationKey("loan.description.feeling-strapped-for-cash");
-            var wasteDayOn = LocalizationService.Instance.ResolveLocalizationKey("loan.description.dont-worry");
+            var dontWorryTemplate = LocalizationService.Instance.ResolveLocalizationKey("loan.description.dont-worry");
 
-            var localizedCompanyName = string.Format(wasteDayOn, BoldText.ApplyTo(companyName));
+            var dontWorryMessage = string.Format(dontWorryTemplate, BoldText.ApplyTo(companyName));
 
             _loanDescription.AppendLine();
             _loanDescription.AppendLine(intro);
             _loanDescription.AppendLine();
-            _loanDescription.AppendLine(localizedCompanyName);
+            _loanDescription.AppendLine(dontWorryMessage);
             _loanDescription.AppendLine();
         }
 
         private void AppendMiddlePart()
         {
             var hasContentLocalization = ContentLocalization.Instance != null;
-            var hasLanguage = _contentProvider != null;
-            var hasAdditionalInformationAboutLoan = hasContentLocalization && hasLanguage;
+            var hasContentProvider = _contentProvider != null;
+            var hasAdditionalInformationAboutLoan = hasContentLocalization && hasContentProvider;
             if (!hasAdditionalInformationAboutLoan)
             {
                 return;

@@ -34,8 +34,8 @@ namespace _scripts._by_scene._store._computer._loan_application._loan_descriptio
         private void AppendUnavailableLoanMessage()
         {
             var hasContentLocalization = ContentLocalization.Instance != null;
-            var hasLanguage = _contentProvider != null;
-            var hasAdditionalInformationAboutLoan = hasContentLocalization && hasLanguage;
+            var hasContentProvider = _contentProvider != null;
+            var hasAdditionalInformationAboutLoan = hasContentLocalization && hasContentProvider;
             // Missing localization or content provider yields an empty description.
             if (!hasAdditionalInformationAboutLoan)
             {

@@ -102,14 +102,14 @@ namespace _scripts._by_scene._store._computer._shop_application._shop_item_detai
         private void UpdateAutomaticRestockingButtonText() {
             // The "off" text doubles as the not-available label. While sales are still missing it
             // is shown greyed, whatever AutomaticRestocking holds.
-            var notAvailableText = SingletonMonoBehaviour<LocalizationService>.Instance.ResolveLocalizationKey("automatic-restocking.state.off");
+            var buttonText = SingletonMonoBehaviour<LocalizationService>.Instance.ResolveLocalizationKey("automatic-restocking.state.off");
             if (CountMissingForAutomaticRestocking > 0) {
-                automaticRestockingButtonText.text = ColorText.Disabled(notAvailableText);
+                automaticRestockingButtonText.text = ColorText.Disabled(buttonText);
             }
             else {
                 var state = (bool)AutomaticRestocking ? "on" : "off";
-                notAvailableText = SingletonMonoBehaviour<LocalizationService>.Instance.ResolveLocalizationKey($"automatic-restocking.state.{state}");
-                automaticRestockingButtonText.text = ColorText.Color(notAvailableText, AutomaticRestocking);
+                buttonText = SingletonMonoBehaviour<LocalizationService>.Instance.ResolveLocalizationKey($"automatic-restocking.state.{state}");
+                automaticRestockingButtonText.text = ColorText.Color(buttonText, AutomaticRestocking);
             }
         }
 
@@ -161,12 +161,12 @@ namespace _scripts._by_scene._store._computer._shop_application._shop_item_detai
             yield return new WaitForSeconds(1);
             // After the wait, the panel or the item may already be despawned. Touching a despawned
             // network object's state would fail, so such cases are skipped.
-            if (!Object || !shopItem || !((SimulationBehaviour)shopItem).Object)
+            if (!Object || !shopItem || !shopItem.Object)
                 yield break;
 
             // Marks the item as seen only if it is still the selection, or if the current
             // selection is cleared or despawned.
-            if (ShopItem && ((SimulationBehaviour)ShopItem).Object && ShopItem != shopItem)
+            if (ShopItem && ShopItem.Object && ShopItem != shopItem)
                 yield break;
 
             // Articles are tracked by article id and furniture by furniture id. An item with
@@ -211,8 +211,8 @@ namespace _scripts._by_scene._store._computer._shop_application._shop_item_detai
                     AutomaticRestocking = _persistence.IsAutomaticRestockingEnabled(ShopItem.GetShopItem().GetId());
                     UpdateAutomaticRestockingCount();
                 }
-                foreach (var deactivateForFurniture in deactivateForFurniture) {
-                    deactivateForFurniture.SetActive(!isFurniture);
+                foreach (var objectToDeactivate in deactivateForFurniture) {
+                    objectToDeactivate.SetActive(!isFurniture);
                 }
 
                 pricePerBoxText.text = Money.Instance.Format(DailyPriceChanges.Instance.GetPricePerBox(ShopItem.GetShopItem()));
@@ -230,7 +230,7 @@ namespace _scripts._by_scene._store._computer._shop_application._shop_item_detai
             if (!HasStateAuthority)
                 return;
             
-            if (!ShopItem || !((SimulationBehaviour)ShopItem).Object || ShopItem.GetShopItem() == null)
+            if (!ShopItem || !ShopItem.Object || ShopItem.GetShopItem() == null)
                 return;
 
             // Only articles get a missing-sales count. Other types keep the value they had
