@@ -90,7 +90,7 @@ namespace _scripts._by_scene._store._customer
             // Logging happens only when the limit changes, because this runs every frame.
             if (limit != _previousLimit)
             {
-                LogCustomerLimitCalculation(limit, hour, minimumLimit, cashRegisterAdjustment, availableArticlesAdjustment, unlockedExtensionsAdjustment, peakHourAdjustment);
+                LogCustomerLimitCalculation(limit, hour, minimumLimit, cashRegisterAdjustment, availableArticlesAdjustment, peakHourAdjustment, unlockedExtensionsAdjustment);
                 _previousLimit = limit;
             }
 
@@ -150,10 +150,6 @@ namespace _scripts._by_scene._store._customer
                 .ToList();
         }
 
-        /// <summary>
-        /// The arguments are passed in a different order than these parameter names, so the
-        /// extensions and peak values land in each other's lines.
-        /// </summary>
         private void LogCustomerLimitCalculation(int limit, int hour, int minimumLimit, int cashRegisterAdjustment, int availableArticlesAdjustment, int peakHourAdjustment, int unlockedExtensionsAdjustment)
         {
             if (LogsEnabled)
