@@ -18,5 +18,23 @@ namespace Tests.Store
 
             Assert.Contains("Price Label Price: 0.49 $", Shown());
         }
+
+        /// <summary>
+        /// The label of a compartment emptied again offers its removal, not the plain interaction, also when looked at
+        /// straight from another target; the removal key takes it off.
+        /// </summary>
+        [Fact]
+        public void TheLabelOfAnEmptiedCompartmentOffersOnlyItsRemovalAndComesOff()
+        {
+            EnterStore();
+            BuyABoxOfApples();
+            Type("look Box Spawn Marker", "press InteractWithComputerPrimary", "press Interact", "look Shelf Compartment(Clone)",
+                "press Use", "press Special", "press Throw", "wait 1", "look Entry Sign Marker", "look Price Label");
+            Assert.Contains("label: Remove price label", Shown());
+            Assert.DoesNotContain("label: Interact", Shown());
+
+            Type("press LookAtComputer", "wait 1");
+            Assert.DoesNotContain("Price Label Article", Shown());
+        }
     }
 }

@@ -82,8 +82,6 @@ namespace _modules._simple_fusion._scripts._player
             if (somethingHasBeenHit)
             {
                 var (multiplayerInteractionTarget, multiplayerInteractionTargetToHold) = DetermineMultiplayerInteractionTargets(raycastHits);
-                
-                UpdatePriceArticleActivity(multiplayerInteractionTarget);
 
                 bool isStillLookingAtOld = false;
                 // A target the player itself occupies is treated as not looked at, so it is
@@ -125,6 +123,10 @@ namespace _modules._simple_fusion._scripts._player
                     _multiplayerInteractionTargetToHold.NotLookingAtThisAnymore();
                     _multiplayerInteractionTargetToHold = null;
                 }
+
+                // Taken for the new target only once the old one is released, so the reset above
+                // does not clear it.
+                UpdatePriceArticleActivity(multiplayerInteractionTarget);
 
                 if (!isStillLookingAtOld && multiplayerInteractionTarget && !multiplayerInteractionTarget.OccupiedBySelf())
                 {
